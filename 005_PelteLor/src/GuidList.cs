@@ -1,0 +1,17 @@
+using System;
+
+namespace PelteLor
+{
+	/// <summary>
+	/// Helper class that stores all GUIDs used across VisualStudio integration part
+	/// </summary>
+	class GuidList
+	{
+		/// <summary>
+		/// These are fixed identifiers for the package and its command set. Keep the values
+		/// unchanged.
+		/// </summary>
+		public static readonly Guid guidOBDELIXPackagePkg = new Guid("{57A1D102-32AE-490a-B759-65D6C554BE1D}");
+		public static readonly Guid guidOBDELIXPackageCmdSet = new Guid("{B0FCCA2D-C6A2-4f0c-B066-B63B5BD84BE1}");
+	};
+}

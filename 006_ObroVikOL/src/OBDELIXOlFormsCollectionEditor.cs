@@ -1,0 +1,122 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Windows.Forms;
+
+namespace ObroVik.OL
+{
+	/// <summary>
+	/// Collection editor that relabels and trims the standard collection form, and opens a fresh
+	/// editor when a nested collection is edited while its own form is already showing.
+	/// </summary>
+	internal class OBDELIXOlFormsCollectionEditor : CollectionEditor
+	{
+		private CollectionForm collectionForm = null;
+		private Type collectionType = null;
+
+        public OBDELIXOlFormsCollectionEditor(Type type) : base(type)
+		{
+			this.collectionType = type;
+		}
+        
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+            // The base editor owns one form; reusing it while it is visible would clash, so a
+            // nested edit gets its own editor for the same collection type.
+            if ((this.collectionForm != null) && this.collectionForm.Visible)
+            {
+                OBDELIXOlFormsCollectionEditor itemEditor = new OBDELIXOlFormsCollectionEditor(this.collectionType);
+
+                return itemEditor.EditValue(context, provider, value);
+            }
+            else
+                return base.EditValue(context, provider, value);
+		}
+        
+		protected override CollectionForm CreateCollectionForm()
+		{
+            // The control-name map is built once and shared through Helper; the names must match
+            // the control names inside the base collection form, or those controls are left
+            // untouched.
+            if (Helper.OBDELIXOlFormsCollectionEditorMap == null)
+            {
+                // Thirteen entries in a table sized 26 with load factor 0.5.
+                Helper.OBDELIXOlFormsCollectionEditorMap = new Hashtable(26, 0.5f);
+
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("helpButton", 0);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("cancelButton", 1);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("okButton", 2);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("groupBox1", 3);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("addDownButton", 4);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("removeButton", 5);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("addButton", 6);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("propertyBrowser", 7);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("propertiesLabel", 8);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("downButton", 9);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("upButton", 10);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("listbox", 11);
+                Helper.OBDELIXOlFormsCollectionEditorMap.Add("membersLabel", 12);
+            }
+
+			CollectionForm form = base.CreateCollectionForm();
+			Form frmCollectionForm = form as Form;
+			// The title is always taken from OBDELIXOlFormsCollection, whatever collection type
+			// this editor was created for.
+			frmCollectionForm.Text = typeof(ObroVik.OL.OBDELIXOlFormsCollection).Name + " Editor";
+		
+			foreach (Control ctrl in frmCollectionForm.Controls)
+			{
+				// Controls without a name, or whose name is not in the map, are skipped.
+				object index = (ctrl.Name != null) ? Helper.OBDELIXOlFormsCollectionEditorMap[ctrl.Name] : null;
+				if (index == null)
+					continue;
+
+				switch ((int)index)
+				{
+					case 0:	// helpButton
+						ctrl.Visible = false;
+						break;
+					// With Cancel hidden there is no way to back out from the form, so OK is
+					// relabelled Close and shifted 130 pixels right into the freed space.
+					case 1:	// cancelButton
+						ctrl.Visible = false;
+						break;
+					case 2:	// okButton
+						ctrl.Text = "Close";
+						ctrl.Left = ctrl.Left + 130;
+						break;
+					case 3:	// groupBox1
+						break;
+					case 4:	// addDownButton
+						break;
+					case 5:	// removeButton
+						break;
+					case 6:	// addButton
+						break;
+					case 7:	// propertyBrowser
+						break;
+					case 8:	// propertiesLabel
+						break;
+					case 9:	// downButton
+						break;
+					case 10:	// upButton
+						break;
+					case 11:	// listbox
+						break;
+					case 12:	// membersLabel
+						ctrl.Text = "Pages";
+						break;					
+					default:
+						break;
+				}
+			} 
+
+			// A fixed tool-window border keeps the form from being resized, so the shifted buttons
+			// stay where they were placed.
+			frmCollectionForm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+
+			return form;
+		}
+	}
+}

@@ -1,0 +1,150 @@
+using System;
+using Microsoft.Win32;
+
+namespace ObroVik.OL
+{
+	/// <summary>
+	/// Size and state of a docked pane's region. They are restored on Initialize and persisted to
+	/// the registry under the owner's layout key.
+	/// </summary>
+	internal class ObdelixFormRegion
+	{
+		OBDELIXForm Owner;
+		ObdelixRegionParam _obdelixRegionParam = new ObdelixRegionParam();
+		string _obdelixLayoutKey = "";
+		int fSize;
+		ObdelixRegionState fState;
+
+		public ObdelixFormRegion(OBDELIXForm AOwner)
+		{
+			Owner = AOwner;
+			fSize = 0;
+			fState = ObdelixRegionState.ssUnknown;
+		}
+
+		public int Size
+		{
+			get
+			{
+				return fSize;
+			}
+			set
+			{
+				if (value != fSize)
+					fSize = value;
+			}
+		}
+
+		public ObdelixRegionState State
+		{
+			get
+			{
+				return fState;
+			}
+			set
+			{
+				if (value != fState)
+					fState = value;
+			}
+		}
+
+		public void Initialize()
+		{
+			// State defaults to ssNormal only while still unknown; otherwise the parameter keeps
+			// its previous state.
+			if (fState == ObdelixRegionState.ssUnknown)
+				this._obdelixRegionParam.State = ObdelixRegionState.ssNormal;
+			// The current width or height is the fallback size if nothing is stored.
+			switch (this.Owner.ObdelixLayout)
+			{
+				case OBDELIXWindowLayout.Left:
+				case OBDELIXWindowLayout.Right:
+					this._obdelixRegionParam.Size = this.Owner.Width;
+					break;
+				case OBDELIXWindowLayout.Top:
+				case OBDELIXWindowLayout.Bottom:
+					this._obdelixRegionParam.Size = this.Owner.Height;
+					break;
+			}
+			_obdelixLayoutKey = this.Owner.ObdelixLayoutKey();
+			// The app window's subclass chain is asked first. The registry is read only when no
+			// procedure answers 'M'.
+			int MsgResult = Owner.SendMessageToAppWindowWithYourRegionSize(ref _obdelixRegionParam).ToInt32();
+			if (MsgResult != 'M')
+				this.RegistryLoad(ref _obdelixRegionParam);
+			fState = this._obdelixRegionParam.State;
+			fSize = this._obdelixRegionParam.Size;
+
+			// Any state whose value exceeds 2 is reset to ssNormal.
+			if ((int)fState > 2)
+				fState = ObdelixRegionState.ssNormal;
+		}
+
+		/// <summary>
+		/// Writes under the key recorded by Initialize or RegistryLoad.
+		/// </summary>
+		public void Store(int ASize, ObdelixRegionState AState)
+		{
+			_obdelixRegionParam.Size = ASize;
+			_obdelixRegionParam.State = AState;
+			this.RegistrySave(_obdelixRegionParam);
+		}
+
+		private bool RegistryLoad(ref ObdelixRegionParam ARegion)
+		{
+			RegistryKey registryKey = null;
+			bool isSuccess = false;
+			object obj = null;
+			try
+			{
+				string AKey = this.Owner.ObdelixLayoutKey();
+				this._obdelixLayoutKey = AKey;
+				registryKey = this.Owner.ObdelixRegistryKey();
+				if (registryKey != null)
+				{
+					obj = registryKey.GetValue(AKey + "_Size", null);
+					if (obj != null)
+					{
+						// Stored values must be DWORDs, as RegistrySave writes them. State is read
+						// even when Size is missing, but only a found Size counts as success.
+						ARegion.Size = (Int32)obj;
+						isSuccess = true;
+					}
+					obj = registryKey.GetValue(AKey + "_State", null);
+					if (obj != null)
+						ARegion.State = (ObdelixRegionState)obj;
+				}
+			}
+			finally
+			{
+				if (registryKey != null)
+					((IDisposable)registryKey).Dispose();
+			}
+			return isSuccess;
+		}
+
+		private bool RegistrySave(ObdelixRegionParam ARegion)
+		{
+			RegistryKey registryKey = null;
+			bool isSuccess = false;
+			try
+			{
+				string AKey = this._obdelixLayoutKey;
+
+				registryKey = Owner.ObdelixRegistryKey();
+				if (registryKey != null)
+				{
+					registryKey.SetValue(AKey + "_Size", ARegion.Size);
+					registryKey.SetValue(AKey + "_State", (int)ARegion.State);
+					isSuccess = true;
+				}
+			}
+			finally
+			{
+				if (registryKey != null)
+					((IDisposable)registryKey).Dispose();
+			}
+			return isSuccess;
+		}
+	}
+}
