@@ -53,7 +53,7 @@ namespace ObroVik.VSTO.Wizard
 		{
 			get	
 			{
-				return new IntPtr(application.MainWindow.HWnd);
+				return application.MainWindow.HWnd;
 			}
 		}
 		#endregion
@@ -67,14 +67,14 @@ namespace ObroVik.VSTO.Wizard
 		/// </summary>
 		public void Execute(
 			object Application,
-			int hwndOwner,
+			IntPtr hwndOwner,
 			ref object[] contextParams,
 			ref object[] customParams,
 			ref wizardResult retval)
 		{		
 			application = (DTE)Application;
 			activeContext = contextParams;
-			owner = hwndOwner;
+			owner = (int)hwndOwner;
 
 			string wizardType = (string)contextParams[0];
 
@@ -912,7 +912,7 @@ namespace ObroVik.VSTO.Wizard
 
 			try
 			{
-				Type t = System.Type.GetTypeFromProgID("ADXVSTOUtils.TemplateGenerator");
+				Type t = ComActivator.GetTypeFromProgID("ADXVSTOUtils.TemplateGenerator");
 				if (t == null)
 					throw new Exception("Class TemplateGenerator is not registered.");
 
@@ -965,9 +965,8 @@ namespace ObroVik.VSTO.Wizard
 					string appCanonicalName = string.Empty;
 					string appProductGuid = string.Empty;
 
-					// The project file is parsed and the connection code is inserted once for each
-					// template line. With more than one line, the Startup and Shutdown calls are
-					// inserted more than once.
+					// The project file is parsed for each template line; the connection code is
+					// inserted once, with the first line.
 					for (int i = 0; i < templateStrings.Length; i++)
 					{
 						switch (templateName)
@@ -1133,7 +1132,7 @@ namespace ObroVik.VSTO.Wizard
 									templateStrings[i] = templateStrings[i].Replace("%SAFE_APPCLASS%", "InfoPath._Application3");
 									templateStrings[i] = templateStrings[i].Replace("%SAFE_PROPERTY%", "InfoPathApp");
 								}
-								AddConnectionCode(ADXProjectLang.CSharp, appName, className, appCanonicalName);
+								if (i == 0) AddConnectionCode(ADXProjectLang.CSharp, appName, className, appCanonicalName);
 								break;
 							case "WIZARD_NAME = OUTLOOKOPTIONSPAGEWIZ":
 							case "WIZARD_NAME = OUTLOOKITEMSEVENTSWIZ":
@@ -1191,13 +1190,13 @@ namespace ObroVik.VSTO.Wizard
 								
 				// Reached only when the template split produced no lines; the success path returns
 				// earlier without releasing the COM object.
-				Marshal.ReleaseComObject(activator);
+				if (Marshal.IsComObject(activator)) Marshal.ReleaseComObject(activator);
 			}
 			catch (Exception ex)
 			{
 				NativeMethods.DoError(this, ex);
 
-				if (activator != null) Marshal.ReleaseComObject(activator);
+				if (activator != null && Marshal.IsComObject(activator)) Marshal.ReleaseComObject(activator);
 				if (wr != null) wr.Close();
 				if (fs != null) fs.Close();
 			}								

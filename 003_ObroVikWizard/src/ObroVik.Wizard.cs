@@ -12,6 +12,7 @@ using EnvDTE;
 using System.Configuration.Install;
 using Hashtable = System.Collections.Hashtable;
 using System.Windows.Forms;
+using PelteLor;
 
 namespace ObroVik.Wizard
 {
@@ -194,7 +195,7 @@ namespace ObroVik.Wizard
 			Type adxWizardGenerator = null;
 			// Passing true makes GetTypeFromProgID throw when the ProgID is not registered. The
 			// install then fails here, before any file is written.
-			adxWizardGenerator = Type.GetTypeFromProgID("ADXVCSUtils.WizardGenerator", true);
+			adxWizardGenerator = ComActivator.GetTypeFromProgID("ADXVCSUtils.WizardGenerator", true);
 			adxLib = Activator.CreateInstance(adxWizardGenerator);
 
 			// A result of 2 from IsRegistered stops the install. The exception fails the install

@@ -9,6 +9,9 @@ using System.Diagnostics;
 using System.Security.Principal;
 using Microsoft.Win32;
 
+using OBDELIXRegistry = ADXRegistry;
+using OBDELIXUninstaller = ADXUninstaller;
+
 namespace PelteLor
 {
 	internal class InstallWorkflow
@@ -927,7 +930,7 @@ namespace PelteLor
 			// Passing true makes an unknown ProgID throw instead of returning null, so a failed or
 			// skipped RegisterOBDELIXUtils surfaces here as an exception rather than as a null
 			// reference later.
-			Type progType = Type.GetTypeFromProgID("ADXVSTOUtils.WizardGenerator", true);
+			Type progType = ComActivator.GetTypeFromProgID("ADXVSTOUtils.WizardGenerator", true);
 			obj = Activator.CreateInstance(progType);
 			// Setup stops here unless the WizardGenerator object reports the activated status; the
 			// message box is shown first, then the exception aborts the rest of AfterInstall, so

@@ -8,6 +8,9 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 
+using OBDELIXRegistry = ADXRegistry;
+using OBDELIXUninstaller = ADXUninstaller;
+
 namespace PelteLor
 {
 	internal class InstallWorkflow
@@ -334,7 +337,7 @@ namespace PelteLor
 			// Passing throwOnError = true makes a missing ProgID throw here, instead of Activator
 			// receiving a null Type. All calls on the generator are late-bound through
 			// InvokeMember.
-			Type t = Type.GetTypeFromProgID("ADXVCSUtils.WizardGenerator", true);
+			Type t = ComActivator.GetTypeFromProgID("ADXVCSUtils.WizardGenerator", true);
 			vcsWizard = Activator.CreateInstance(t);
 			// A result of 2 aborts the install with a message box plus an exception. Nothing has
 			// been written to disk at this point.
@@ -349,7 +352,7 @@ namespace PelteLor
 			// hex digits of the string form: ...1f} becomes ...20}. A final byte of 0xff wraps to
 			// 0x00 in an unchecked context. The "B" format used below includes braces, and the
 			// value is upper-cased before it is substituted.
-			byte[] guidBytes = GuidList.guidOBDELIXPackagePkg_VCS.ToByteArray();
+			byte[] guidBytes = GuidList.guidADXPackagePkg.ToByteArray();
 			guidBytes[15]++;
 			Guid tmplGuid = new Guid(guidBytes);
 
@@ -528,7 +531,7 @@ namespace PelteLor
 			string binPath = Path.Combine(installPath, "Bin");
 			object vbWizard = null;
 			// This throws if the ProgID is not registered.
-			Type t = Type.GetTypeFromProgID("ADXVBUtils.WizardGenerator", true);
+			Type t = ComActivator.GetTypeFromProgID("ADXVBUtils.WizardGenerator", true);
 			vbWizard = Activator.CreateInstance(t);
 			if (Convert.ToInt32(vbWizard.GetType().InvokeMember("IsRegistered", BindingFlags.InvokeMethod, null, vbWizard, null)) == 2)
 			{
@@ -1191,7 +1194,7 @@ namespace PelteLor
 		/// registered ProgID still matches the type's ProgID. Errors are caught per type, so one
 		/// failure does not stop the rest.
 		/// </summary>
-		private static void SetFullPathForMscoree(Assembly assembly, RegistrationServices regService, string mscoreePath)
+		internal static void SetFullPathForMscoree(Assembly assembly, RegistrationServices regService, string mscoreePath)
 		{
 			Guid classGUID = Guid.Empty;
 			string progID;

@@ -5,6 +5,8 @@ using Microsoft.Win32.SafeHandles;
 using Microsoft.Win32;
 
 
+using OBDELIXRegistry = ADXRegistry;
+
 namespace PelteLor
 {
 	/// <summary>

@@ -54,6 +54,7 @@ namespace ObroVik.OL
 	[ComVisible(false)]
 	internal enum ADXWindowLayout
 	{
+		Invaild = 0,
 		Left = 1,
 		Right = 2,
 		Top = 4,
@@ -135,7 +136,16 @@ namespace ObroVik.OL
 		OlTaskInspector = 15,
 		OlContactInspector = 16,
 		OlJournalInspector = 17,
-		OlWebViewPane = 18
+		OlWebViewPane = 18,
+		// The item kinds of the pane watches: the explorer views, posts shown in the mail view,
+		// and the Word document window of a WordMail inspector.
+		OlMailItem = OlMail,
+		OlAppointmentItem = OlAppointment,
+		OlContactItem = OlContact,
+		OlJournalItem = OlJournal,
+		OlNoteItem = OlNote,
+		OlPostItem = OlMail,
+		OlWordDocument = OlWordMailInspector
 	}
 
 	#endregion
@@ -173,7 +183,9 @@ namespace ObroVik.OL
 	internal enum AdxTaskPaneOption : uint
 	{
 		toShowBorder    = 0x00002000,
-		toPopup2003     = 0x00004000
+		toPopup2003     = 0x00004000,
+		toTabsOnBottom  = 0x00008000,
+		toShowSinglePageAlways = 0x00010000
 	}
 
 	internal enum AdxTaskPanePreset

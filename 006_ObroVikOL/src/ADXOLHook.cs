@@ -50,11 +50,11 @@ namespace ObroVik.OL{
 			switch (AuditKeys.Items[(byte) KeyCode].State){
 				case AuditKeyState.csPressed:
 					ActiveHandle = WindowsAPI.GetFocus();
-					if (Utils.IsObdelixFormHandle(ActiveHandle, ref FormHandle) && (FormHandle != IntPtr.Zero)){
+					if (Utils.IsAdxFormHandle(ActiveHandle, ref FormHandle) && (FormHandle != IntPtr.Zero)){
 						// For Tab, the form receives a command message and does its own focus
 						// move, with no key message sent.
 						if (KeyCode == (int) Keys.Tab)
-							WindowsAPI.SendMessage(FormHandle, Globals.msgObdelixCommand, (IntPtr) 11, ActiveHandle);
+							WindowsAPI.SendMessage(FormHandle, Globals.msgAdxCommand, (IntPtr) 11, ActiveHandle);
 						else{
 							Msg.hwnd = ActiveHandle;
 							Msg.Msg = WindowsAPI.WM_KEYDOWN;

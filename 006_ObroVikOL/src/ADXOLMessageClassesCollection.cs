@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 
 namespace ObroVik.OL {
-	#region OBDELIXOlMessageClassesCollection
+	#region ADXOlMessageClassesCollection
 
 	/// <summary>
 	/// The design-time editor edits this as a plain string list; the converter shows "(Classes)" in
@@ -17,15 +17,15 @@ namespace ObroVik.OL {
 	"System.Windows.Forms.Design.StringCollectionEditor, System.Design",
 	"System.Drawing.Design.UITypeEditor, System.Drawing"
 	),
-	TypeConverter(typeof(OBDELIXOlMessageClassesCollectionConverter)),
+	TypeConverter(typeof(ADXOlMessageClassesCollectionConverter)),
 	ComVisible(false)
 	]
-	public sealed class OBDELIXOlMessageClassesCollection : System.Collections.Specialized.StringCollection
+	public sealed class ADXOlMessageClassesCollection : System.Collections.Specialized.StringCollection
 	{
 		private bool disposed = false;
 		private object owner = null;
 
-		public OBDELIXOlMessageClassesCollection (object owner) {
+		public ADXOlMessageClassesCollection (object owner) {
 			this.owner = owner;
 		}
 
@@ -33,7 +33,7 @@ namespace ObroVik.OL {
 		/// The finalizer only drops the owner reference; Dispose suppresses it so it runs at most
 		/// once.
 		/// </summary>
-		~OBDELIXOlMessageClassesCollection () {
+		~ADXOlMessageClassesCollection () {
 			Dispose();
 		}
 
@@ -72,7 +72,7 @@ namespace ObroVik.OL {
             int i = -1;
             if (folderName == null) return i;
             for (int j=0;j<this.Count;j++)
-                if (Globals.CompareOBDELIXStrings(this[j].ToUpper(), folderName.ToUpper()))
+                if (Globals.CompareADXStrings(this[j].ToUpper(), folderName.ToUpper()))
                 {
                     i = j;
                     break;
@@ -83,10 +83,10 @@ namespace ObroVik.OL {
 
 	#endregion
 
-	#region OBDELIXOlMessageClassesCollectionConverter
-	internal class OBDELIXOlMessageClassesCollectionConverter : CollectionConverter	{
+	#region ADXOlMessageClassesCollectionConverter
+	internal class ADXOlMessageClassesCollectionConverter : CollectionConverter	{
 
-		public OBDELIXOlMessageClassesCollectionConverter() :base()	{
+		public ADXOlMessageClassesCollectionConverter() :base()	{
 		}
 
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)

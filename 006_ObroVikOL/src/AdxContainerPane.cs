@@ -232,7 +232,7 @@ namespace ObroVik.OL {
     /// Holds 256 colour steps indexed 0..255; both the fill and the table builder index it up to
     /// 255.
     /// </summary>
-    private Color[] fColorTable;
+    private Color[] fColorTable = new Color[256];
 
     private AdxGradientStyle fGradientStyle;
     private AdxGradientDirection fDirection;
@@ -250,6 +250,7 @@ namespace ObroVik.OL {
 
     internal AdxGradientStyle DrawStyle {
       get { return this.fGradientStyle; }
+      set { this.fGradientStyle = value; CalculateColorTable(); }
     }
 
     internal AdxGradientDirection Direction {
@@ -258,10 +259,12 @@ namespace ObroVik.OL {
 
     public Color BeginColor {
       get { return fBeginColor; }
+      set { fBeginColor = value; CalculateColorTable(); }
     }
 
     public Color EndColor {
       get { return fEndColor; }
+      set { fEndColor = value; CalculateColorTable(); }
     }
 
     /// <summary>

@@ -24,7 +24,8 @@ namespace ObroVik.OL
 	internal enum AdxGradientDirection
 	{
 		gdNormal,
-		gdInverse
+		gdInverse,
+		gdForward = gdNormal
 	}
 
 	/// <summary>

@@ -49,12 +49,12 @@ namespace ObroVik.OL
 		internal IntPtr fParent = IntPtr.Zero;
 		internal WindowsAPI.WINDOWPOS MainPos = new WindowsAPI.WINDOWPOS();
 		internal WindowsAPI.WINDOWPOS ScreenPos = new WindowsAPI.WINDOWPOS();
-		internal OBDELIXForm owner = null;
+		internal ADXForm owner = null;
 		internal IntPtr NewWindowProcPointer = IntPtr.Zero;
 		public bool GettingAddress = false;
 		public bool WindowUnicode = true;
 
-		public AppWindow(OBDELIXForm owner)
+		public AppWindow(ADXForm owner)
 		{
 			this.owner = owner;
 			this.NewWindowProc = new WindowsAPI.WindowsProc(WndProc);
@@ -149,7 +149,7 @@ namespace ObroVik.OL
 					}
 					break;
 				case (int)WindowsAPI.WindowsMessages.WM_WINDOWPOSCHANGING:
-					_mainPos = ObdelixMarshal.PtrToWINDOWPOS(lParam);
+					_mainPos = AdxMarshal.PtrToWINDOWPOS(lParam);
 					// True whenever the proposed cx + cy is positive.
 					isIncorrectSize = ((_mainPos.cx + _mainPos.cy) > 0);
 					isPosChange = (((_mainPos.flags & (int)WindowsAPI.SWPFlags.SWP_NOSIZE) <= 0) || ((_mainPos.flags & (int)WindowsAPI.SWPFlags.SWP_NOMOVE) <= 0));
@@ -170,7 +170,7 @@ namespace ObroVik.OL
 							owner.RecalcScreenPosition();
 							// Overwrites the host's WINDOWPOS in lParam with ScreenPos, so the
 							// host is placed at that rectangle instead of the one requested.
-							ObdelixMarshal.SaveToExistsPtr(this.ScreenPos, lParam);
+							AdxMarshal.SaveToExistsPtr(this.ScreenPos, lParam);
 							_screenPos = owner.ScreenPos;
 							WindowsAPI.SetWindowPosAndRestoreStyle(owner.Handle, IntPtr.Zero, _screenPos.x, _screenPos.y, _screenPos.cx, _screenPos.cy, (int)(WindowsAPI.SWPFlags.SWP_NOZORDER | WindowsAPI.SWPFlags.SWP_NOACTIVATE));
 							owner.Invalidate(true);
@@ -197,7 +197,7 @@ namespace ObroVik.OL
 								else
 									owner.ContainerForm.Pane.Hide();
 							}
-							iPtr = ObdelixMarshal.NewPtr(this.ScreenPos);
+							iPtr = AdxMarshal.NewPtr(this.ScreenPos);
 							try
 							{
 								// Passes the final rectangle down the chain as msgWMISetPos. The
@@ -230,13 +230,13 @@ namespace ObroVik.OL
 						return 'e';
 					else if (uMsg == Globals.msgAddForm)
 					{
-						ObdelixFormParam _inputObdelixFormParam = ObdelixMarshal.PtrToObdelixFormParam(lParam);
-						if ((owner.ItemType == _inputObdelixFormParam.ItemType) && (owner.ObdelixLayout == _inputObdelixFormParam.Layout))
+						AdxFormParam _inputObdelixFormParam = AdxMarshal.PtrToAdxFormParam(lParam);
+						if ((owner.ItemType == _inputObdelixFormParam.ItemType) && (owner.AdxLayout == _inputObdelixFormParam.Layout))
 						{
 							// The container is created on the first matching request, and the
 							// owner's own form is added before any other.
 							if (owner.fContainerForm == null)
-								owner.fContainerForm = new ObdelixContainer(owner);
+								owner.fContainerForm = new AdxContainer(owner);
 							owner.InitFormParamStructure();
 							if (owner.fContainerForm.ListForm.Count <= 0)
 								owner.fContainerForm.AddForm(owner.FormParam);
@@ -256,32 +256,32 @@ namespace ObroVik.OL
 					}
                     if (uMsg == Globals.msgSetActivate)
                     {
-                        ObdelixFormParam _setActivate = ObdelixMarshal.PtrToObdelixFormParam(lParam);
-                        if ((owner.ItemType == _setActivate.ItemType) && (owner.ObdelixLayout == _setActivate.Layout) && (owner.fContainerForm != null))
+                        AdxFormParam _setActivate = AdxMarshal.PtrToAdxFormParam(lParam);
+                        if ((owner.ItemType == _setActivate.ItemType) && (owner.AdxLayout == _setActivate.Layout) && (owner.fContainerForm != null))
                         {
                             int index = owner.fContainerForm.GetIndex(_setActivate);
                             // When no matching form is found, the message falls through to the
                             // later checks and then to OldWindowProc.
                             if (index >= 0)
                             {
-                                owner.ObdelixExtract(index);
+                                owner.AdxExtract(index);
                                 return 'M';
                             }
                         }
                     }
                     if (uMsg == Globals.msgSetContainer)
                     {
-                        ObdelixFormParam _inputObdelixFormParams = new ObdelixFormParam();
+                        AdxFormParam _inputObdelixFormParams = new AdxFormParam();
                         _inputObdelixFormParams.MainPos = new WindowsAPI.WINDOWPOS();
-                        _inputObdelixFormParams = ObdelixMarshal.PtrToObdelixFormParam(lParam);
-                        if ((owner.ItemType == _inputObdelixFormParams.ItemType) && (owner.ObdelixLayout == _inputObdelixFormParams.Layout))
+                        _inputObdelixFormParams = AdxMarshal.PtrToAdxFormParam(lParam);
+                        if ((owner.ItemType == _inputObdelixFormParams.ItemType) && (owner.AdxLayout == _inputObdelixFormParams.Layout))
                         {
                             // Fewer than two forms creates no container; the owner is still marked
                             // as injected.
                             if (_inputObdelixFormParams.Count >= 2)
                             {
                                 if (owner.fContainerForm == null)
-                                    owner.fContainerForm = new ObdelixContainer(owner);
+                                    owner.fContainerForm = new AdxContainer(owner);
                                 owner.ContainerForm.MoveList(_inputObdelixFormParams.List, _inputObdelixFormParams.Count);
                                 owner.fContainerForm.Pane.Show();
                             }
@@ -292,25 +292,25 @@ namespace ObroVik.OL
                             // width for side layouts and to height for top and bottom.
                             if (wParam != IntPtr.Zero)
                             {
-                                ObdelixRegionParam _obdelixRegionParam = (ObdelixRegionParam)Marshal.PtrToStructure(wParam, typeof(ObdelixRegionParam));
-                                switch (owner.ObdelixLayout)
+                                AdxRegionParam _obdelixRegionParam = (AdxRegionParam)Marshal.PtrToStructure(wParam, typeof(AdxRegionParam));
+                                switch (owner.AdxLayout)
                                 {
-                                    case OBDELIXWindowLayout.Left:
-                                    case OBDELIXWindowLayout.Right:
+                                    case ADXWindowLayout.Left:
+                                    case ADXWindowLayout.Right:
                                         owner.UserWidth = _obdelixRegionParam.Size;
                                         break;
-                                    case OBDELIXWindowLayout.Top:
-                                    case OBDELIXWindowLayout.Bottom:
+                                    case ADXWindowLayout.Top:
+                                    case ADXWindowLayout.Bottom:
                                         owner.UserHeight = _obdelixRegionParam.Size;
                                         break;
-                                    case OBDELIXWindowLayout.Invaild:
+                                    case ADXWindowLayout.Invaild:
                                         break;
                                 }
                                 owner.FormRegion.Size = _obdelixRegionParam.Size;
                                 owner.FormRegion.State = _obdelixRegionParam.State;
                             }
                             owner.ShowOnTop();
-                            if (WindowsAPI.IsWindowVisible(owner.ObdelixHandle))
+                            if (WindowsAPI.IsWindowVisible(owner.AdxHandle))
                                 owner.Focus();
                             return m;
                         }
@@ -318,8 +318,8 @@ namespace ObroVik.OL
                     }
                     if (uMsg == Globals.msgDeleteForm)
 					{
-						ObdelixFormParam _deleteObdelixFormParam = ObdelixMarshal.PtrToObdelixFormParam(lParam);
-						if ((owner.ItemType == _deleteObdelixFormParam.ItemType) && (owner.ObdelixLayout == _deleteObdelixFormParam.Layout) && (owner.fContainerForm != null))
+						AdxFormParam _deleteObdelixFormParam = AdxMarshal.PtrToAdxFormParam(lParam);
+						if ((owner.ItemType == _deleteObdelixFormParam.ItemType) && (owner.AdxLayout == _deleteObdelixFormParam.Layout) && (owner.fContainerForm != null))
 						{
 							if (owner.ContainerForm.ListForm.Count > 0)
 							{
@@ -339,28 +339,28 @@ namespace ObroVik.OL
 						// others pass the request down.
 						if (aWndProc == this.NewWindowProcPointer) 
 						{
-							ObdelixMarshal.SaveToExistsPtr(this.MainPos, lParam);
+							AdxMarshal.SaveToExistsPtr(this.MainPos, lParam);
 							WindowsAPI.WINDOWPOS _appWindowPOS = new WindowsAPI.WINDOWPOS();
-							_appWindowPOS = ObdelixMarshal.PtrToWINDOWPOS(lParam);
+							_appWindowPOS = AdxMarshal.PtrToWINDOWPOS(lParam);
 							return 'M';
 						}
 					}
 					if (uMsg == Globals.msgGetRegionSize)
 					{
 						// lParam carries the layout to match. wParam must point to a
-						// ObdelixRegionParam buffer to fill.
-						if ((this.owner.ObdelixLayout == (OBDELIXWindowLayout)lParam.ToInt32()) && (wParam != IntPtr.Zero))
+						// AdxRegionParam buffer to fill.
+						if ((this.owner.AdxLayout == (ADXWindowLayout)lParam.ToInt32()) && (wParam != IntPtr.Zero))
 						{
-							ObdelixRegionParam region = new ObdelixRegionParam();
+							AdxRegionParam region = new AdxRegionParam();
 							region.State = owner.FormRegion.State;
-							switch(this.owner.ObdelixLayout)
+							switch(this.owner.AdxLayout)
 							{
-								case OBDELIXWindowLayout.Left:
-								case OBDELIXWindowLayout.Right:
+								case ADXWindowLayout.Left:
+								case ADXWindowLayout.Right:
 									region.Size = this.owner.UserWidth;
 									break;
-								case OBDELIXWindowLayout.Top:
-								case OBDELIXWindowLayout.Bottom:
+								case ADXWindowLayout.Top:
+								case ADXWindowLayout.Bottom:
 									region.Size = this.owner.UserHeight;
 									break;
 							}
@@ -382,13 +382,13 @@ namespace ObroVik.OL
 					}
 					if (uMsg == Globals.msgSetMainPos)
 					{
-						WindowsAPI.WINDOWPOS _newMainPos = ObdelixMarshal.PtrToWINDOWPOS(lParam);
+						WindowsAPI.WINDOWPOS _newMainPos = AdxMarshal.PtrToWINDOWPOS(lParam);
 						this.MainPos = _newMainPos;						
 						return 'M';
 					}
 					if (uMsg == Globals.msgSetFormSize)
 					{
-						WindowsAPI.WINDOWPOS _formSize = ObdelixMarshal.PtrToWINDOWPOS(lParam);					
+						WindowsAPI.WINDOWPOS _formSize = AdxMarshal.PtrToWINDOWPOS(lParam);					
 						this.owner.UserWidth = _formSize.cx;
 						this.owner.UserHeight = _formSize.cy;
 						return 'M';
@@ -397,8 +397,8 @@ namespace ObroVik.OL
 					{
 						if (owner != null)
 						{
-							ObdelixFormParam _inputObdelixFormParams = ObdelixMarshal.PtrToObdelixFormParam(lParam);
-							if ((owner.ItemType == _inputObdelixFormParams.ItemType) && (owner.ObdelixLayout == _inputObdelixFormParams.Layout))
+							AdxFormParam _inputObdelixFormParams = AdxMarshal.PtrToAdxFormParam(lParam);
+							if ((owner.ItemType == _inputObdelixFormParams.ItemType) && (owner.AdxLayout == _inputObdelixFormParams.Layout))
 							{
 								m = 'c';
 								// Returns '7' when the container holds forms and 'c' otherwise.
@@ -437,7 +437,7 @@ namespace ObroVik.OL
 			}
 			return WindowsAPI.CallWindowProc(this.OldWindowProc, hwnd, uMsg, wParam, lParam).ToInt32();
 		}
-		public void ObdelixRefresh()
+		public void AdxRefresh()
 		{
 			try
 			{
@@ -446,7 +446,7 @@ namespace ObroVik.OL
 					if (WindowsAPI.IsWindowVisible(owner.fHostHandle) || owner.fItemType == 12)
 					{
 						WindowsAPI.WINDOWPOS _appWindowPOS = new WindowsAPI.WINDOWPOS();
-						IntPtr _ptrAppWindowPOS = ObdelixMarshal.NewPtr(_appWindowPOS);
+						IntPtr _ptrAppWindowPOS = AdxMarshal.NewPtr(_appWindowPOS);
 						try
 						{
 							Marshal.StructureToPtr(_appWindowPOS, _ptrAppWindowPOS, false);
@@ -456,7 +456,7 @@ namespace ObroVik.OL
 								_ptrAppWindowPOS).ToInt32();
 							if (MsgResult == 'M')
 							{
-								_appWindowPOS = ObdelixMarshal.PtrToWINDOWPOS(_ptrAppWindowPOS);
+								_appWindowPOS = AdxMarshal.PtrToWINDOWPOS(_ptrAppWindowPOS);
 								WindowsAPI.SetWindowPosAndRestoreStyle(this.Handle, IntPtr.Zero, _appWindowPOS.x, 
 									_appWindowPOS.y, _appWindowPOS.cx, 
 									_appWindowPOS.cy, 
@@ -470,11 +470,11 @@ namespace ObroVik.OL
 								WindowsAPI.SetWindowPosAndRestoreStyle(this.Handle, IntPtr.Zero, this.MainPos.x, this.MainPos.y, this.MainPos.cx, this.MainPos.cy, (int)(WindowsAPI.SWPFlags.SWP_NOZORDER|WindowsAPI.SWPFlags.SWP_NOACTIVATE));
 								if ((this.owner.fEmulateWindow).ToInt32() > 0)
 								{
-									IntPtr _ptrMainPos = ObdelixMarshal.NewPtr(this.MainPos);
+									IntPtr _ptrMainPos = AdxMarshal.NewPtr(this.MainPos);
 									try
 									{
 										WindowsAPI.SendMessage(this.Handle, Globals.msgWMISetPos, IntPtr.Zero, _ptrMainPos);
-										this.MainPos = ObdelixMarshal.PtrToWINDOWPOS(_ptrMainPos);
+										this.MainPos = AdxMarshal.PtrToWINDOWPOS(_ptrMainPos);
 									}
 									finally
 									{

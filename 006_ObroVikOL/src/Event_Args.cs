@@ -104,7 +104,7 @@ namespace ObroVik.OL
 		/// <summary>
 		/// The destination item is a forms collection item, stored only as an object reference.
 		/// </summary>
-		internal FolderSwitchEventArgs(object explorerObj, OBDELIXOlFormsCollectionItem dstItem, object dstFolder){
+		internal FolderSwitchEventArgs(object explorerObj, ADXOlFormsCollectionItem dstItem, object dstFolder){
 			this.explorerObj = explorerObj;
 			this.dstItem = dstItem;
 			this.dstFolder = dstFolder;
@@ -164,9 +164,9 @@ namespace ObroVik.OL
 		/// created.
 		/// </summary>
 		private bool cancel = false;
-		private OBDELIXOlFormsCollectionItem item = null;
+		private ADXOlFormsCollectionItem item = null;
 
-		internal BeforeFormInstanceCreateEventArgs(OBDELIXOlFormsCollectionItem item) {
+		internal BeforeFormInstanceCreateEventArgs(ADXOlFormsCollectionItem item) {
 			this.item= item;
 		}
 
@@ -185,7 +185,7 @@ namespace ObroVik.OL
 		/// <summary>
 		///   Returns the type of element instance form that will be created.
 		///</summary>
-		public OBDELIXOlFormsCollectionItem Item {
+		public ADXOlFormsCollectionItem Item {
 			get {
 				return this.item;
 			}
@@ -288,9 +288,9 @@ namespace ObroVik.OL
 	/// </summary>
 	public class ReadingPaneShowEventArgs:System.EventArgs,System.IDisposable{
 
-		private OBDELIXOlReadingPaneLayout _readingPaneLayout;
+		private ADXOlReadingPaneLayout _readingPaneLayout;
 
-		public OBDELIXOlReadingPaneLayout ReadingPaneLayout
+		public ADXOlReadingPaneLayout ReadingPaneLayout
 		{
 			get{
 				return _readingPaneLayout;
@@ -300,7 +300,7 @@ namespace ObroVik.OL
 		/// <summary>
 		/// The layout is stored as given and is not checked against the enum's defined values.
 		/// </summary>
-		internal ReadingPaneShowEventArgs(OBDELIXOlReadingPaneLayout readingPaneLayout){
+		internal ReadingPaneShowEventArgs(ADXOlReadingPaneLayout readingPaneLayout){
 			this._readingPaneLayout = readingPaneLayout;
 		}
 		#region IDisposable member
@@ -318,9 +318,9 @@ namespace ObroVik.OL
 	/// </summary>
 	public class ReadingPaneMoveEventArgs:System.EventArgs,System.IDisposable{
 
-		private OBDELIXOlReadingPaneLayout _readingPaneLayout;
+		private ADXOlReadingPaneLayout _readingPaneLayout;
 
-		public OBDELIXOlReadingPaneLayout ReadingPaneLayout
+		public ADXOlReadingPaneLayout ReadingPaneLayout
 		{
 			get{
 				return _readingPaneLayout;
@@ -330,7 +330,7 @@ namespace ObroVik.OL
 		/// <summary>
 		/// The layout is stored as given and is not checked against the enum's defined values.
 		/// </summary>
-		internal ReadingPaneMoveEventArgs(OBDELIXOlReadingPaneLayout readingPaneLayout){
+		internal ReadingPaneMoveEventArgs(ADXOlReadingPaneLayout readingPaneLayout){
 			this._readingPaneLayout = readingPaneLayout;
 		}
 		#region IDisposable member

@@ -12,7 +12,7 @@ namespace ObroVik.OL
         private MoveReadingPaneWindowMessage _moveReadingPaneWindowMessage = null;
         private IntPtr _hostHandle = IntPtr.Zero; 
         private IntPtr _readingPaneWindowHandle = IntPtr.Zero;
-        private OBDELIXOlReadingPaneLayout readingPaneLayout = OBDELIXOlReadingPaneLayout.Off;
+        private ADXOlReadingPaneLayout readingPaneLayout = ADXOlReadingPaneLayout.Off;
         private bool ReadingPaneLayoutInitialized = false;
 
         public MoveReadingPaneWindowWatchObject(IntPtr receiverHandle, IntPtr hostHandle, IntPtr readingPaneWindowHandle)
@@ -46,7 +46,7 @@ namespace ObroVik.OL
         /// and 150 give Right, and 120 and 400 give Bottom. With no parent window the result is
         /// Off.
         /// </summary>
-        public static OBDELIXOlReadingPaneLayout CurrentLayout(IntPtr readingPaneWindowHandle) 
+        public static ADXOlReadingPaneLayout CurrentLayout(IntPtr readingPaneWindowHandle) 
         {
             WindowsAPI.RECT readingPaneRect = new WindowsAPI.RECT();
             WindowsAPI.GetWindowRect(readingPaneWindowHandle, out readingPaneRect);
@@ -55,11 +55,11 @@ namespace ObroVik.OL
             WindowsAPI.GetWindowRect(explorerHandle, out explorerRect);
 
 			if (explorerHandle == IntPtr.Zero)
-				return OBDELIXOlReadingPaneLayout.Off;
+				return ADXOlReadingPaneLayout.Off;
 			else if (Math.Abs(readingPaneRect.Top - explorerRect.Top) < 50) 
-				return OBDELIXOlReadingPaneLayout.Right;
+				return ADXOlReadingPaneLayout.Right;
 			else
-				return OBDELIXOlReadingPaneLayout.Bottom;
+				return ADXOlReadingPaneLayout.Bottom;
         }
 
         private bool EmptySize(IntPtr handle) 
@@ -93,9 +93,9 @@ namespace ObroVik.OL
                 SetLayout();
             else
             {
-                OBDELIXOlReadingPaneLayout curLayout = CurrentLayout(_readingPaneWindowHandle);
+                ADXOlReadingPaneLayout curLayout = CurrentLayout(_readingPaneWindowHandle);
                 // A switch to Off is never reported, and the stored layout then stays as it was.
-                if (readingPaneLayout != curLayout && curLayout != OBDELIXOlReadingPaneLayout.Off)
+                if (readingPaneLayout != curLayout && curLayout != ADXOlReadingPaneLayout.Off)
                 {
                     // The new layout goes as the message parameter. SetLayout re-reads it so the
                     // next poll compares against it.

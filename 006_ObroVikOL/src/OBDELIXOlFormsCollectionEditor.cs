@@ -10,12 +10,12 @@ namespace ObroVik.OL
 	/// Collection editor that relabels and trims the standard collection form, and opens a fresh
 	/// editor when a nested collection is edited while its own form is already showing.
 	/// </summary>
-	internal class OBDELIXOlFormsCollectionEditor : CollectionEditor
+	internal class ADXOlFormsCollectionEditor : CollectionEditor
 	{
 		private CollectionForm collectionForm = null;
 		private Type collectionType = null;
 
-        public OBDELIXOlFormsCollectionEditor(Type type) : base(type)
+        public ADXOlFormsCollectionEditor(Type type) : base(type)
 		{
 			this.collectionType = type;
 		}
@@ -26,7 +26,7 @@ namespace ObroVik.OL
             // nested edit gets its own editor for the same collection type.
             if ((this.collectionForm != null) && this.collectionForm.Visible)
             {
-                OBDELIXOlFormsCollectionEditor itemEditor = new OBDELIXOlFormsCollectionEditor(this.collectionType);
+                ADXOlFormsCollectionEditor itemEditor = new ADXOlFormsCollectionEditor(this.collectionType);
 
                 return itemEditor.EditValue(context, provider, value);
             }
@@ -61,9 +61,9 @@ namespace ObroVik.OL
 
 			CollectionForm form = base.CreateCollectionForm();
 			Form frmCollectionForm = form as Form;
-			// The title is always taken from OBDELIXOlFormsCollection, whatever collection type
+			// The title is always taken from ADXOlFormsCollection, whatever collection type
 			// this editor was created for.
-			frmCollectionForm.Text = typeof(ObroVik.OL.OBDELIXOlFormsCollection).Name + " Editor";
+			frmCollectionForm.Text = typeof(ObroVik.OL.ADXOlFormsCollection).Name + " Editor";
 		
 			foreach (Control ctrl in frmCollectionForm.Controls)
 			{

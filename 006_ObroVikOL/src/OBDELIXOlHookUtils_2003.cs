@@ -4,13 +4,13 @@ namespace ObroVik.OL
 {
 	/// <summary>
 	/// Exposes Utils.GetAppWindowHandle through IHandleFinder, casting the int item type to
-	/// ObdelixItemType.
+	/// AdxItemType.
 	/// </summary>
 	internal class OutlookHandleFinder : IHandleFinder
 	{
 		public IntPtr GetAppWindowHandle(int hostVersion, int itemType, IntPtr hostHandle)
 		{
-			return Utils.GetAppWindowHandle(hostVersion, (ObdelixItemType) itemType, hostHandle);
+			return Utils.GetAppWindowHandle(hostVersion, (AdxItemType) itemType, hostHandle);
 		}
 	}
 

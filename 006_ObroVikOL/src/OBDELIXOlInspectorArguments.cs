@@ -5,13 +5,13 @@ using Microsoft.Win32;
 
 namespace ObroVik.OL
 {
-    #region OBDELIXOlInspectorArguments
+    #region ADXOlInspectorArguments
 
     /// <summary>
     /// Holds one inspector window's COM objects and cached item facts; Dispose releases the
     /// inspector, item and parent folder references it holds.
     /// </summary>
-    internal class OBDELIXOlInspectorArguments : IDisposable
+    internal class ADXOlInspectorArguments : IDisposable
 	{
 		private object inspectorObj = null;
 		private IntPtr inspectorWindowHandle = IntPtr.Zero;
@@ -21,14 +21,29 @@ namespace ObroVik.OL
         private object itemObj = null;
 		private int itemClass = 0;
 		private string messageClass = string.Empty;
-		private OBDELIXOlInspectorItemTypes inspectorItemTypes = OBDELIXOlInspectorItemTypes.olUnknown;
+		private ADXOlInspectorItemTypes inspectorItemTypes = ADXOlInspectorItemTypes.olUnknown;
 		private bool isWordMail = false;
 		
 		/// <summary>
-		/// The constructor body is empty, so every field keeps its initializer: null objects, zero
-		/// handle, empty strings, olUnknown and false.
+		/// Reads the inspector's current item, its class, message class and item types, and the
+		/// item's parent folder. The inspector reference is taken anew, since Dispose releases it.
 		/// </summary>
-		public OBDELIXOlInspectorArguments(OBDELIXOlFormsManager FormsManager, object InspectorObj, IntPtr InspectorWindowHandle, OBDELIXOlCodeContext CodeContext){
+		public ADXOlInspectorArguments(ADXOlFormsManager FormsManager, object InspectorObj, IntPtr InspectorWindowHandle, ADXOlCodeContext CodeContext){
+			inspectorObj = OutlookUtils.NewRefObj(InspectorObj);
+			inspectorWindowHandle = InspectorWindowHandle;
+			isWordMail = OutlookUtils.IsWordMailInspector(InspectorObj);
+			itemObj = OutlookUtils.GetInspectorCurrentItem(InspectorObj);
+			if(itemObj != null){
+				itemClass = Convert.ToInt32(itemObj.GetType().InvokeMember("Class",
+					System.Reflection.BindingFlags.GetProperty, null, itemObj, null));
+				messageClass = OutlookUtils.GetItemMessageClass(itemObj);
+				inspectorItemTypes = Globals.ConvertItemClassToOlInspectorItemTypes(itemClass);
+				parentFolderObj = OutlookUtils.GetParentFolder(itemObj);
+			}
+			if(parentFolderObj != null){
+				parentFolderEntryID = OutlookUtils.GetEntryID(parentFolderObj);
+				parentFullFolderName = OutlookUtils.GetFullFolderName(parentFolderObj);
+			}
 		}
 
 		#region IDisposable member
@@ -105,7 +120,7 @@ namespace ObroVik.OL
 			}
 		}
 
-		public OBDELIXOlInspectorItemTypes InspectorItemTypes {
+		public ADXOlInspectorItemTypes InspectorItemTypes {
 			get {
 				return inspectorItemTypes;
 			}

@@ -12,12 +12,12 @@ namespace ObroVik.OL
 	/// Drop-down editor that shows each inspector item-type flag as a check box and rebuilds the
 	/// flag value from the boxes that are checked when the drop-down closes.
 	/// </summary>
-	internal class OBDELIXOlInspectorItemTypesEditor : System.Drawing.Design.UITypeEditor
+	internal class ADXOlInspectorItemTypesEditor : System.Drawing.Design.UITypeEditor
 	{
 		private IWindowsFormsEditorService edSvc = null;
 		private CheckedListBox listBox = null;
 
-		public OBDELIXOlInspectorItemTypesEditor() : base()
+		public ADXOlInspectorItemTypesEditor() : base()
 		{
 			// One list box is built per editor instance and reused for every edit, so each edit
 			// must reset every check state from the incoming value rather than rely on what was
@@ -64,27 +64,27 @@ namespace ObroVik.OL
                     edSvc = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 					if (edSvc != null)
 					{
-						OBDELIXOlInspectorItemTypes currentItem = (OBDELIXOlInspectorItemTypes)value;
+						ADXOlInspectorItemTypes currentItem = (ADXOlInspectorItemTypes)value;
 
 						// Each box is checked only when every bit of its flag is set in the value;
 						// a flag sharing bits with another would check on a partial match.
-						this.listBox.SetItemCheckState(0, ((currentItem & OBDELIXOlInspectorItemTypes.olRecipient) == OBDELIXOlInspectorItemTypes.olRecipient) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(1, ((currentItem & OBDELIXOlInspectorItemTypes.olAppointment) == OBDELIXOlInspectorItemTypes.olAppointment) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(2, ((currentItem & OBDELIXOlInspectorItemTypes.olMeetingRequest) == OBDELIXOlInspectorItemTypes.olMeetingRequest) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(3, ((currentItem & OBDELIXOlInspectorItemTypes.olMeetingCancellation) == OBDELIXOlInspectorItemTypes.olMeetingCancellation) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(4, ((currentItem & OBDELIXOlInspectorItemTypes.olMeetingResponseNegative) == OBDELIXOlInspectorItemTypes.olMeetingResponseNegative) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(5, ((currentItem & OBDELIXOlInspectorItemTypes.olMeetingResponsePositive) == OBDELIXOlInspectorItemTypes.olMeetingResponsePositive) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(6, ((currentItem & OBDELIXOlInspectorItemTypes.olMeetingResponseTentative) == OBDELIXOlInspectorItemTypes.olMeetingResponseTentative) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(7, ((currentItem & OBDELIXOlInspectorItemTypes.olContact) == OBDELIXOlInspectorItemTypes.olContact) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(8, ((currentItem & OBDELIXOlInspectorItemTypes.olJournal) == OBDELIXOlInspectorItemTypes.olJournal) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(9, ((currentItem & OBDELIXOlInspectorItemTypes.olMail) == OBDELIXOlInspectorItemTypes.olMail) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(10, ((currentItem & OBDELIXOlInspectorItemTypes.olPost) == OBDELIXOlInspectorItemTypes.olPost) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(11, ((currentItem & OBDELIXOlInspectorItemTypes.olTask) == OBDELIXOlInspectorItemTypes.olTask) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(12, ((currentItem & OBDELIXOlInspectorItemTypes.olTaskRequest) == OBDELIXOlInspectorItemTypes.olTaskRequest) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(13, ((currentItem & OBDELIXOlInspectorItemTypes.olTaskRequestUpdate) == OBDELIXOlInspectorItemTypes.olTaskRequestUpdate) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(14, ((currentItem & OBDELIXOlInspectorItemTypes.olTaskRequestAccept) == OBDELIXOlInspectorItemTypes.olTaskRequestAccept) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(15, ((currentItem & OBDELIXOlInspectorItemTypes.olTaskRequestDecline) == OBDELIXOlInspectorItemTypes.olTaskRequestDecline) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-						this.listBox.SetItemCheckState(16, ((currentItem & OBDELIXOlInspectorItemTypes.olDistributionList) == OBDELIXOlInspectorItemTypes.olDistributionList) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(0, ((currentItem & ADXOlInspectorItemTypes.olRecipient) == ADXOlInspectorItemTypes.olRecipient) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(1, ((currentItem & ADXOlInspectorItemTypes.olAppointment) == ADXOlInspectorItemTypes.olAppointment) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(2, ((currentItem & ADXOlInspectorItemTypes.olMeetingRequest) == ADXOlInspectorItemTypes.olMeetingRequest) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(3, ((currentItem & ADXOlInspectorItemTypes.olMeetingCancellation) == ADXOlInspectorItemTypes.olMeetingCancellation) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(4, ((currentItem & ADXOlInspectorItemTypes.olMeetingResponseNegative) == ADXOlInspectorItemTypes.olMeetingResponseNegative) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(5, ((currentItem & ADXOlInspectorItemTypes.olMeetingResponsePositive) == ADXOlInspectorItemTypes.olMeetingResponsePositive) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(6, ((currentItem & ADXOlInspectorItemTypes.olMeetingResponseTentative) == ADXOlInspectorItemTypes.olMeetingResponseTentative) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(7, ((currentItem & ADXOlInspectorItemTypes.olContact) == ADXOlInspectorItemTypes.olContact) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(8, ((currentItem & ADXOlInspectorItemTypes.olJournal) == ADXOlInspectorItemTypes.olJournal) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(9, ((currentItem & ADXOlInspectorItemTypes.olMail) == ADXOlInspectorItemTypes.olMail) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(10, ((currentItem & ADXOlInspectorItemTypes.olPost) == ADXOlInspectorItemTypes.olPost) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(11, ((currentItem & ADXOlInspectorItemTypes.olTask) == ADXOlInspectorItemTypes.olTask) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(12, ((currentItem & ADXOlInspectorItemTypes.olTaskRequest) == ADXOlInspectorItemTypes.olTaskRequest) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(13, ((currentItem & ADXOlInspectorItemTypes.olTaskRequestUpdate) == ADXOlInspectorItemTypes.olTaskRequestUpdate) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(14, ((currentItem & ADXOlInspectorItemTypes.olTaskRequestAccept) == ADXOlInspectorItemTypes.olTaskRequestAccept) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(15, ((currentItem & ADXOlInspectorItemTypes.olTaskRequestDecline) == ADXOlInspectorItemTypes.olTaskRequestDecline) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+						this.listBox.SetItemCheckState(16, ((currentItem & ADXOlInspectorItemTypes.olDistributionList) == ADXOlInspectorItemTypes.olDistributionList) ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
 
 						// Blocks until the user dismisses the drop-down; the check states are read
 						// only after it returns.
@@ -92,58 +92,58 @@ namespace ObroVik.OL
 
 						// The result is rebuilt from scratch starting at olUnknown, so any bits in
 						// the old value that have no box here are dropped on every edit.
-						currentItem = OBDELIXOlInspectorItemTypes.olUnknown;
+						currentItem = ADXOlInspectorItemTypes.olUnknown;
 
 						if (this.listBox.GetItemCheckState(0) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olRecipient;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olRecipient;
 
 						if (this.listBox.GetItemCheckState(1) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olAppointment;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olAppointment;
 
 						if (this.listBox.GetItemCheckState(2) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olMeetingRequest;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olMeetingRequest;
 
 						if (this.listBox.GetItemCheckState(3) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olMeetingCancellation;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olMeetingCancellation;
 
 						if (this.listBox.GetItemCheckState(4) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olMeetingResponseNegative;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olMeetingResponseNegative;
 
 						if (this.listBox.GetItemCheckState(5) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olMeetingResponsePositive;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olMeetingResponsePositive;
 
 						if (this.listBox.GetItemCheckState(6) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olMeetingResponseTentative;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olMeetingResponseTentative;
 
 						if (this.listBox.GetItemCheckState(7) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olContact;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olContact;
 
 						if (this.listBox.GetItemCheckState(8) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olJournal;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olJournal;
 
 						if (this.listBox.GetItemCheckState(9) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olMail;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olMail;
 
 						if (this.listBox.GetItemCheckState(10) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olPost;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olPost;
 
 						if (this.listBox.GetItemCheckState(11) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olTask;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olTask;
 
 						if (this.listBox.GetItemCheckState(12) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olTaskRequest;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olTaskRequest;
 
 						if (this.listBox.GetItemCheckState(13) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olTaskRequestUpdate;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olTaskRequestUpdate;
 
 						if (this.listBox.GetItemCheckState(14) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olTaskRequestAccept;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olTaskRequestAccept;
 
 						if (this.listBox.GetItemCheckState(15) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olTaskRequestDecline;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olTaskRequestDecline;
 
 						if (this.listBox.GetItemCheckState(16) == System.Windows.Forms.CheckState.Checked)
-							currentItem = currentItem | OBDELIXOlInspectorItemTypes.olDistributionList;
+							currentItem = currentItem | ADXOlInspectorItemTypes.olDistributionList;
 
 						// Example: checking only Appointment and Mail gives olUnknown |
 						// olAppointment | olMail.

@@ -4,12 +4,12 @@ using System.Text;
 
 
 namespace ObroVik.OL {
-	#region OBDELIXOlReceiverWindow
+	#region ADXOlReceiverWindow
 	/// <summary>
 	/// Hidden message-only receiver: a child of the desktop that dispatches registered custom
 	/// messages and the engine's global messages to their handlers.
 	/// </summary>
-	internal class OBDELIXOlReceiverWindow : System.Windows.Forms.NativeWindow, IDisposable
+	internal class ADXOlReceiverWindow : System.Windows.Forms.NativeWindow, IDisposable
 	{
 		/// <summary>
 		/// Returned as the message result when a message arrives while another is still being
@@ -17,7 +17,7 @@ namespace ObroVik.OL {
 		/// </summary>
 		private const int NoRealized = 10;
 
-		private OBDELIXOlFormsManager formsManager = null;
+		private ADXOlFormsManager formsManager = null;
 		private ArrayList customMessages = null;
 
 		
@@ -33,8 +33,8 @@ namespace ObroVik.OL {
 		private Window_EventHandler OnAsyncWordEditorHide = null;
 
 
-		public OBDELIXOlReceiverWindow(
-			OBDELIXOlFormsManager formsManager, 
+		public ADXOlReceiverWindow(
+			ADXOlFormsManager formsManager, 
 			string caption,
 			Window_EventHandler	OnShowSearchWindow, 
 			Window_EventHandler OnHideSearchWindow, 
@@ -184,8 +184,8 @@ namespace ObroVik.OL {
 							Execute = true;
 							IntPtr handle = m.WParam;
 							// LParam carries the item type as an integer, cast through
-							// ObdelixItemType and back for the handler.
-							ObdelixItemType iItemType = (ObdelixItemType)(int)m.LParam;
+							// AdxItemType and back for the handler.
+							AdxItemType iItemType = (AdxItemType)(int)m.LParam;
 							if(OnAsyncWordEditorHide != null)
 								OnAsyncWordEditorHide(handle, (int)iItemType);
 						}finally {
@@ -196,7 +196,7 @@ namespace ObroVik.OL {
 						try {
 							Execute = true;
 							IntPtr handle = m.WParam;
-							ObdelixItemType iItemType = (ObdelixItemType)(int)m.LParam;
+							AdxItemType iItemType = (AdxItemType)(int)m.LParam;
 							if(OnShowSearchWindow != null)
 								OnShowSearchWindow(handle, (int)iItemType);
 						}finally {
@@ -207,7 +207,7 @@ namespace ObroVik.OL {
 						try {
 							Execute = true;
 							IntPtr handle = m.WParam;
-							ObdelixItemType iItemType = (ObdelixItemType)(int)m.LParam;
+							AdxItemType iItemType = (AdxItemType)(int)m.LParam;
 							if(OnHideSearchWindow != null)
 								OnHideSearchWindow(handle, (int)iItemType);
 
@@ -219,7 +219,7 @@ namespace ObroVik.OL {
 						try {
 							Execute = true;
 							IntPtr handle = m.WParam;
-							ObdelixItemType iItemType = (ObdelixItemType)(int)m.LParam;
+							AdxItemType iItemType = (AdxItemType)(int)m.LParam;
 							if(OnHideWindow != null)
 								OnHideWindow(handle, (int)iItemType);
 
@@ -561,8 +561,8 @@ namespace ObroVik.OL {
 				WindowsAPI.GetWindowRect(windowHandle, out r);
 				result = ((r.Right - r.Left + r.Bottom - r.Top)<= 0);
 				if(hostVersion == 12) {
-					if( ((ObdelixItemType)itemType == ObdelixItemType.OlNavigationPane) ||
-						((ObdelixItemType)itemType == ObdelixItemType.OlTodoBar)) {
+					if( ((AdxItemType)itemType == AdxItemType.OlNavigationPane) ||
+						((AdxItemType)itemType == AdxItemType.OlTodoBar)) {
 						bool isEmpty = ((r.Right - r.Left) <= 50);
 						result =  result? true: isEmpty;
 					}
@@ -876,7 +876,7 @@ namespace ObroVik.OL {
 
 		protected override string GetMessageName()
 		{
-			return Globals.WM_OBDELIX_READING_PANE_HIDE_FROM_SBCLS;
+			return Globals.WM_ADX_READING_PANE_HIDE_FROM_SBCLS;
 		}
 
 		/// <summary>
@@ -929,7 +929,7 @@ namespace ObroVik.OL {
 			//  handle Хоста
 			IntPtr hostHandle = wParam;
 			//  readingpanepos
-			OBDELIXOlReadingPaneLayout rpLayout = (OBDELIXOlReadingPaneLayout)(int) lParam;
+			ADXOlReadingPaneLayout rpLayout = (ADXOlReadingPaneLayout)(int) lParam;
 			if(_handler != null) {
 				_handler(hostHandle, 10, rpLayout);
 			} else throw new Exception("MoveReadingPaneWindowMessage: handler does not set");

@@ -9,18 +9,18 @@ using System.Drawing.Design;
 
 namespace ObroVik.OL
 { 
-    #region OBDELIXProgIdEditor
+    #region ADXProgIdEditor
     /// <summary>
     /// Drop-down editor that lists candidate form class names, filled by the component's
-    /// OBDELIXOlFormsItemDesigner, and returns the picked name.
+    /// ADXOlFormsItemDesigner, and returns the picked name.
     /// </summary>
-    internal class OBDELIXProgIdEditor : System.Drawing.Design.UITypeEditor
+    internal class ADXProgIdEditor : System.Drawing.Design.UITypeEditor
     {
         private IWindowsFormsEditorService edSvc = null;
         private ListBox listBox = null;
         private string newValue = string.Empty;
         
-        public OBDELIXProgIdEditor() : base()
+        public ADXProgIdEditor() : base()
         {
             this.listBox = new ListBox();
             // A mouse release closes the drop-down, so one click both selects a name and commits
@@ -58,15 +58,15 @@ namespace ObroVik.OL
                         // The context and its instance are assumed non-null here; a missing one
                         // raises an exception that lands in the message box below.
                         IDesigner designer = host.GetDesigner((IComponent)context.Instance); 
-                        if(designer is OBDELIXOlFormsItemDesigner)
+                        if(designer is ADXOlFormsItemDesigner)
                         {
                             // Emptied before each edit so names from earlier scans do not pile up
                             // in the shared list box.
                             this.listBox.Items.Clear();
                             // Names are scanned only for the FormClassName property; for any other
                             // property the drop-down opens empty.
-                            if (Globals.CompareOBDELIXStrings(context.PropertyDescriptor.Name, "FormClassName"))
-                                (designer as OBDELIXOlFormsItemDesigner).ScanOlPropertyPages(this.listBox);
+                            if (Globals.CompareADXStrings(context.PropertyDescriptor.Name, "FormClassName"))
+                                (designer as ADXOlFormsItemDesigner).ScanOlPropertyPages(this.listBox);
                             this.edSvc.DropDownControl(this.listBox);
                             // The value is replaced only when an entry is selected and differs
                             // from the current one, so picking the same name leaves NewValue
@@ -107,14 +107,14 @@ namespace ObroVik.OL
     }
     #endregion 
   
-    #region OBDELIXOlFormsCollectionConverter
+    #region ADXOlFormsCollectionConverter
     /// <summary>
     /// Shows any forms collection in the property grid as the fixed text "(Forms)" instead of the
     /// type name; other conversions go to the base converter.
     /// </summary>
-    internal class OBDELIXOlFormsCollectionConverter : System.ComponentModel.CollectionConverter
+    internal class ADXOlFormsCollectionConverter : System.ComponentModel.CollectionConverter
     {
-        public OBDELIXOlFormsCollectionConverter() : base()
+        public ADXOlFormsCollectionConverter() : base()
         {
         }
        
@@ -148,11 +148,11 @@ namespace ObroVik.OL
     }
     #endregion 
     
-    #region OBDELIXOlExplorerItemTypesConvertor
+    #region ADXOlExplorerItemTypesConvertor
     /// <summary>
     /// Converts explorer item-type flags to and from a semicolon-separated list of names.
     /// </summary>
-    internal class OBDELIXOlExplorerItemTypesConvertor : TypeConverter
+    internal class ADXOlExplorerItemTypesConvertor : TypeConverter
     {
         // this method returns true if this object can be converted to the specified type, using the specified context.
         public override bool CanConvertTo(System.ComponentModel.ITypeDescriptorContext context, Type sourceType) 
@@ -171,14 +171,14 @@ namespace ObroVik.OL
                 int intValue = (int)context.PropertyDescriptor.GetValue(context.Instance); 
                 // Names appear in fixed order whatever order they were typed in, e.g. Contact and
                 // Mail set gives "Mail;Contact".
-                string retValue = (((intValue & (int)OBDELIXOlExplorerItemTypes.olMailItem) == (int)OBDELIXOlExplorerItemTypes.olMailItem) ? "Mail;" : "") +
-                    (((intValue & (int)OBDELIXOlExplorerItemTypes.olAppointmentItem) == (int)OBDELIXOlExplorerItemTypes.olAppointmentItem) ? "Appointment;" : "") +
-                    (((intValue & (int)OBDELIXOlExplorerItemTypes.olContactItem) == (int)OBDELIXOlExplorerItemTypes.olContactItem) ? "Contact;" : "") + 
-                    (((intValue & (int)OBDELIXOlExplorerItemTypes.olTaskItem) == (int)OBDELIXOlExplorerItemTypes.olTaskItem) ? "Task;" : "") + 
-                    (((intValue & (int)OBDELIXOlExplorerItemTypes.olJournalItem) == (int)OBDELIXOlExplorerItemTypes.olJournalItem) ? "Journal;" : "") +
-                    (((intValue & (int)OBDELIXOlExplorerItemTypes.olNoteItem) == (int)OBDELIXOlExplorerItemTypes.olNoteItem) ? "Note;" : "") + 
-                    (((intValue & (int)OBDELIXOlExplorerItemTypes.olPostItem) == (int)OBDELIXOlExplorerItemTypes.olPostItem) ? "Post;" : "") +
-                    (((intValue & (int)OBDELIXOlExplorerItemTypes.olDistributionListItem) == (int)OBDELIXOlExplorerItemTypes.olDistributionListItem) ? "DistributionList;" : "");
+                string retValue = (((intValue & (int)ADXOlExplorerItemTypes.olMailItem) == (int)ADXOlExplorerItemTypes.olMailItem) ? "Mail;" : "") +
+                    (((intValue & (int)ADXOlExplorerItemTypes.olAppointmentItem) == (int)ADXOlExplorerItemTypes.olAppointmentItem) ? "Appointment;" : "") +
+                    (((intValue & (int)ADXOlExplorerItemTypes.olContactItem) == (int)ADXOlExplorerItemTypes.olContactItem) ? "Contact;" : "") + 
+                    (((intValue & (int)ADXOlExplorerItemTypes.olTaskItem) == (int)ADXOlExplorerItemTypes.olTaskItem) ? "Task;" : "") + 
+                    (((intValue & (int)ADXOlExplorerItemTypes.olJournalItem) == (int)ADXOlExplorerItemTypes.olJournalItem) ? "Journal;" : "") +
+                    (((intValue & (int)ADXOlExplorerItemTypes.olNoteItem) == (int)ADXOlExplorerItemTypes.olNoteItem) ? "Note;" : "") + 
+                    (((intValue & (int)ADXOlExplorerItemTypes.olPostItem) == (int)ADXOlExplorerItemTypes.olPostItem) ? "Post;" : "") +
+                    (((intValue & (int)ADXOlExplorerItemTypes.olDistributionListItem) == (int)ADXOlExplorerItemTypes.olDistributionListItem) ? "DistributionList;" : "");
 
                 // The trailing separator is stripped; when no flag is set the text is "Unknown".
                 if (retValue.Length > 0)
@@ -204,7 +204,7 @@ namespace ObroVik.OL
         {
             if (value is string)
             {
-                int intValue = (int)OBDELIXOlExplorerItemTypes.olUnknownItem;
+                int intValue = (int)ADXOlExplorerItemTypes.olUnknownItem;
                 // Matching ignores case because the input is upper-cased first; whitespace around
                 // each name is trimmed.
                 string val = ((string)value).ToUpper(); 
@@ -216,33 +216,33 @@ namespace ObroVik.OL
                     for(int i=0;i<values.Length;i++)
                     {
                         if(values[i].Trim() == "MAIL")
-                            intValue |= (int)OBDELIXOlExplorerItemTypes.olMailItem;
+                            intValue |= (int)ADXOlExplorerItemTypes.olMailItem;
                         else
                         if(values[i].Trim() == "APPOINTMENT")
-                            intValue |= (int)OBDELIXOlExplorerItemTypes.olAppointmentItem;
+                            intValue |= (int)ADXOlExplorerItemTypes.olAppointmentItem;
                         else
                         if(values[i].Trim()  == "CONTACT")
-                            intValue |= (int)OBDELIXOlExplorerItemTypes.olContactItem;
+                            intValue |= (int)ADXOlExplorerItemTypes.olContactItem;
                         else
                         if(values[i].Trim() == "TASK")
-                            intValue |= (int)OBDELIXOlExplorerItemTypes.olTaskItem;
+                            intValue |= (int)ADXOlExplorerItemTypes.olTaskItem;
                         else
                         if(values[i].Trim() == "JOURNAL")
-                            intValue |= (int)OBDELIXOlExplorerItemTypes.olJournalItem;
+                            intValue |= (int)ADXOlExplorerItemTypes.olJournalItem;
                         else
                         if(values[i].Trim()  == "NOTE")
-                            intValue |= (int)OBDELIXOlExplorerItemTypes.olNoteItem;
+                            intValue |= (int)ADXOlExplorerItemTypes.olNoteItem;
                         else
                         if(values[i].Trim()  == "POST")
-                            intValue |= (int)OBDELIXOlExplorerItemTypes.olPostItem;
+                            intValue |= (int)ADXOlExplorerItemTypes.olPostItem;
                         else
                         if(values[i].Trim() == "DISTRIBUTIONLIST")
-                            intValue |= (int)OBDELIXOlExplorerItemTypes.olDistributionListItem;
+                            intValue |= (int)ADXOlExplorerItemTypes.olDistributionListItem;
                     }
                 
                 }
                 // An empty or unmatched string yields olUnknownItem.
-                return (OBDELIXOlExplorerItemTypes) intValue;
+                return (ADXOlExplorerItemTypes) intValue;
             }
             else
                 return base.ConvertFrom(context, culture, value);
@@ -250,12 +250,12 @@ namespace ObroVik.OL
     }
     #endregion
     
-    #region OBDELIXOlInspectorItemTypesConvertor
+    #region ADXOlInspectorItemTypesConvertor
     /// <summary>
     /// Converts inspector item-type flags to and from a semicolon-separated list of names, in the
     /// same format as the explorer converter.
     /// </summary>
-    internal class OBDELIXOlInspectorItemTypesConvertor : TypeConverter
+    internal class ADXOlInspectorItemTypesConvertor : TypeConverter
     {
         // this method returns true if this object can be converted to the specified type, using the specified context.
         public override bool CanConvertTo(System.ComponentModel.ITypeDescriptorContext context, Type sourceType) 
@@ -272,23 +272,23 @@ namespace ObroVik.OL
                 long intValue = (long)context.PropertyDescriptor.GetValue(context.Instance); 
                 // Names follow the same order as the drop-down editor's check list, not the order
                 // they were typed in.
-                string retValue = (((intValue & (long)OBDELIXOlInspectorItemTypes.olRecipient) == (long)OBDELIXOlInspectorItemTypes.olRecipient) ? "Recipient;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olAppointment) == (long)OBDELIXOlInspectorItemTypes.olAppointment) ? "Appointment;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olMeetingRequest) == (long)OBDELIXOlInspectorItemTypes.olMeetingRequest) ? "MeetingRequest;" : "") + 
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olMeetingCancellation) == (long)OBDELIXOlInspectorItemTypes.olMeetingCancellation) ? "MeetingCancellation;" : "") + 
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olMeetingResponseNegative) == (long)OBDELIXOlInspectorItemTypes.olMeetingResponseNegative) ? "MeetingResponseNegative;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olMeetingResponsePositive) == (long)OBDELIXOlInspectorItemTypes.olMeetingResponsePositive) ? "MeetingResponsePositive;" : "") + 
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olMeetingResponseTentative) == (long)OBDELIXOlInspectorItemTypes.olMeetingResponseTentative) ? "MeetingResponseTentative;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olContact) == (long)OBDELIXOlInspectorItemTypes.olContact) ? "Contact;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olJournal) == (long)OBDELIXOlInspectorItemTypes.olJournal) ? "Journal;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olMail) == (long)OBDELIXOlInspectorItemTypes.olMail) ? "Mail;" : "") + 
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olPost) == (long)OBDELIXOlInspectorItemTypes.olPost) ? "Post;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olTask) == (long)OBDELIXOlInspectorItemTypes.olTask) ? "Task;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olTaskRequest) == (long)OBDELIXOlInspectorItemTypes.olTaskRequest) ? "TaskRequest;" : "") + 
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olTaskRequestUpdate) == (long)OBDELIXOlInspectorItemTypes.olTaskRequestUpdate) ? "TaskRequestUpdate;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olTaskRequestAccept) == (long)OBDELIXOlInspectorItemTypes.olTaskRequestAccept) ? "TaskRequestAccept;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olTaskRequestDecline) == (long)OBDELIXOlInspectorItemTypes.olTaskRequestDecline) ? "TaskRequestDecline;" : "") +
-                    (((intValue & (long)OBDELIXOlInspectorItemTypes.olDistributionList) == (long)OBDELIXOlInspectorItemTypes.olDistributionList) ? "DistributionList;" : "");
+                string retValue = (((intValue & (long)ADXOlInspectorItemTypes.olRecipient) == (long)ADXOlInspectorItemTypes.olRecipient) ? "Recipient;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olAppointment) == (long)ADXOlInspectorItemTypes.olAppointment) ? "Appointment;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olMeetingRequest) == (long)ADXOlInspectorItemTypes.olMeetingRequest) ? "MeetingRequest;" : "") + 
+                    (((intValue & (long)ADXOlInspectorItemTypes.olMeetingCancellation) == (long)ADXOlInspectorItemTypes.olMeetingCancellation) ? "MeetingCancellation;" : "") + 
+                    (((intValue & (long)ADXOlInspectorItemTypes.olMeetingResponseNegative) == (long)ADXOlInspectorItemTypes.olMeetingResponseNegative) ? "MeetingResponseNegative;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olMeetingResponsePositive) == (long)ADXOlInspectorItemTypes.olMeetingResponsePositive) ? "MeetingResponsePositive;" : "") + 
+                    (((intValue & (long)ADXOlInspectorItemTypes.olMeetingResponseTentative) == (long)ADXOlInspectorItemTypes.olMeetingResponseTentative) ? "MeetingResponseTentative;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olContact) == (long)ADXOlInspectorItemTypes.olContact) ? "Contact;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olJournal) == (long)ADXOlInspectorItemTypes.olJournal) ? "Journal;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olMail) == (long)ADXOlInspectorItemTypes.olMail) ? "Mail;" : "") + 
+                    (((intValue & (long)ADXOlInspectorItemTypes.olPost) == (long)ADXOlInspectorItemTypes.olPost) ? "Post;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olTask) == (long)ADXOlInspectorItemTypes.olTask) ? "Task;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olTaskRequest) == (long)ADXOlInspectorItemTypes.olTaskRequest) ? "TaskRequest;" : "") + 
+                    (((intValue & (long)ADXOlInspectorItemTypes.olTaskRequestUpdate) == (long)ADXOlInspectorItemTypes.olTaskRequestUpdate) ? "TaskRequestUpdate;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olTaskRequestAccept) == (long)ADXOlInspectorItemTypes.olTaskRequestAccept) ? "TaskRequestAccept;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olTaskRequestDecline) == (long)ADXOlInspectorItemTypes.olTaskRequestDecline) ? "TaskRequestDecline;" : "") +
+                    (((intValue & (long)ADXOlInspectorItemTypes.olDistributionList) == (long)ADXOlInspectorItemTypes.olDistributionList) ? "DistributionList;" : "");
 
                 // The trailing separator is stripped; when no flag is set the text is "Unknown".
                 if (retValue.Length > 0)
@@ -315,65 +315,65 @@ namespace ObroVik.OL
             if (value is string)
             {
                 // Starts from olUnknown, so text with no recognised name gives olUnknown.
-                OBDELIXOlInspectorItemTypes intValue = OBDELIXOlInspectorItemTypes.olUnknown;
+                ADXOlInspectorItemTypes intValue = ADXOlInspectorItemTypes.olUnknown;
                 string val = (string)value; 
                 string[] values = val.Split(";".ToCharArray()); 
                 if (values.Length > 0)
                 {
                     for(int i=0;i<values.Length;i++)
                     {
-                        // Names are compared through Globals.CompareOBDELIXStrings against
+                        // Names are compared through Globals.CompareADXStrings against
                         // upper-case spellings; the input itself is not upper-cased here.
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "RECIPIENT"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olRecipient;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "RECIPIENT"))
+                            intValue |= ADXOlInspectorItemTypes.olRecipient;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "APPOINTMENT"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olAppointment;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "APPOINTMENT"))
+                            intValue |= ADXOlInspectorItemTypes.olAppointment;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "MEETINGREQUEST"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olMeetingRequest;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "MEETINGREQUEST"))
+                            intValue |= ADXOlInspectorItemTypes.olMeetingRequest;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "MEETINGCANCELLATION"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olMeetingCancellation;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "MEETINGCANCELLATION"))
+                            intValue |= ADXOlInspectorItemTypes.olMeetingCancellation;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "MEETINGRESPONSENEGATIVE"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olMeetingResponseNegative;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "MEETINGRESPONSENEGATIVE"))
+                            intValue |= ADXOlInspectorItemTypes.olMeetingResponseNegative;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "MEETINGRESPONSEPOSITIVE"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olMeetingResponsePositive;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "MEETINGRESPONSEPOSITIVE"))
+                            intValue |= ADXOlInspectorItemTypes.olMeetingResponsePositive;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "MEETINGRESPONSETENTATIVE"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olMeetingResponseTentative;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "MEETINGRESPONSETENTATIVE"))
+                            intValue |= ADXOlInspectorItemTypes.olMeetingResponseTentative;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "CONTACT"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olContact;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "CONTACT"))
+                            intValue |= ADXOlInspectorItemTypes.olContact;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "JOURNAL"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olJournal;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "JOURNAL"))
+                            intValue |= ADXOlInspectorItemTypes.olJournal;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "MAIL"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olMail;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "MAIL"))
+                            intValue |= ADXOlInspectorItemTypes.olMail;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "POST"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olPost;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "POST"))
+                            intValue |= ADXOlInspectorItemTypes.olPost;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "TASK"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olTask;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "TASK"))
+                            intValue |= ADXOlInspectorItemTypes.olTask;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "TASKREQUEST"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olTaskRequest;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "TASKREQUEST"))
+                            intValue |= ADXOlInspectorItemTypes.olTaskRequest;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "TASKREQUESTUPDATE"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olTaskRequestUpdate;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "TASKREQUESTUPDATE"))
+                            intValue |= ADXOlInspectorItemTypes.olTaskRequestUpdate;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "TASKREQUESTACCEPT"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olTaskRequestAccept;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "TASKREQUESTACCEPT"))
+                            intValue |= ADXOlInspectorItemTypes.olTaskRequestAccept;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "TASKREQUESTDECLINE"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olTaskRequestDecline;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "TASKREQUESTDECLINE"))
+                            intValue |= ADXOlInspectorItemTypes.olTaskRequestDecline;
                         else
-                        if(Globals.CompareOBDELIXStrings(values[i].Trim(), "DISTRIBUTIONLIST"))
-                            intValue |= OBDELIXOlInspectorItemTypes.olDistributionList;
+                        if(Globals.CompareADXStrings(values[i].Trim(), "DISTRIBUTIONLIST"))
+                            intValue |= ADXOlInspectorItemTypes.olDistributionList;
                     }
                 }
                 return intValue;

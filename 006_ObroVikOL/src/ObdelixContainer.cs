@@ -4,21 +4,21 @@ using System.Windows.Forms;
 
 namespace ObroVik.OL 
 { 
-	internal class ObdelixContainer 
+	internal class AdxContainer 
 	{
 		internal ArrayList ListForm = null; 
-		internal OBDELIXForm Owner = null; 
-		internal ObdelixContainerPane Pane = null;
+		internal ADXForm Owner = null; 
+		internal AdxContainerPane Pane = null;
 
 		/// <summary>
 		/// Creates the pane last because its constructor receives this container, and the form list
 		/// already exists by then.
 		/// </summary>
-		public ObdelixContainer(OBDELIXForm Owner)
+		public AdxContainer(ADXForm Owner)
 		{
 			this.ListForm = new ArrayList();
 			this.Owner = Owner;
-			Pane = new ObdelixContainerPane(this);
+			Pane = new AdxContainerPane(this);
 		}
 
 		public void Dispose()
@@ -32,19 +32,19 @@ namespace ObroVik.OL
 		/// Adds the entry without checking for duplicates. Lookups by FormHandle stop at the first
 		/// match, so a later entry with the same handle is never reached.
 		/// </summary>
-		internal void AddForm(ObdelixFormParam param) 
+		internal void AddForm(AdxFormParam param) 
 		{
 			ListForm.Add(param);
 		} 
 
-		internal void SetItemCaption(ObdelixFormParam param, string NewCaption) 
+		internal void SetItemCaption(AdxFormParam param, string NewCaption) 
 		{
 			// Index positions in ListForm are assumed to match those in the pane's MenuItems, so
 			// both are changed at the same index.
 			int ind = GetIndex(param); 
 			if (ind >= 0) 
 			{ 
-				ObdelixFormParam fparam = (ObdelixFormParam)ListForm[ind]; 
+				AdxFormParam fparam = (AdxFormParam)ListForm[ind]; 
 				fparam.Caption = NewCaption; 
 				this.Pane.ListControl.MenuItems[ind].Text = NewCaption; 
 				// Writes the changed entry back into the list at the same index.
@@ -58,12 +58,12 @@ namespace ObroVik.OL
 		/// Removes only the first entry whose FormHandle matches. If none matches, the list is left
 		/// unchanged.
 		/// </summary>
-		internal void DeleteForm(ObdelixFormParam param) 
+		internal void DeleteForm(AdxFormParam param) 
 		{ 
-			ObdelixFormParam temp; 
+			AdxFormParam temp; 
 			for (int i = 0; i < this.ListForm.Count; i++) 
 			{ 
-				temp = (ObdelixFormParam)ListForm[i]; 
+				temp = (AdxFormParam)ListForm[i]; 
 				if (temp.FormHandle == param.FormHandle) 
 				{ 
 					this.ListForm.RemoveAt(i); 
@@ -75,12 +75,12 @@ namespace ObroVik.OL
 		/// <summary>
 		/// Copies only ItemType and Layout; the stored caption is kept.
 		/// </summary>
-		internal void UpdateParam(ObdelixFormParam param) 
+		internal void UpdateParam(AdxFormParam param) 
 		{ 
-			ObdelixFormParam temp; 
+			AdxFormParam temp; 
 			for (int i = 0; i < this.ListForm.Count; i++) 
 			{ 
-				temp = (ObdelixFormParam)ListForm[i]; 
+				temp = (AdxFormParam)ListForm[i]; 
 				if (temp.FormHandle == param.FormHandle) 
 				{ 
 					temp.ItemType = param.ItemType; 
@@ -91,12 +91,12 @@ namespace ObroVik.OL
 			} 
 		}
   
-		internal int GetIndex(ObdelixFormParam param) 
+		internal int GetIndex(AdxFormParam param) 
 		{ 
-			ObdelixFormParam temp; 
+			AdxFormParam temp; 
 			for (int i = 0; i < this.ListForm.Count; i++) 
 			{ 
-				temp = (ObdelixFormParam)ListForm[i]; 
+				temp = (AdxFormParam)ListForm[i]; 
 				if (temp.FormHandle == param.FormHandle) 
 					return i; 
 			} 
@@ -110,18 +110,18 @@ namespace ObroVik.OL
 		internal void MoveList(IntPtr arrayPtr, int count)
 		{
 			this.ListForm.Clear();		
-			ObdelixFormParam[] list = new ObdelixFormParam[count];
-			list = ObdelixMarshal.PtrToObdelixFormParamArray(arrayPtr, count);
+			AdxFormParam[] list = new AdxFormParam[count];
+			list = AdxMarshal.PtrToAdxFormParamArray(arrayPtr, count);
 			for (int i = 1; i <= list.Length; i++) this.ListForm.Add(list[i-1]);
 			this.Pane.SetItemsList();
 		}
 
 		internal void UpdateParam(IntPtr ptr)
 		{
-			ObdelixFormParam Tmpparam;
-			Tmpparam = ObdelixMarshal.PtrToObdelixFormParam(ptr);
-			ObdelixFormParam[] list = new ObdelixFormParam[Tmpparam.Count];
-			list = ObdelixMarshal.PtrToObdelixFormParamArray(Tmpparam.List, Tmpparam.Count); 
+			AdxFormParam Tmpparam;
+			Tmpparam = AdxMarshal.PtrToAdxFormParam(ptr);
+			AdxFormParam[] list = new AdxFormParam[Tmpparam.Count];
+			list = AdxMarshal.PtrToAdxFormParamArray(Tmpparam.List, Tmpparam.Count); 
 			for (int i = 0; i < list.Length; i++)
 			{
 				if (list[(i)].FormHandle == Tmpparam.FormHandle)
@@ -131,7 +131,7 @@ namespace ObroVik.OL
 					break;
 				}
 			}
-			ObdelixMarshal.SaveToExistsPtr(Tmpparam, ptr);
+			AdxMarshal.SaveToExistsPtr(Tmpparam, ptr);
 		}
   
 	} 

@@ -7,19 +7,19 @@ namespace ObroVik.OL
 	/// Size and state of a docked pane's region. They are restored on Initialize and persisted to
 	/// the registry under the owner's layout key.
 	/// </summary>
-	internal class ObdelixFormRegion
+	internal class AdxFormRegion
 	{
-		OBDELIXForm Owner;
-		ObdelixRegionParam _obdelixRegionParam = new ObdelixRegionParam();
+		ADXForm Owner;
+		AdxRegionParam _obdelixRegionParam = new AdxRegionParam();
 		string _obdelixLayoutKey = "";
 		int fSize;
-		ObdelixRegionState fState;
+		AdxRegionState fState;
 
-		public ObdelixFormRegion(OBDELIXForm AOwner)
+		public AdxFormRegion(ADXForm AOwner)
 		{
 			Owner = AOwner;
 			fSize = 0;
-			fState = ObdelixRegionState.ssUnknown;
+			fState = AdxRegionState.ssUnknown;
 		}
 
 		public int Size
@@ -35,7 +35,7 @@ namespace ObroVik.OL
 			}
 		}
 
-		public ObdelixRegionState State
+		public AdxRegionState State
 		{
 			get
 			{
@@ -52,21 +52,21 @@ namespace ObroVik.OL
 		{
 			// State defaults to ssNormal only while still unknown; otherwise the parameter keeps
 			// its previous state.
-			if (fState == ObdelixRegionState.ssUnknown)
-				this._obdelixRegionParam.State = ObdelixRegionState.ssNormal;
+			if (fState == AdxRegionState.ssUnknown)
+				this._obdelixRegionParam.State = AdxRegionState.ssNormal;
 			// The current width or height is the fallback size if nothing is stored.
-			switch (this.Owner.ObdelixLayout)
+			switch (this.Owner.AdxLayout)
 			{
-				case OBDELIXWindowLayout.Left:
-				case OBDELIXWindowLayout.Right:
+				case ADXWindowLayout.Left:
+				case ADXWindowLayout.Right:
 					this._obdelixRegionParam.Size = this.Owner.Width;
 					break;
-				case OBDELIXWindowLayout.Top:
-				case OBDELIXWindowLayout.Bottom:
+				case ADXWindowLayout.Top:
+				case ADXWindowLayout.Bottom:
 					this._obdelixRegionParam.Size = this.Owner.Height;
 					break;
 			}
-			_obdelixLayoutKey = this.Owner.ObdelixLayoutKey();
+			_obdelixLayoutKey = this.Owner.AdxLayoutKey();
 			// The app window's subclass chain is asked first. The registry is read only when no
 			// procedure answers 'M'.
 			int MsgResult = Owner.SendMessageToAppWindowWithYourRegionSize(ref _obdelixRegionParam).ToInt32();
@@ -77,29 +77,29 @@ namespace ObroVik.OL
 
 			// Any state whose value exceeds 2 is reset to ssNormal.
 			if ((int)fState > 2)
-				fState = ObdelixRegionState.ssNormal;
+				fState = AdxRegionState.ssNormal;
 		}
 
 		/// <summary>
 		/// Writes under the key recorded by Initialize or RegistryLoad.
 		/// </summary>
-		public void Store(int ASize, ObdelixRegionState AState)
+		public void Store(int ASize, AdxRegionState AState)
 		{
 			_obdelixRegionParam.Size = ASize;
 			_obdelixRegionParam.State = AState;
 			this.RegistrySave(_obdelixRegionParam);
 		}
 
-		private bool RegistryLoad(ref ObdelixRegionParam ARegion)
+		private bool RegistryLoad(ref AdxRegionParam ARegion)
 		{
 			RegistryKey registryKey = null;
 			bool isSuccess = false;
 			object obj = null;
 			try
 			{
-				string AKey = this.Owner.ObdelixLayoutKey();
+				string AKey = this.Owner.AdxLayoutKey();
 				this._obdelixLayoutKey = AKey;
-				registryKey = this.Owner.ObdelixRegistryKey();
+				registryKey = this.Owner.AdxRegistryKey();
 				if (registryKey != null)
 				{
 					obj = registryKey.GetValue(AKey + "_Size", null);
@@ -112,7 +112,7 @@ namespace ObroVik.OL
 					}
 					obj = registryKey.GetValue(AKey + "_State", null);
 					if (obj != null)
-						ARegion.State = (ObdelixRegionState)obj;
+						ARegion.State = (AdxRegionState)obj;
 				}
 			}
 			finally
@@ -123,7 +123,7 @@ namespace ObroVik.OL
 			return isSuccess;
 		}
 
-		private bool RegistrySave(ObdelixRegionParam ARegion)
+		private bool RegistrySave(AdxRegionParam ARegion)
 		{
 			RegistryKey registryKey = null;
 			bool isSuccess = false;
@@ -131,7 +131,7 @@ namespace ObroVik.OL
 			{
 				string AKey = this._obdelixLayoutKey;
 
-				registryKey = Owner.ObdelixRegistryKey();
+				registryKey = Owner.AdxRegistryKey();
 				if (registryKey != null)
 				{
 					registryKey.SetValue(AKey + "_Size", ARegion.Size);

@@ -9,21 +9,21 @@ namespace ObroVik.OL
 	/// </summary>
 	internal class ObdelixMSOTheme: NativeWindow
 	{
-		private IntPtr _obdelixHandle;
-		private ObdelixTheme fObdelixTheme = null;
+		private IntPtr _adxHandle;
+		private AdxTheme fObdelixTheme = null;
 
-		internal IntPtr ObdelixHandle
+		internal IntPtr AdxHandle
 		{
 			get
 			{
 				// Handle is cached on first use.
-				if (this._obdelixHandle == IntPtr.Zero)
-					this._obdelixHandle = this.Handle;
-				return this._obdelixHandle;
+				if (this._adxHandle == IntPtr.Zero)
+					this._adxHandle = this.Handle;
+				return this._adxHandle;
 			}
 		}
 
-		public ObdelixMSOTheme(ObdelixTheme AObdelixTheme)
+		public ObdelixMSOTheme(AdxTheme AObdelixTheme)
 		{
 			CreateParams p = new CreateParams();
 			p.Parent = WindowsAPI.GetDesktopWindow();

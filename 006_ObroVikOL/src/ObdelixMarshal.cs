@@ -9,12 +9,12 @@ namespace ObroVik.OL
 	/// overloads allocate with AllocHGlobal; the caller owns the block and must free it with
 	/// Marshal.FreeHGlobal.
 	/// </summary>
-	internal class ObdelixMarshal
+	internal class AdxMarshal
 	{
-		public static ObdelixFormParam PtrToObdelixFormParam(IntPtr ptr)
+		public static AdxFormParam PtrToAdxFormParam(IntPtr ptr)
 		{
-			ObdelixFormParam param = new ObdelixFormParam();
-			param = (ObdelixFormParam)Marshal.PtrToStructure(ptr,typeof(ObdelixFormParam));
+			AdxFormParam param = new AdxFormParam();
+			param = (AdxFormParam)Marshal.PtrToStructure(ptr,typeof(AdxFormParam));
 			return param;
 		}
         /// <summary>
@@ -22,19 +22,19 @@ namespace ObroVik.OL
         /// ptrArray + 80, and a count of 0 returns an empty array. A failure shows a message box
         /// and rethrows.
         /// </summary>
-        public static ObdelixFormParam[] PtrToObdelixFormParamArray(IntPtr ptrArray, int count)
+        public static AdxFormParam[] PtrToAdxFormParamArray(IntPtr ptrArray, int count)
         {
             try
             {
-                ObdelixFormParam[] arrayObdelixFormParam = new ObdelixFormParam[count];
-                int param_Size = Marshal.SizeOf(typeof(ObdelixFormParam));
+                AdxFormParam[] arrayObdelixFormParam = new AdxFormParam[count];
+                int param_Size = Marshal.SizeOf(typeof(AdxFormParam));
                 int ptrArrayValue = ptrArray.ToInt32();
                 int i;
                 for (i = 0; i < count; i++)
                 {
                     IntPtr ptr = new IntPtr(ptrArrayValue + i * param_Size);
-                    arrayObdelixFormParam[i] = new ObdelixFormParam();
-                    arrayObdelixFormParam[i] = PtrToObdelixFormParam(ptr);
+                    arrayObdelixFormParam[i] = new AdxFormParam();
+                    arrayObdelixFormParam[i] = PtrToAdxFormParam(ptr);
                 }
                 return arrayObdelixFormParam;
             }
@@ -47,19 +47,19 @@ namespace ObroVik.OL
         /// <summary>
         /// The list is cleared first. If a read fails, it keeps the elements read so far.
         /// </summary>
-        public static void PtrToObdelixFormParamArray(IntPtr ptrArray, int count, ref System.Collections.ArrayList formParams)
+        public static void PtrToAdxFormParamArray(IntPtr ptrArray, int count, ref System.Collections.ArrayList formParams)
         {
             try
             {
                 formParams.Clear();
-                int param_Size = Marshal.SizeOf(typeof(ObdelixFormParam));
+                int param_Size = Marshal.SizeOf(typeof(AdxFormParam));
                 int ptrArrayValue = ptrArray.ToInt32();
 
                 for (int i = 0; i < count; i++)
                 {
                     IntPtr ptr = new IntPtr(ptrArrayValue + i * param_Size);
-                    var formParam = new ObdelixFormParam();
-                    formParam = PtrToObdelixFormParam(ptr);
+                    var formParam = new AdxFormParam();
+                    formParam = PtrToAdxFormParam(ptr);
                     formParams.Add(formParam);
                 }
             }
@@ -72,11 +72,11 @@ namespace ObroVik.OL
         /// <summary>
         /// The destination must have room for array.Length structures; no bounds are checked.
         /// </summary>
-        public static void SaveToExistsPtr(ObdelixFormParam[] array, IntPtr ptrArray)
+        public static void SaveToExistsPtr(AdxFormParam[] array, IntPtr ptrArray)
         {
-            ObdelixFormParam param;
+            AdxFormParam param;
             IntPtr ptr;
-            int param_Size = Marshal.SizeOf(typeof(ObdelixFormParam));
+            int param_Size = Marshal.SizeOf(typeof(AdxFormParam));
             int ptrArrayValue = ptrArray.ToInt32();
 
             for (int i = 0; i < array.Length; i++)
@@ -88,42 +88,42 @@ namespace ObroVik.OL
                 Marshal.StructureToPtr(param, ptr, false);
             }
         }
-        public static void SaveObdelixFormParamArrayToExistsPtr(System.Collections.ArrayList array, IntPtr ptrArray)
+        public static void SaveAdxFormParamArrayToExistsPtr(System.Collections.ArrayList array, IntPtr ptrArray)
         {
-            ObdelixFormParam param;
+            AdxFormParam param;
             IntPtr ptr;
-            int param_Size = Marshal.SizeOf(typeof(ObdelixFormParam));
+            int param_Size = Marshal.SizeOf(typeof(AdxFormParam));
             int ptrArrayValue = ptrArray.ToInt32();
 
             for (int i = 0; i < array.Count; i++)
             {
                 ptr = new IntPtr(ptrArrayValue + i * param_Size);
-                param = (ObdelixFormParam)array[i];
+                param = (AdxFormParam)array[i];
                 Marshal.StructureToPtr(param, ptr, false);
             }
         }
-        public static IntPtr NewPtrForObdelixFormParamArray(System.Collections.ArrayList array)
+        public static IntPtr NewPtrForAdxFormParamArray(System.Collections.ArrayList array)
         {
-            IntPtr hGlobal = Marshal.AllocHGlobal(array.Count * Marshal.SizeOf(typeof(ObdelixFormParam)));
-            SaveObdelixFormParamArrayToExistsPtr(array, hGlobal);
+            IntPtr hGlobal = Marshal.AllocHGlobal(array.Count * Marshal.SizeOf(typeof(AdxFormParam)));
+            SaveAdxFormParamArrayToExistsPtr(array, hGlobal);
             return hGlobal;
         }
-        public static IntPtr NewPtr(ObdelixFormParam[] array)
+        public static IntPtr NewPtr(AdxFormParam[] array)
 		{
-			IntPtr dest = Marshal.AllocHGlobal(array.Length * Marshal.SizeOf(typeof(ObdelixFormParam)));
+			IntPtr dest = Marshal.AllocHGlobal(array.Length * Marshal.SizeOf(typeof(AdxFormParam)));
 			SaveToExistsPtr(array, dest);
 			return dest;
 		}
-		public static IntPtr NewPtr(ObdelixFormParam theStruct)
+		public static IntPtr NewPtr(AdxFormParam theStruct)
 		{
-			IntPtr dest = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(ObdelixFormParam)));
+			IntPtr dest = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(AdxFormParam)));
 			SaveToExistsPtr(theStruct, dest);
 			return dest;
 		}
 		/// <summary>
 		/// A zero pointer makes this a no-op.
 		/// </summary>
-		public static void SaveToExistsPtr(ObdelixFormParam theStruct, IntPtr ptr)
+		public static void SaveToExistsPtr(AdxFormParam theStruct, IntPtr ptr)
 		{
 			if (ptr != IntPtr.Zero)
 				Marshal.StructureToPtr(theStruct, ptr, false);

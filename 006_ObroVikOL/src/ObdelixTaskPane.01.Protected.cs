@@ -4,19 +4,19 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 namespace ObroVik.OL {
-	internal partial class ObdelixTaskPane : ObdelixTheme {
+	internal partial class AdxTaskPane : AdxTheme {
 		#region private fields
-		protected ObdelixPaneButton         		fPaneButtons;
-		protected ObdelixTaskPaneButton         	fDotsButton;
-		protected ObdelixTaskPaneButton         	fBackButton;
-		protected ObdelixTaskPaneButton         	fNextButton;
-		protected ObdelixTaskPaneButton         	fCloseButton;
-		protected ObdelixTaskPaneButton         	fMenuButton;
+		protected AdxPaneButton         		fPaneButtons;
+		protected AdxTaskPaneButton         	fDotsButton;
+		protected AdxTaskPaneButton         	fBackButton;
+		protected AdxTaskPaneButton         	fNextButton;
+		protected AdxTaskPaneButton         	fCloseButton;
+		protected AdxTaskPaneButton         	fMenuButton;
 		private Rectangle           			fRect_Text;
 		private String              			fTaskCaption;
 		private Int32               			fHeaderHeight;
-		protected ObdelixTaskPaneOption         	fOptions;
-		private ObdelixTaskPanePreset   			fPreset;
+		protected AdxTaskPaneOption         	fOptions;
+		private AdxTaskPanePreset   			fPreset;
 		#endregion
 
 		#region some private methods
@@ -24,7 +24,7 @@ namespace ObroVik.OL {
 		/// Paints onto grBitmap, so it may only be called while Message_WM_NCPAINT has that
 		/// graphics object open.
 		/// </summary>
-		private void DrawGradient(Rectangle Rect, Color Color1, Color Color2, ObdelixGradientStyle Style) {
+		private void DrawGradient(Rectangle Rect, Color Color1, Color Color2, AdxGradientStyle Style) {
 			fGradient.BeginColor = Color1;
 			fGradient.EndColor = Color2;
 			fGradient.DrawStyle = Style;
@@ -52,10 +52,10 @@ namespace ObroVik.OL {
 		/// from staying on screen.
 		/// </summary>
 		private void Message_WM_MOUSELEAVE() {
-			fBackButton.State = ObdelixItemState.isUp;
-			fNextButton.State = ObdelixItemState.isUp;
-			fMenuButton.State = ObdelixItemState.isUp;
-			fCloseButton.State = ObdelixItemState.isUp;
+			fBackButton.State = AdxItemState.isUp;
+			fNextButton.State = AdxItemState.isUp;
+			fMenuButton.State = AdxItemState.isUp;
+			fCloseButton.State = AdxItemState.isUp;
 			WindowsAPI.SendMessage(this.Handle, 0x85, IntPtr.Zero, IntPtr.Zero);
 		}
 
@@ -93,12 +93,12 @@ namespace ObroVik.OL {
 			Rect = NetRect;
             i_border = 0;
             fTaskCaption = this.TaskCaption;
-            if ((fOptions & ObdelixTaskPaneOption.toShowBorder) == ObdelixTaskPaneOption.toShowBorder)
+            if ((fOptions & AdxTaskPaneOption.toShowBorder) == AdxTaskPaneOption.toShowBorder)
                 i_border = 1;
 			switch (fPreset) {
-				case ObdelixTaskPanePreset.tpsXP:
-					DrawGradient(Rect, fBtnColor.PaneBegin, fBtnColor.PaneEnd, ObdelixGradientStyle.gtTopToBottom);
-					if ((fOptions & ObdelixTaskPaneOption.toShowBorder) == ObdelixTaskPaneOption.toShowBorder) {
+				case AdxTaskPanePreset.tpsXP:
+					DrawGradient(Rect, fBtnColor.PaneBegin, fBtnColor.PaneEnd, AdxGradientStyle.gtTopToBottom);
+					if ((fOptions & AdxTaskPaneOption.toShowBorder) == AdxTaskPaneOption.toShowBorder) {
 						pen.Color = fWndColor.Border;
 						pen.DashStyle = DashStyle.Solid;
 						pen.Width = 1;
@@ -107,9 +107,9 @@ namespace ObroVik.OL {
 						grBitmap.DrawLine(pen, NetRect.Right - 1,     NetRect.Top,         NetRect.Right - 1,     NetRect.Bottom - 1);		
 					}
 					break;
-				case ObdelixTaskPanePreset.tpsDefault:
-					DrawGradient(Rect, SystemColors.Control, SystemColors.Control, ObdelixGradientStyle.gtTopToBottom);
-					if ((fOptions & ObdelixTaskPaneOption.toShowBorder) == ObdelixTaskPaneOption.toShowBorder) {
+				case AdxTaskPanePreset.tpsDefault:
+					DrawGradient(Rect, SystemColors.Control, SystemColors.Control, AdxGradientStyle.gtTopToBottom);
+					if ((fOptions & AdxTaskPaneOption.toShowBorder) == AdxTaskPaneOption.toShowBorder) {
 						pen.Color = SystemColors.Window;
 						grBitmap.DrawLine(pen, NetRect.Left,          NetRect.Bottom - 1,  NetRect.Left,          NetRect.Top          						);		
 						grBitmap.DrawLine(pen, NetRect.Left,          NetRect.Top,         NetRect.Right - 1,     NetRect.Top                            );		
@@ -136,7 +136,7 @@ namespace ObroVik.OL {
 
 				// The grip dots appear only in the XP preset. The top and bottom dots need a
 				// header taller than 16.
-				if ((fPaneButtons & ObdelixPaneButton.pbDots) == ObdelixPaneButton.pbDots && (Preset & ObdelixTaskPanePreset.tpsXP) == ObdelixTaskPanePreset.tpsXP) {
+				if ((fPaneButtons & AdxPaneButton.pbDots) == AdxPaneButton.pbDots && (Preset & AdxTaskPanePreset.tpsXP) == AdxTaskPanePreset.tpsXP) {
 					if (HeaderHeight > 16)	DotToPosition(i, Rect.Top + 2);
 					                        DotToPosition(i, Rect.Top + 6);
 					                        DotToPosition(i, Rect.Top + 10);
@@ -151,35 +151,35 @@ namespace ObroVik.OL {
 					// handlers never match it.
 					fDotsButton.SetPos(0, 0, 0, 0);
 				}
-				if ((fPaneButtons & ObdelixPaneButton.pbBack) == ObdelixPaneButton.pbBack) {
+				if ((fPaneButtons & AdxPaneButton.pbBack) == AdxPaneButton.pbBack) {
 					fBackButton.SetPos(i - 3, Rect.Top, 15, 16);
 					// This is an assignment, not a comparison. bEnabled keeps the result for the
 					// pressed outline drawn below.
-					if (bEnabled = fBackButton.Enable(ObdelixPaneButton.pbBack)) {
+					if (bEnabled = fBackButton.Enable(AdxPaneButton.pbBack)) {
 						switch (fBackButton.State) {
-							case ObdelixItemState.isUp:
+							case AdxItemState.isUp:
 								pen.Color = Color.Black;
 								break;
-							case ObdelixItemState.isFocused:
+							case AdxItemState.isFocused:
 								switch (fPreset) {
-									case ObdelixTaskPanePreset.tpsXP:
-										DrawGradient(fBackButton.BoundsRect, fBtnColor.FocusedBegin, fBtnColor.FocusedEnd, ObdelixGradientStyle.gtTopToBottom);
+									case AdxTaskPanePreset.tpsXP:
+										DrawGradient(fBackButton.BoundsRect, fBtnColor.FocusedBegin, fBtnColor.FocusedEnd, AdxGradientStyle.gtTopToBottom);
 										break;
-									case ObdelixTaskPanePreset.tpsDefault:
-										DrawGradient(fBackButton.BoundsRect, fBtnColor.PaneBegin, fBtnColor.PaneBegin, ObdelixGradientStyle.gtTopToBottom);
+									case AdxTaskPanePreset.tpsDefault:
+										DrawGradient(fBackButton.BoundsRect, fBtnColor.PaneBegin, fBtnColor.PaneBegin, AdxGradientStyle.gtTopToBottom);
 										break;
 								}
 								pen.Color = fBtnColor.Border;
 								grBitmap.DrawRectangle(pen, fBackButton.BoundsRect);
 								pen.Color = Color.Black;
 								break;
-							case ObdelixItemState.isPressed:
+							case AdxItemState.isPressed:
 								switch (fPreset) {
-									case ObdelixTaskPanePreset.tpsXP:
-										DrawGradient(fBackButton.BoundsRect, fBtnColor.FocusedEnd, fBtnColor.FocusedBegin, ObdelixGradientStyle.gtTopToBottom);
+									case AdxTaskPanePreset.tpsXP:
+										DrawGradient(fBackButton.BoundsRect, fBtnColor.FocusedEnd, fBtnColor.FocusedBegin, AdxGradientStyle.gtTopToBottom);
 										break;
-									case ObdelixTaskPanePreset.tpsDefault:
-										DrawGradient(fBackButton.BoundsRect, fBtnColor.SelectedBegin, fBtnColor.SelectedEnd, ObdelixGradientStyle.gtTopToBottom);
+									case AdxTaskPanePreset.tpsDefault:
+										DrawGradient(fBackButton.BoundsRect, fBtnColor.SelectedBegin, fBtnColor.SelectedEnd, AdxGradientStyle.gtTopToBottom);
 										break;
 								}
 								pen.Color = fBtnColor.Border;
@@ -201,7 +201,7 @@ namespace ObroVik.OL {
 					grBitmap.DrawLine(pen, i + 4, j + 4, i + 5, j + 4);		
 
 					// The white outline traces the edge of the arrow to show it as pressed.
-					if (fBackButton.State == ObdelixItemState.isPressed & bEnabled) {
+					if (fBackButton.State == AdxItemState.isPressed & bEnabled) {
 						pen.Color = SystemColors.Window;
 						grBitmap.DrawLine(pen, i    , j, i + 4, j - 4);		
 						grBitmap.DrawLine(pen, i + 4, j - 4, i + 5, j - 4);
@@ -221,7 +221,7 @@ namespace ObroVik.OL {
 					UsedWidth = fBackButton.BoundsRect.Right;
 				}
 				else fBackButton.SetPos(0, 0, 0, 0);
-				if ((fPaneButtons & ObdelixPaneButton.pbNext) == ObdelixPaneButton.pbNext) {
+				if ((fPaneButtons & AdxPaneButton.pbNext) == AdxPaneButton.pbNext) {
 					fNextButton.SetPos(i - 4, Rect.Top, 15, 16);
 					UsedWidth = fNextButton.Right;
 					// If the next button would stick out past the right edge, it is hidden, and
@@ -232,31 +232,31 @@ namespace ObroVik.OL {
 						UsedWidth = Rect.Right;
 					}
 					else {
-						if (bEnabled = fNextButton.Enable(ObdelixPaneButton.pbNext)){
+						if (bEnabled = fNextButton.Enable(AdxPaneButton.pbNext)){
 							switch (fNextButton.State) {
-								case ObdelixItemState.isUp:
+								case AdxItemState.isUp:
 									pen.Color = Color.Black;
 									break;
-								case ObdelixItemState.isFocused:
+								case AdxItemState.isFocused:
 									switch (fPreset) {
-										case ObdelixTaskPanePreset.tpsXP:
-											DrawGradient(fNextButton.BoundsRect, fBtnColor.FocusedBegin, fBtnColor.FocusedEnd, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsXP:
+											DrawGradient(fNextButton.BoundsRect, fBtnColor.FocusedBegin, fBtnColor.FocusedEnd, AdxGradientStyle.gtTopToBottom);
 											break;
-										case ObdelixTaskPanePreset.tpsDefault:
-											DrawGradient(fNextButton.BoundsRect, fBtnColor.PaneBegin, fBtnColor.PaneBegin, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsDefault:
+											DrawGradient(fNextButton.BoundsRect, fBtnColor.PaneBegin, fBtnColor.PaneBegin, AdxGradientStyle.gtTopToBottom);
 											break;
 									}
 									pen.Color = fBtnColor.Border;
 									grBitmap.DrawRectangle(pen, fNextButton.BoundsRect);
 									pen.Color = Color.Black;
 									break;
-								case ObdelixItemState.isPressed:
+								case AdxItemState.isPressed:
 									switch (fPreset) {
-										case ObdelixTaskPanePreset.tpsXP:
-											DrawGradient(fNextButton.BoundsRect, fBtnColor.FocusedEnd, fBtnColor.FocusedBegin, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsXP:
+											DrawGradient(fNextButton.BoundsRect, fBtnColor.FocusedEnd, fBtnColor.FocusedBegin, AdxGradientStyle.gtTopToBottom);
 											break;
-										case ObdelixTaskPanePreset.tpsDefault:
-											DrawGradient(fNextButton.BoundsRect, fBtnColor.SelectedBegin, fBtnColor.SelectedEnd, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsDefault:
+											DrawGradient(fNextButton.BoundsRect, fBtnColor.SelectedBegin, fBtnColor.SelectedEnd, AdxGradientStyle.gtTopToBottom);
 											break;
 									}
 									pen.Color = fBtnColor.Border;
@@ -277,7 +277,7 @@ namespace ObroVik.OL {
 						grBitmap.DrawLine(pen, i + 3, j + 3, i + 5, j + 3);		
 						grBitmap.DrawLine(pen, i + 3, j + 4, i + 4, j + 4);		
 
-						if (fNextButton.State == ObdelixItemState.isPressed & bEnabled) {
+						if (fNextButton.State == AdxItemState.isPressed & bEnabled) {
 							// Moves i to the arrow's tip, so the outline offsets below are
 							// mirrored compared with the back arrow.
 							i += 8;
@@ -299,9 +299,9 @@ namespace ObroVik.OL {
 				// Right-hand buttons are placed from the right edge inward, one pixel further in
 				// when a border is drawn.
 				i = GetRectWidth(Rect) - 7;
-                if ((fOptions & ObdelixTaskPaneOption.toShowBorder) == ObdelixTaskPaneOption.toShowBorder)
+                if ((fOptions & AdxTaskPaneOption.toShowBorder) == AdxTaskPaneOption.toShowBorder)
                     i--;
-				if ((fPaneButtons & ObdelixPaneButton.pbClose) == ObdelixPaneButton.pbClose) {
+				if ((fPaneButtons & AdxPaneButton.pbClose) == AdxPaneButton.pbClose) {
 					fCloseButton.SetPos(i - 11, Rect.Top, 15, 16);
 					// The close button is hidden if it would come within 5 pixels of the left-side
 					// buttons. That also hides the caption.
@@ -311,34 +311,34 @@ namespace ObroVik.OL {
 						UsedWidth = Rect.Right;
 					}
 					else {
-						if (bEnabled = fCloseButton.Enable(ObdelixPaneButton.pbClose)) {
+						if (bEnabled = fCloseButton.Enable(AdxPaneButton.pbClose)) {
 							// lShift keeps the close button's width clear when the menu button is
 							// stretched over the caption.
 							lShift = 17;
 							switch (fCloseButton.State) {
-								case ObdelixItemState.isUp:
+								case AdxItemState.isUp:
 									pen.Color = Color.Black;
 									break;
-								case ObdelixItemState.isFocused:
+								case AdxItemState.isFocused:
 									switch (fPreset) {
-										case ObdelixTaskPanePreset.tpsXP:
-											DrawGradient(fCloseButton.BoundsRect, fBtnColor.FocusedBegin, fBtnColor.FocusedEnd, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsXP:
+											DrawGradient(fCloseButton.BoundsRect, fBtnColor.FocusedBegin, fBtnColor.FocusedEnd, AdxGradientStyle.gtTopToBottom);
 											break;
-										case ObdelixTaskPanePreset.tpsDefault:
-											DrawGradient(fCloseButton.BoundsRect, fBtnColor.PaneBegin, fBtnColor.PaneBegin, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsDefault:
+											DrawGradient(fCloseButton.BoundsRect, fBtnColor.PaneBegin, fBtnColor.PaneBegin, AdxGradientStyle.gtTopToBottom);
 											break;
 									}
 									pen.Color = fBtnColor.Border;
 									grBitmap.DrawRectangle(pen, fCloseButton.BoundsRect);
 									pen.Color = Color.Black;
 									break;
-								case ObdelixItemState.isPressed:
+								case AdxItemState.isPressed:
 									switch (fPreset) {
-										case ObdelixTaskPanePreset.tpsXP:
-											DrawGradient(fCloseButton.BoundsRect, fBtnColor.FocusedEnd, fBtnColor.FocusedBegin, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsXP:
+											DrawGradient(fCloseButton.BoundsRect, fBtnColor.FocusedEnd, fBtnColor.FocusedBegin, AdxGradientStyle.gtTopToBottom);
 											break;
-										case ObdelixTaskPanePreset.tpsDefault:
-											DrawGradient(fCloseButton.BoundsRect, fBtnColor.SelectedBegin, fBtnColor.SelectedEnd, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsDefault:
+											DrawGradient(fCloseButton.BoundsRect, fBtnColor.SelectedBegin, fBtnColor.SelectedEnd, AdxGradientStyle.gtTopToBottom);
 											break;
 									}
 									pen.Color = fBtnColor.Border;
@@ -360,8 +360,8 @@ namespace ObroVik.OL {
 					}
 				} else fCloseButton.SetPos(0, 0, 0, 0);
 
-				if ((fPaneButtons & ObdelixPaneButton.pbMenu) == ObdelixPaneButton.pbMenu) {
-					if (fMenuButton.Enable(ObdelixPaneButton.pbMenu))
+				if ((fPaneButtons & AdxPaneButton.pbMenu) == AdxPaneButton.pbMenu) {
+					if (fMenuButton.Enable(AdxPaneButton.pbMenu))
 						pen.Color = Color.Black;
 					else
 						pen.Color = SystemColors.AppWorkspace;
@@ -374,7 +374,7 @@ namespace ObroVik.OL {
 					if (fMenuButton.BoundsRect.Left < UsedWidth + 5) {
 						fMenuButton.SetPos(0, 0, 0, 0);
 					 } else {
-						if ((fOptions & ObdelixTaskPaneOption.toPopup2003) == ObdelixTaskPaneOption.toPopup2003) { 
+						if ((fOptions & AdxTaskPaneOption.toPopup2003) == AdxTaskPaneOption.toPopup2003) { 
 							// With the popup option the menu button spans from the caption start
 							// to just short of close, so clicking the caption opens the menu. The
 							// caption is then trimmed to leave room for the arrow.
@@ -382,19 +382,19 @@ namespace ObroVik.OL {
 							fRect_Text.Width = fMenuButton.BoundsRect.Right - fRect_Text.Left - 15 - 2;
 						}	
 					
-						if (bEnabled = fMenuButton.Enable(ObdelixPaneButton.pbMenu) ) {
+						if (bEnabled = fMenuButton.Enable(AdxPaneButton.pbMenu) ) {
 							switch (fMenuButton.State) {
-								case ObdelixItemState.isUp:
+								case AdxItemState.isUp:
 									pen.Color = Color.Black;
 									break;
 
-								case ObdelixItemState.isFocused:
+								case AdxItemState.isFocused:
 									switch (fPreset) {
-										case ObdelixTaskPanePreset.tpsXP:
-											DrawGradient(fMenuButton.BoundsRect, fBtnColor.FocusedBegin, fBtnColor.FocusedEnd, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsXP:
+											DrawGradient(fMenuButton.BoundsRect, fBtnColor.FocusedBegin, fBtnColor.FocusedEnd, AdxGradientStyle.gtTopToBottom);
 											break;
-										case ObdelixTaskPanePreset.tpsDefault:
-											DrawGradient(fMenuButton.BoundsRect, fBtnColor.PaneBegin, fBtnColor.PaneBegin, ObdelixGradientStyle.gtTopToBottom);
+										case AdxTaskPanePreset.tpsDefault:
+											DrawGradient(fMenuButton.BoundsRect, fBtnColor.PaneBegin, fBtnColor.PaneBegin, AdxGradientStyle.gtTopToBottom);
 											break;
 									}
 
@@ -404,8 +404,8 @@ namespace ObroVik.OL {
 									pen.Color = Color.Black;
 									break;
 
-								case ObdelixItemState.isPressed:
-									DrawGradient(fMenuButton.BoundsRect, fBtnColor.SelectedBegin, fBtnColor.SelectedEnd, ObdelixGradientStyle.gtTopToBottom);
+								case AdxItemState.isPressed:
+									DrawGradient(fMenuButton.BoundsRect, fBtnColor.SelectedBegin, fBtnColor.SelectedEnd, AdxGradientStyle.gtTopToBottom);
 
 									pen.Color = fBtnColor.Border;
 									grBitmap.DrawRectangle(pen, fMenuButton.BoundsRect);
@@ -455,7 +455,7 @@ namespace ObroVik.OL {
 		}
 
 		private void Message_WM_SETCURSOR() {
-			ObdelixTaskPaneButton Btn = null;
+			AdxTaskPaneButton Btn = null;
 			WindowsAPI.RECT R;
 			WindowsAPI.GetWindowRect(this.Handle, out R);
 			// The screen position of the cursor is made relative to the window rectangle, so it
@@ -481,10 +481,10 @@ namespace ObroVik.OL {
 						break;
 				}
 				if (Btn != null) {
-					Btn.State = ObdelixItemState.isUp;
+					Btn.State = AdxItemState.isUp;
 					if (Btn.BoundsRect.Contains(pos)) {
-						if (Btn.State == ObdelixItemState.isUp)
-							Btn.State = ObdelixItemState.isFocused;
+						if (Btn.State == AdxItemState.isUp)
+							Btn.State = AdxItemState.isFocused;
 						break;
 					}
 				}
@@ -494,7 +494,7 @@ namespace ObroVik.OL {
 		}
 
 		private void Message_WM_LBUTTONDOWN() {
-			ObdelixTaskPaneButton Btn = null;
+			AdxTaskPaneButton Btn = null;
 			WindowsAPI.RECT R;
 			WindowsAPI.GetWindowRect(this.Handle, out R);
 			Point pos = new Point(Control.MousePosition.X, Control.MousePosition.Y);
@@ -517,9 +517,9 @@ namespace ObroVik.OL {
 				}
 				if (Btn != null) {
 					// The button under the cursor becomes pressed, whether or not it is enabled.
-					Btn.State = ObdelixItemState.isUp;
+					Btn.State = AdxItemState.isUp;
 					if (Btn.BoundsRect.Contains(pos)) {
-						Btn.State = ObdelixItemState.isPressed;
+						Btn.State = AdxItemState.isPressed;
 						break;
 					}
 				}
@@ -529,8 +529,8 @@ namespace ObroVik.OL {
 		}
 
 		private void Message_WM_LBUTTONUP() {
-			ObdelixTaskPaneButton Btn = null;
-			ObdelixPaneButton BtnID = ObdelixPaneButton.pbMenu;
+			AdxTaskPaneButton Btn = null;
+			AdxPaneButton BtnID = AdxPaneButton.pbMenu;
 			WindowsAPI.RECT R;
 			WindowsAPI.GetWindowRect(this.Handle, out R);
 			Point pos = new Point(Control.MousePosition.X, Control.MousePosition.Y);
@@ -540,23 +540,23 @@ namespace ObroVik.OL {
 				switch (i) {
 					case 0:
 						Btn = fBackButton;
-						BtnID = ObdelixPaneButton.pbBack;
+						BtnID = AdxPaneButton.pbBack;
 						break;
 					case 1:
 						Btn = fNextButton;
-						BtnID = ObdelixPaneButton.pbNext;
+						BtnID = AdxPaneButton.pbNext;
 						break;
 					case 2:
 						Btn = fCloseButton;
-						BtnID = ObdelixPaneButton.pbClose;
+						BtnID = AdxPaneButton.pbClose;
 						break;
 					case 3:
 						Btn = fMenuButton;
-						BtnID = ObdelixPaneButton.pbMenu;
+						BtnID = AdxPaneButton.pbMenu;
 						break;
 				}
 				if (Btn != null) {
-					Btn.State = ObdelixItemState.isUp;
+					Btn.State = AdxItemState.isUp;
 					// A click is raised only when the release falls inside an enabled button. The
 					// loop then stops without resetting any later buttons.
 					if (Btn.BoundsRect.Contains(pos)) {

@@ -1,5 +1,5 @@
 namespace ObroVik.OL {
-	internal partial class ObdelixTaskPane : ObdelixTheme {
+	internal partial class AdxTaskPane : AdxTheme {
 		#region private fields
 		/// <summary>
 		/// Set while the mouse handlers update button states, so a paint arriving during that
@@ -13,16 +13,16 @@ namespace ObroVik.OL {
 		/// Dots and close start off in the button set, and the 2003 popup option makes the menu
 		/// button stretch over the caption area.
 		/// </summary>
-		public ObdelixTaskPane() {
-			fPaneButtons                   = ObdelixPaneButton.pbBack | ObdelixPaneButton.pbNext | ObdelixPaneButton.pbMenu;
-			fPreset                        = ObdelixTaskPanePreset.tpsDefault;
-			fOptions                       = ObdelixTaskPaneOption.toPopup2003;
+		public AdxTaskPane() {
+			fPaneButtons                   = AdxPaneButton.pbBack | AdxPaneButton.pbNext | AdxPaneButton.pbMenu;
+			fPreset                        = AdxTaskPanePreset.tpsDefault;
+			fOptions                       = AdxTaskPaneOption.toPopup2003;
 			fHeaderHeight                  = 19;
-			fDotsButton                    = new ObdelixTaskPaneButton();
-			fBackButton                    = new ObdelixTaskPaneButton();
-			fNextButton                    = new ObdelixTaskPaneButton();
-			fCloseButton                   = new ObdelixTaskPaneButton();
-			fMenuButton                    = new ObdelixTaskPaneButton();
+			fDotsButton                    = new AdxTaskPaneButton();
+			fBackButton                    = new AdxTaskPaneButton();
+			fNextButton                    = new AdxTaskPaneButton();
+			fCloseButton                   = new AdxTaskPaneButton();
+			fMenuButton                    = new AdxTaskPaneButton();
 			this.Text                      = "ObdelixTaskPane";
 			fTaskCaption                   = "";
 		}

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace ObroVik.OL
 {
-    internal partial class ObdelixTaskPane : ObdelixTheme
+    internal partial class AdxTaskPane : AdxTheme
     {
         #region some public property implementations
 
@@ -43,7 +43,7 @@ namespace ObroVik.OL
             }
         }
 
-        public ObdelixTaskPaneOption Options
+        public AdxTaskPaneOption Options
         {
             get { return fOptions; }
             set
@@ -56,7 +56,7 @@ namespace ObroVik.OL
             }
         }
 
-        public ObdelixTaskPanePreset Preset
+        public AdxTaskPanePreset Preset
         {
             get { return fPreset; }
             set
@@ -68,10 +68,10 @@ namespace ObroVik.OL
                     // repaints a second time.
                     switch (fPreset)
                     {
-                        case ObdelixTaskPanePreset.tpsDefault:
+                        case AdxTaskPanePreset.tpsDefault:
                             this.HeaderHeight = 19;
                             break;
-                        case ObdelixTaskPanePreset.tpsXP:
+                        case AdxTaskPanePreset.tpsXP:
                             this.HeaderHeight = 26;
                             break;
                     }

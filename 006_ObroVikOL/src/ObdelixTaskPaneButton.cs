@@ -8,12 +8,12 @@ namespace ObroVik.OL
 	/// A button drawn inside a pane. Its position is kept in fRect, apart from the Control's own
 	/// bounds.
 	/// </summary>
-	internal class ObdelixTaskPaneButton: Control
+	internal class AdxTaskPaneButton: Control
 	{
 		public event BtnMouseClick_EventHandler BtnMouseClick;
 		public event BtnChangeStateEvent_EventHandler BtnChangeStateEvent;
 		Rectangle fRect;
-		ObdelixItemState fState;
+		AdxItemState fState;
 		int fIndex;
 
 		new public void Dispose()
@@ -25,7 +25,7 @@ namespace ObroVik.OL
 		/// Asks the BtnChangeStateEvent handler whether pb may be enabled. Returns false when no
 		/// handler is attached.
 		/// </summary>
-		public bool Enable(ObdelixPaneButton pb)
+		public bool Enable(AdxPaneButton pb)
 		{
 			bool retVal = false;
 			if (BtnChangeStateEvent != null)
@@ -33,7 +33,7 @@ namespace ObroVik.OL
 			return retVal;
 		}
 
-		internal void RaiseBtnMouseClick(object sender, ObdelixPaneButton pb)
+		internal void RaiseBtnMouseClick(object sender, AdxPaneButton pb)
 		{
 			if (this.BtnMouseClick != null)
 				this.BtnMouseClick(sender, pb);
@@ -62,7 +62,7 @@ namespace ObroVik.OL
 			this.fRect.Height = cy;
 		}
 
-		internal ObdelixItemState State
+		internal AdxItemState State
 		{
 			get
 			{
@@ -71,8 +71,8 @@ namespace ObroVik.OL
 			set
 			{
 				// isDisabled is stored as isUp, so State never reports isDisabled.
-				if(value == ObdelixItemState.isDisabled)
-					value = ObdelixItemState.isUp;
+				if(value == AdxItemState.isDisabled)
+					value = AdxItemState.isUp;
 				if(this.fState != value)
 					this.fState = value;
 			}

@@ -11,7 +11,7 @@ namespace ObroVik.OL
 	/// Hidden, zero-sized control. It receives window messages so the colours can be reloaded when
 	/// the visual theme changes.
 	/// </summary>
-	internal class ObdelixTheme : System.Windows.Forms.Control
+	internal class AdxTheme : System.Windows.Forms.Control
 	{
 		internal int fAppVersion = 0;
 		protected IntPtr fHostHandle;
@@ -19,7 +19,7 @@ namespace ObroVik.OL
 
 		protected WindowColor fWndColor = new WindowColor();
 		protected ButtonColor fBtnColor =  new ButtonColor();
-		protected ObdelixGradient fGradient = new ObdelixGradient();
+		protected AdxGradient fGradient = new AdxGradient();
 
 		private bool fThemeActive = false;
 		private bool fThemesAvailable = false;
@@ -40,7 +40,7 @@ namespace ObroVik.OL
 		private int fBackgroundColor = 0;
 		private int fFrameColor = 0;
 
-		public ObdelixTheme()
+		public AdxTheme()
 		{
 			this.Visible = false;
 			this.fThemesAvailable = false;
@@ -86,7 +86,7 @@ namespace ObroVik.OL
 			base.Dispose();
 		}
 
-		internal void ObdelixRefresh()
+		internal void AdxRefresh()
 		{
 			// Index 0 keeps the default blue Office colours when no Office theme message object
 			// exists.
@@ -311,7 +311,7 @@ namespace ObroVik.OL
 				picture = new Bitmap(Rect.Width, Rect.Height);
 				dg = Graphics.FromImage(picture);
 
-				fGradient.DrawStyle = ObdelixGradientStyle.gtTopToBottom;
+				fGradient.DrawStyle = AdxGradientStyle.gtTopToBottom;
 	
 				// The begin and end colours sample the Shadow-to-Background blend of MainRect at
 				// this rectangle's corners. This keeps a sub-area's gradient in line with the
@@ -346,7 +346,7 @@ namespace ObroVik.OL
 			if ((MSO_Message == null) & (fOfficeThemeAvailable)) MSO_Message = new ObdelixMSOTheme(this);
 
 			// Colours are recomputed at once so they match the new host and version.
-			ObdelixRefresh();
+			AdxRefresh();
 		}
 
 		internal bool ThemeActive
@@ -410,7 +410,7 @@ namespace ObroVik.OL
 			base.WndProc (ref m);
 			// 0x31A is WM_THEMECHANGED. The colours are reloaded after the base handler has
 			// processed the message.
-			if (m.Msg == 0x31A) ObdelixRefresh();   // User theme recreate
+			if (m.Msg == 0x31A) AdxRefresh();   // User theme recreate
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace ObroVik.OL
 		public ObdelixWMIEmulateWindow(IntPtr ControlHandle)
 		{
 			CreateParams cp = new CreateParams();
-			cp.Caption = Globals.ObdelixWMIEmulateWindowCaption;
+			cp.Caption = Globals.AdxWMIEmulateWindowCaption;
 			base.CreateHandle (cp);
 			fControlHandle = ControlHandle;
 			fResponse = true;
@@ -92,7 +92,7 @@ namespace ObroVik.OL
 				}
 				if (m.Msg == Globals.msgWMISetPos) 
 				{
-					WindowsAPI.WINDOWPOS ptr = ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
+					WindowsAPI.WINDOWPOS ptr = AdxMarshal.PtrToWINDOWPOS(m.LParam);
 					// Control size is the requested size minus the margins: cx 600 with OffsetX 16
 					// gives 580.
 					WindowsAPI.SetWindowPosAndRestoreStyle (fControlHandle, IntPtr.Zero, 0, 0, ptr.cx - OffsetX, ptr.cy - OffsetY, (int)(WindowsAPI.SWPFlags.SWP_NOMOVE|WindowsAPI.SWPFlags.SWP_NOACTIVATE|WindowsAPI.SWPFlags.SWP_NOREDRAW|WindowsAPI.SWPFlags.SWP_FRAMECHANGED));

@@ -6,13 +6,13 @@ using System.Windows.Forms;
 
 namespace ObroVik.OL
 {
-    #region OBDELIXOlExplorerBeforeFolderSwitchEventArgs
+    #region ADXOlExplorerBeforeFolderSwitchEventArgs
     /// <summary>
     /// Event data for a pending folder switch. Cancel is the only member that can be changed after
     /// construction.
     /// </summary>
     [ComVisible(false)]
-	internal class OBDELIXOlExplorerBeforeFolderSwitchEventArgs : EventArgs
+	internal class ADXOlExplorerBeforeFolderSwitchEventArgs : EventArgs
 	{
 		#region Fields
         private object explorer;
@@ -20,8 +20,8 @@ namespace ObroVik.OL
 		private bool  cancel;
 		#endregion Fields
 
-		#region OBDELIXOlExplorerBeforeFolderSwitchEventArgs(object explorer, object newFolder, bool cancel)
-		public OBDELIXOlExplorerBeforeFolderSwitchEventArgs(object explorer, object newFolder, bool cancel)
+		#region ADXOlExplorerBeforeFolderSwitchEventArgs(object explorer, object newFolder, bool cancel)
+		public ADXOlExplorerBeforeFolderSwitchEventArgs(object explorer, object newFolder, bool cancel)
 		{
 			this.explorer  = explorer;
             this.newFolder = newFolder; 
@@ -57,7 +57,7 @@ namespace ObroVik.OL
 		}
 		#endregion Properties
 	}
-    #endregion OBDELIXOlExplorerBeforeFolderSwitchEventArgs
+    #endregion ADXOlExplorerBeforeFolderSwitchEventArgs
 
     #region OlExplorersEvents_SinkHelper
     #region OlExplorersEvents_SinkHelper
@@ -71,7 +71,7 @@ namespace ObroVik.OL
         #region Fields
         private UCOMIConnectionPoint m_oConnectionPoint;
 
-        protected OBDELIXOlFormsManager owner;
+        protected ADXOlFormsManager owner;
         private ArrayList explorerList;
         private string hostVersion;
         /*
@@ -85,14 +85,14 @@ namespace ObroVik.OL
                 + " . See 'Details' section to get more detailed information about the error.";
 
 			string caption = String.Format("{0} error: ", sender.GetType().FullName);
-			if (OBDELIXExceptionManager.ShowDialog(caption, message, e, 
+			if (ADXExceptionManager.ShowDialog(caption, message, e, 
 				MessageBoxButtons.OKCancel, MessageBoxIcon.Hand, 
-				OBDELIXExceptionManager.UserErrorDefaultButton.Button3) == DialogResult.Cancel)
+				ADXExceptionManager.UserErrorDefaultButton.Button3) == DialogResult.Cancel)
 				throw (e);
         }
 
-		internal OBDELIXOlFormsManager FormsManager { get { return this.Owner; } }
-		internal OBDELIXOlFormsManager Owner 
+		internal ADXOlFormsManager FormsManager { get { return this.Owner; } }
+		internal ADXOlFormsManager Owner 
 		{ 
 			get 
 			{ 
@@ -106,11 +106,11 @@ namespace ObroVik.OL
 		
         private object _explorers = null;
 
-		#region OlExplorersEvents_SinkHelper(OBDELIXOlFormsManager owner)
+		#region OlExplorersEvents_SinkHelper(ADXOlFormsManager owner)
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-        public OlExplorersEvents_SinkHelper(OBDELIXOlFormsManager owner, string hostVersion)
+        public OlExplorersEvents_SinkHelper(ADXOlFormsManager owner, string hostVersion)
 		{
 			this.m_oConnectionPoint = null;
             this.m_Cookie = 0;
@@ -118,7 +118,7 @@ namespace ObroVik.OL
             explorerList = new ArrayList();
             this.hostVersion = hostVersion;
 		}
-		#endregion OlExplorersEvents_SinkHelper(OBDELIXOlFormsManager owner) 
+		#endregion OlExplorersEvents_SinkHelper(ADXOlFormsManager owner) 
 
 		#region Finalizer
         /// <summary>
@@ -294,7 +294,7 @@ namespace ObroVik.OL
 
         #region internal OlExplorerEvents_BaseLogic RegisterExplorer(object ExplorerObj)
         /// <summary>
-        /// Chooses the sink by host version: when IndexOfOBDELIXString finds "11.0" or "10.0" in
+        /// Chooses the sink by host version: when IndexOfADXString finds "11.0" or "10.0" in
         /// it, the _10 event interface is used, otherwise the older one. A null explorer yields
         /// null.
         /// </summary>
@@ -303,9 +303,9 @@ namespace ObroVik.OL
             OlExplorerEvents_BaseLogic explEvent = null;
             if (ExplorerObj != null)
             {
-                if (Globals.IndexOfOBDELIXString(hostVersion, "11.0") >= 0)
+                if (Globals.IndexOfADXString(hostVersion, "11.0") >= 0)
                     explEvent = new OlExplorerEvents_10_SinkHelper(this);
-                else if (Globals.IndexOfOBDELIXString(hostVersion, "10.0") >= 0)
+                else if (Globals.IndexOfADXString(hostVersion, "10.0") >= 0)
                     explEvent = new OlExplorerEvents_10_SinkHelper(this);
                 else
                     explEvent = new OlExplorerEvents_SinkHelper(this);
@@ -326,7 +326,7 @@ namespace ObroVik.OL
         internal void DoNewExplorer(object sender, object explorer)
         {
             RegisterExplorer(explorer);
-            OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner, explorer, OBDELIXOlCodeContext.NewExplorer);
+            ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner, explorer, ADXOlCodeContext.NewExplorer);
             try
             {
                 owner.DoExplorerNew(args);
@@ -347,7 +347,7 @@ namespace ObroVik.OL
         {
             if (owner != null)
             {
-                using (OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner, expl._Explorer, OBDELIXOlCodeContext.ExplorerClose))
+                using (ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner, expl._Explorer, ADXOlCodeContext.ExplorerClose))
                 {
                     FormsManager.DoExplorerClose(args);
                     UnregisterExplorer(expl);
@@ -391,9 +391,9 @@ namespace ObroVik.OL
                 + " . See 'Details' section to get more detailed information about the error.";
 
             string caption = String.Format("{0} error: ", sender.GetType().FullName);
-            if (OBDELIXExceptionManager.ShowDialog(caption, message, e, 
+            if (ADXExceptionManager.ShowDialog(caption, message, e, 
                 MessageBoxButtons.OKCancel, MessageBoxIcon.Hand, 
-                OBDELIXExceptionManager.UserErrorDefaultButton.Button3) == DialogResult.Cancel)
+                ADXExceptionManager.UserErrorDefaultButton.Button3) == DialogResult.Cancel)
                 throw (e);
         }
 		
@@ -408,7 +408,7 @@ namespace ObroVik.OL
 		/// <summary>
 		/// Null once detached from the collection sink, for example after Dispose.
 		/// </summary>
-		internal OBDELIXOlFormsManager FormsManager 
+		internal ADXOlFormsManager FormsManager 
 		{ 
 			get 
 			{ 
@@ -652,7 +652,7 @@ namespace ObroVik.OL
         void IExplorerEvents.FolderSwitch()
         {
             // FolderEvent is the context for folder, view and selection events alike.
-            using (OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
             {
                 FormsManager.DoExplorerFolderSwitch(args);
             }
@@ -660,11 +660,11 @@ namespace ObroVik.OL
 
         void IExplorerEvents.BeforeFolderSwitch(object newFolder, ref bool cancel)
         {
-            using (OBDELIXOlExplorerArguments args1 = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args1 = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
             {
                 // args1 describes the current folder and args2 carries newFolder. cancel is left
                 // as Outlook passed it.
-                using (OBDELIXOlExplorerArguments args2 = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, newFolder, OBDELIXOlCodeContext.FolderEvent))
+                using (ADXOlExplorerArguments args2 = new ADXOlExplorerArguments(owner.Owner, _Explorer, newFolder, ADXOlCodeContext.FolderEvent))
                 {
                     FormsManager.DoExplorerBeforeFolderSwitch(args1, args2);
                 }
@@ -676,7 +676,7 @@ namespace ObroVik.OL
 
         void IExplorerEvents.ViewSwitch()
         {
-            using (OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
             {
                 FormsManager.DoExplorerViewSwitch(args);
             }
@@ -685,7 +685,7 @@ namespace ObroVik.OL
 
         void IExplorerEvents.BeforeViewSwitch(object newView, ref bool cancel)
         {
-            using (OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
             {
                 FormsManager.DoExplorerBeforeViewSwitch(args);
             }
@@ -700,7 +700,7 @@ namespace ObroVik.OL
 
         void IExplorerEvents.SelectionChange()
         {
-            using (OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
             {
                 FormsManager.DoExplorerSelectionChange(args);
             }
@@ -753,16 +753,16 @@ namespace ObroVik.OL
 
         int IExplorerEvents_10.FolderSwitch()
         {
-            using (OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
                 FormsManager.DoExplorerFolderSwitch(args);
             return 0;
         }
 
         int IExplorerEvents_10.BeforeFolderSwitch(object newFolder, ref bool cancel)
         {
-            using (OBDELIXOlExplorerArguments args1 = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args1 = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
             {
-                using (OBDELIXOlExplorerArguments args2 = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, newFolder, OBDELIXOlCodeContext.FolderEvent))
+                using (ADXOlExplorerArguments args2 = new ADXOlExplorerArguments(owner.Owner, _Explorer, newFolder, ADXOlCodeContext.FolderEvent))
                 {
                     FormsManager.DoExplorerBeforeFolderSwitch(args1, args2);
                     // Here newFolder is released inside the using blocks, before args2 is
@@ -775,14 +775,14 @@ namespace ObroVik.OL
 
         int IExplorerEvents_10.ViewSwitch()
         {
-            using (OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
                 FormsManager.DoExplorerViewSwitch(args);
             return 0;
         }
 
         int IExplorerEvents_10.BeforeViewSwitch(object newView, ref bool cancel)
         {
-            using (OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
             {
                 FormsManager.DoExplorerBeforeViewSwitch(args);
             }
@@ -796,7 +796,7 @@ namespace ObroVik.OL
 
         int IExplorerEvents_10.SelectionChange()
         {
-            using (OBDELIXOlExplorerArguments args = new OBDELIXOlExplorerArguments(owner.Owner, _Explorer, OBDELIXOlCodeContext.FolderEvent))
+            using (ADXOlExplorerArguments args = new ADXOlExplorerArguments(owner.Owner, _Explorer, ADXOlCodeContext.FolderEvent))
             {
                 FormsManager.DoExplorerSelectionChange(args);
             }

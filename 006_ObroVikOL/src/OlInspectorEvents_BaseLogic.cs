@@ -36,7 +36,7 @@ namespace ObroVik.OL
 			}
 		}
 
-		internal OBDELIXOlFormsManager FormsManager
+		internal ADXOlFormsManager FormsManager
 		{
 			get
 			{
@@ -82,7 +82,7 @@ namespace ObroVik.OL
 		internal void DoEmulateWindowHandle(ref IntPtr EmulateWindowHandle, ref bool WasCreatObdelixWMIEmulateWindow)
 		{
 			WasCreatObdelixWMIEmulateWindow = false;
-			IntPtr emulateWindowHandle = Utils.FindEmulateWindow(inspectorWindowHandle, Globals.ObdelixWMIEmulateWindowCaption, String.Empty, windowHandle);
+			IntPtr emulateWindowHandle = Utils.FindEmulateWindow(inspectorWindowHandle, Globals.AdxWMIEmulateWindowCaption, String.Empty, windowHandle);
 			// Only a positive handle counts as found; zero means a new window is created.
 			if ((int)emulateWindowHandle > 0)
 				this.emulateWindowHandle = emulateWindowHandle;
@@ -231,8 +231,8 @@ namespace ObroVik.OL
 
 		internal void DoInspectorActivate()
 		{
-			using (OBDELIXOlInspectorArguments OBDELIXOlArguments = new OBDELIXOlInspectorArguments(Owner.Owner, inspectorObj,
-					   InspectorWindowHandle, OBDELIXOlCodeContext.InspectorActivate))
+			using (ADXOlInspectorArguments OBDELIXOlArguments = new ADXOlInspectorArguments(Owner.Owner, inspectorObj,
+					   InspectorWindowHandle, ADXOlCodeContext.InspectorActivate))
 			{
 				FormsManager.DoInspectorActivate(OBDELIXOlArguments);
 			}
@@ -248,8 +248,8 @@ namespace ObroVik.OL
 			int index = Owner.InspectorList.IndexOf(this);
 			if (index >= 0)
 			{
-				using (OBDELIXOlInspectorArguments OBDELIXOlArguments = new OBDELIXOlInspectorArguments(Owner.Owner, inspectorObj,
-						   InspectorWindowHandle, OBDELIXOlCodeContext.InspectorClose))
+				using (ADXOlInspectorArguments OBDELIXOlArguments = new ADXOlInspectorArguments(Owner.Owner, inspectorObj,
+						   InspectorWindowHandle, ADXOlCodeContext.InspectorClose))
 				{
 					FormsManager.DoInspectorClose(OBDELIXOlArguments);
 				}

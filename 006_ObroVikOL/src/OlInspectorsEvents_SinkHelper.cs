@@ -16,16 +16,16 @@ namespace ObroVik.OL
         private UCOMIConnectionPoint m_oConnectionPoint;
         private int m_Cookie;
 
-        protected OBDELIXOlFormsManager owner;
+        protected ADXOlFormsManager owner;
         private ArrayList inspectorList;
-		internal OBDELIXOlFormsManager Owner 
+		internal ADXOlFormsManager Owner 
 		{ 
 			get 
 			{ 
 				return owner; 
 			} 
 		}
-		internal OBDELIXOlFormsManager FormsManager 
+		internal ADXOlFormsManager FormsManager 
 		{ 
 			get { return Owner; } 
 		}
@@ -42,18 +42,18 @@ namespace ObroVik.OL
 
 		private bool disposed = false;
 		private object inspectorsObj = null;
-		#region OlInspectorsEvents_SinkHelper(OBDELIXOlFormsManager owner)
+		#region OlInspectorsEvents_SinkHelper(ADXOlFormsManager owner)
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-		public OlInspectorsEvents_SinkHelper(OBDELIXOlFormsManager owner)
+		public OlInspectorsEvents_SinkHelper(ADXOlFormsManager owner)
 		{
 		    inspectorList = new System.Collections.ArrayList();
 			this.m_oConnectionPoint = null;
             this.m_Cookie = 0;
 			this.owner = owner;
 		}
-		#endregion OlInspectorsEvents_SinkHelper(OBDELIXOlFormsManager owner) 
+		#endregion OlInspectorsEvents_SinkHelper(ADXOlFormsManager owner) 
 
 		#region Finalizer
         ~OlInspectorsEvents_SinkHelper()
@@ -182,23 +182,23 @@ namespace ObroVik.OL
             if (insItemType == -1)
                 return null;
 
-            OBDELIXOlInspectorItemTypes def = OBDELIXOlInspectorItemTypes.olRecipient | 
-                OBDELIXOlInspectorItemTypes.olAppointment | 
-                OBDELIXOlInspectorItemTypes.olMeetingRequest |
-                OBDELIXOlInspectorItemTypes.olMeetingCancellation | 
-                OBDELIXOlInspectorItemTypes.olMeetingResponseNegative | 
-                OBDELIXOlInspectorItemTypes.olMeetingResponsePositive |
-                OBDELIXOlInspectorItemTypes.olMeetingResponseTentative | 
-                OBDELIXOlInspectorItemTypes.olContact | 
-                OBDELIXOlInspectorItemTypes.olJournal | 
-                OBDELIXOlInspectorItemTypes.olMail | 
-                OBDELIXOlInspectorItemTypes.olPost | 
-                OBDELIXOlInspectorItemTypes.olTask | 
-                OBDELIXOlInspectorItemTypes.olTaskRequest | 
-                OBDELIXOlInspectorItemTypes.olTaskRequestUpdate | 
-                OBDELIXOlInspectorItemTypes.olTaskRequestAccept |
-                OBDELIXOlInspectorItemTypes.olTaskRequestDecline | 
-                OBDELIXOlInspectorItemTypes.olDistributionList;
+            ADXOlInspectorItemTypes def = ADXOlInspectorItemTypes.olRecipient | 
+                ADXOlInspectorItemTypes.olAppointment | 
+                ADXOlInspectorItemTypes.olMeetingRequest |
+                ADXOlInspectorItemTypes.olMeetingCancellation | 
+                ADXOlInspectorItemTypes.olMeetingResponseNegative | 
+                ADXOlInspectorItemTypes.olMeetingResponsePositive |
+                ADXOlInspectorItemTypes.olMeetingResponseTentative | 
+                ADXOlInspectorItemTypes.olContact | 
+                ADXOlInspectorItemTypes.olJournal | 
+                ADXOlInspectorItemTypes.olMail | 
+                ADXOlInspectorItemTypes.olPost | 
+                ADXOlInspectorItemTypes.olTask | 
+                ADXOlInspectorItemTypes.olTaskRequest | 
+                ADXOlInspectorItemTypes.olTaskRequestUpdate | 
+                ADXOlInspectorItemTypes.olTaskRequestAccept |
+                ADXOlInspectorItemTypes.olTaskRequestDecline | 
+                ADXOlInspectorItemTypes.olDistributionList;
 
             if (Globals.CheckOlInspectorItemTypes(def, insItemType))
             {
@@ -216,9 +216,9 @@ namespace ObroVik.OL
 
                 // v2003 and v2002 use the _10 event interface. Any other version uses the older
                 // one.
-                if (owner.OutlookVersion == OBDELIXOutlookVersion.v2003)
+                if (owner.OutlookVersion == ADXOutlookVersion.v2003)
                     explEvent = new OlInspectorEvents_10_SinkHelper(this, insItemType);
-                else if (owner.OutlookVersion == OBDELIXOutlookVersion.v2002)
+                else if (owner.OutlookVersion == ADXOutlookVersion.v2002)
                     explEvent = new OlInspectorEvents_10_SinkHelper(this, insItemType);
                 else
                     explEvent = new OlInspectorEvents_SinkHelper(this, insItemType);
@@ -246,7 +246,7 @@ namespace ObroVik.OL
             OlInspectorEvents_BaseLogic explEvents = RegisterInspector(inspector);
             if (explEvents != null)
             {
-                using (OBDELIXOlInspectorArguments args = new OBDELIXOlInspectorArguments(Owner, explEvents.inspectorObj, explEvents.InspectorWindowHandle, OBDELIXOlCodeContext.NewInspector))
+                using (ADXOlInspectorArguments args = new ADXOlInspectorArguments(Owner, explEvents.inspectorObj, explEvents.InspectorWindowHandle, ADXOlCodeContext.NewInspector))
                 {
                     FormsManager.DoInspectorNew(args);
                     explEvents.DoInspectorActivate();

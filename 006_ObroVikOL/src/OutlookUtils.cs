@@ -22,7 +22,7 @@ internal class OutlookUtils
     /// any control is missing, the result is Off. Note the mapping: a down 7221 gives Right, a down
     /// 7222 gives Bottom, a down 7223 gives Off.
     /// </summary>
-    public static OBDELIXOlReadingPaneLayout ReadingPaneLayout_(object ExplorerObj)
+    public static ADXOlReadingPaneLayout ReadingPaneLayout_(object ExplorerObj)
     {
         try 
         {
@@ -62,7 +62,7 @@ internal class OutlookUtils
                         // rather than a cast; msoButtonDown is -1.
                         intState = Convert.ToInt32(objLeft.GetType().InvokeMember("State",System.Reflection.BindingFlags.GetProperty, null, objLeft, new object[] {}));
                         if (intState == msoButtonDown)
-                            return OBDELIXOlReadingPaneLayout.Right;
+                            return ADXOlReadingPaneLayout.Right;
                     }
 
                     objBottom = objWndControl.GetType().InvokeMember("FindControl",System.Reflection.BindingFlags.InvokeMethod, null, objWndControl, new object[] {msoControlButton,7222});
@@ -70,7 +70,7 @@ internal class OutlookUtils
                     {
                         intState = Convert.ToInt32(objBottom.GetType().InvokeMember("State",System.Reflection.BindingFlags.GetProperty, null, objBottom, new object[] {}));
                         if (intState == msoButtonDown)
-                            return OBDELIXOlReadingPaneLayout.Bottom; 
+                            return ADXOlReadingPaneLayout.Bottom; 
                     }
 
                     objRight = objWndControl.GetType().InvokeMember("FindControl",System.Reflection.BindingFlags.InvokeMethod, null, objWndControl, new object[] {msoControlButton, 7223});
@@ -78,7 +78,7 @@ internal class OutlookUtils
                     {
                         intState = Convert.ToInt32(objRight.GetType().InvokeMember("State",System.Reflection.BindingFlags.GetProperty, null, objRight, new object[] {}));
                         if (intState == msoButtonDown)
-                            return OBDELIXOlReadingPaneLayout.Off; 
+                            return ADXOlReadingPaneLayout.Off; 
                     }
                 }
             }
@@ -101,7 +101,7 @@ internal class OutlookUtils
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(objRight);
             }
             // Reached when no button is down or the popup or its submenu is missing.
-            return OBDELIXOlReadingPaneLayout.Off;
+            return ADXOlReadingPaneLayout.Off;
         } 
         catch (Exception e) 
         {
@@ -191,7 +191,7 @@ internal class OutlookUtils
     /// Passes the pane as its integer value to IsPaneVisible. Any failure, including a null
     /// ExplorerObj, reaches the caller as an exception rather than as false.
     /// </summary>
-    public static bool IsExplorerPaneVisible(object ExplorerObj, OBDELIXOlPane OLPane)
+    public static bool IsExplorerPaneVisible(object ExplorerObj, ADXOlPane OLPane)
     {
         try 
         {
@@ -401,7 +401,7 @@ internal class OutlookUtils
     /// A null folder or failed read passes 0 to ConvertItemTypeToOlExplorerItemType, so that
     /// method's mapping for 0 is what the caller gets on failure.
     /// </summary>
-    internal static OBDELIXOlExplorerItemTypes GetExplorerItemType(object FolderObj)
+    internal static ADXOlExplorerItemTypes GetExplorerItemType(object FolderObj)
     {
         int intDefaultFolderType = 0;
         intDefaultFolderType = GetDefaultItemType(FolderObj);
@@ -610,7 +610,7 @@ internal class OutlookUtils
 
     #region CompareFolders
     /// <summary>
-    /// Folders are compared by EntryID using Globals.CompareOBDELIXStrings. Null input, a failed
+    /// Folders are compared by EntryID using Globals.CompareADXStrings. Null input, a failed
     /// read, or an empty ID on either side gives false, so two folders with no ID never match.
     /// </summary>
     internal static bool CompareFolders(object FolderObj1, object FolderObj2)
@@ -635,7 +635,7 @@ internal class OutlookUtils
         {
             return false;
         }
-        return Globals.CompareOBDELIXStrings(strFolderEntryID1, strFolderEntryID2);
+        return Globals.CompareADXStrings(strFolderEntryID1, strFolderEntryID2);
     }
     #endregion
 
@@ -686,7 +686,7 @@ internal class OutlookUtils
         }
         catch (Exception e)
         {
-            OBDELIXExceptionManager.DoError(e, null, "GetActiveExplorer");
+            ADXExceptionManager.DoError(e, null, "GetActiveExplorer");
             return null;
         }
     }
@@ -706,7 +706,7 @@ internal class OutlookUtils
         }
         catch (Exception e)
         {
-            OBDELIXExceptionManager.DoError(e, null, "GetActiveInspector");
+            ADXExceptionManager.DoError(e, null, "GetActiveInspector");
             return null;
         }
     }
@@ -773,7 +773,7 @@ internal class OutlookUtils
         }
         catch (Exception e)
         {
-            OBDELIXExceptionManager.DoError(e, null, "ExplorersByHandle");
+            ADXExceptionManager.DoError(e, null, "ExplorersByHandle");
         }
         return null;
     }
@@ -794,7 +794,7 @@ internal class OutlookUtils
         }
         catch (Exception e) 
         {
-            OBDELIXExceptionManager.DoError(e, null, "GetExplorersObj");
+            ADXExceptionManager.DoError(e, null, "GetExplorersObj");
         }
         return null;
     }
@@ -834,7 +834,7 @@ internal class OutlookUtils
         catch (Exception e) 
         {
             intResult = -1;
-            OBDELIXExceptionManager.DoError(e, null, "ExplorersCount");
+            ADXExceptionManager.DoError(e, null, "ExplorersCount");
         }
         return intResult;
     }
@@ -846,7 +846,7 @@ internal class OutlookUtils
     /// GetNamespace("MAPI") is invoked with GetProperty binding. Any failure returns null instead
     /// of throwing. The namespace is always released; the returned folder belongs to the caller.
     /// </summary>
-    internal static object GetDefaultFolder(object OutlookAppObj, OBDELIXOlDefaultFolders DefaultFolder)
+    internal static object GetDefaultFolder(object OutlookAppObj, ADXOlDefaultFolders DefaultFolder)
     {
         object objResult = null;
         try
@@ -912,7 +912,7 @@ internal class OutlookUtils
 		
         // An empty EntryID on the current folder never counts as a match, even if the root's ID is
         // also empty.
-        if (strFolderEntryID!=string.Empty&&Globals.CompareOBDELIXStrings(strFolderEntryID, strRootFolderEntryID)) 
+        if (strFolderEntryID!=string.Empty&&Globals.CompareADXStrings(strFolderEntryID, strRootFolderEntryID)) 
             return true;
 
         object objTmpFolder = null;
@@ -973,7 +973,7 @@ internal class OutlookUtils
 	
         try
         {
-            return GetDefaultFolder(OutlookAppObj, OBDELIXOlDefaultFolders.olFolderInbox);
+            return GetDefaultFolder(OutlookAppObj, ADXOlDefaultFolders.olFolderInbox);
         }
         catch
         {
@@ -991,7 +991,7 @@ internal class OutlookUtils
 		
         try
         {
-            return GetDefaultFolder(OutlookAppObj, OBDELIXOlDefaultFolders.olFolderOutbox);
+            return GetDefaultFolder(OutlookAppObj, ADXOlDefaultFolders.olFolderOutbox);
         }
         catch
         {
@@ -1008,7 +1008,7 @@ internal class OutlookUtils
 	
         try
         {
-            return GetDefaultFolder(OutlookAppObj, OBDELIXOlDefaultFolders.olPublicFoldersAllPublicFolders);
+            return GetDefaultFolder(OutlookAppObj, ADXOlDefaultFolders.olPublicFoldersAllPublicFolders);
         }
         catch
         {
@@ -1033,7 +1033,7 @@ internal class OutlookUtils
             try
             {
                 objAllPublicFolders = GetDefaultFolder
-                    (OutlookAppObj, OBDELIXOlDefaultFolders.olPublicFoldersAllPublicFolders);
+                    (OutlookAppObj, ADXOlDefaultFolders.olPublicFoldersAllPublicFolders);
                 if (objAllPublicFolders==null) return null;
 				
                 return GetParentFolder(objAllPublicFolders);
@@ -1140,20 +1140,20 @@ internal class OutlookUtils
     /// value does nothing. Errors are logged and not rethrown.
     /// </summary>
     internal static void SetExplorerFolder(object ExplorerObj, object FolderObj, 
-        OBDELIXOutlookVersion OutlookVersion)
+        ADXOutlookVersion OutlookVersion)
     {
         try
         {
-            if (OutlookVersion == OBDELIXOutlookVersion.v2000)
+            if (OutlookVersion == ADXOutlookVersion.v2000)
                 ExplorerObj.GetType().InvokeMember("CurrentFolder",
                     System.Reflection.BindingFlags.SetProperty, null, ExplorerObj, new object[] { FolderObj });
-            if (OutlookVersion == OBDELIXOutlookVersion.v2002)
+            if (OutlookVersion == ADXOutlookVersion.v2002)
                 ExplorerObj.GetType().InvokeMember("CurrentFolder",
                     System.Reflection.BindingFlags.SetProperty, null, ExplorerObj, new object[] { FolderObj });
-            if (OutlookVersion == OBDELIXOutlookVersion.v2003)
+            if (OutlookVersion == ADXOutlookVersion.v2003)
                 ExplorerObj.GetType().InvokeMember("SelectFolder", 
                     System.Reflection.BindingFlags.InvokeMethod, null, ExplorerObj, new object[] { FolderObj });
-            if (OutlookVersion == OBDELIXOutlookVersion.v2007)
+            if (OutlookVersion == ADXOutlookVersion.v2007)
                 ExplorerObj.GetType().InvokeMember("SelectFolder", 
                     System.Reflection.BindingFlags.InvokeMethod, null, ExplorerObj, new object[] { FolderObj });
 
@@ -1161,7 +1161,7 @@ internal class OutlookUtils
 		
         catch (Exception e)
         {
-            OBDELIXExceptionManager.DoError(e, null, "OutlookUtils.SetExplorerFolder");
+            ADXExceptionManager.DoError(e, null, "OutlookUtils.SetExplorerFolder");
         }
     }
     #endregion
@@ -1179,7 +1179,7 @@ internal class OutlookUtils
         }		
         catch (Exception e) 
         {
-            OBDELIXExceptionManager.DoError(e, null, "OutlookUtils.GetCurrentFolder");
+            ADXExceptionManager.DoError(e, null, "OutlookUtils.GetCurrentFolder");
             return null;
         }
     }
@@ -1198,7 +1198,7 @@ internal class OutlookUtils
         }		
         catch (Exception e) 
         {
-            OBDELIXExceptionManager.DoError(e, null, "OutlookUtils.GetExplorerCaption");
+            ADXExceptionManager.DoError(e, null, "OutlookUtils.GetExplorerCaption");
             return null;
         }
     }
@@ -1224,7 +1224,7 @@ internal class OutlookUtils
         }
         catch (Exception e) 
         {
-            OBDELIXExceptionManager.DoError(e, null, "OutlookUtils.GetEntryIDCurrentFolder");
+            ADXExceptionManager.DoError(e, null, "OutlookUtils.GetEntryIDCurrentFolder");
             return null;
         }
         finally 

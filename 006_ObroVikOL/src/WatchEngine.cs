@@ -211,7 +211,7 @@ namespace ObroVik.OL
 								windowForHideControlList.RemoveAt(i);
 								// Word document windows also get a posted msgWordEditorHide once
 								// their entry is removed.
-								if (window.ItemType == (int)ObdelixItemType.OlWordDocument)
+								if (window.ItemType == (int)AdxItemType.OlWordDocument)
 									WindowsAPI.PostMessage(receiverHandle, Globals.msgWordEditorHide,
 										window.WindowHandle, (IntPtr) window.ItemType);
 							}
@@ -262,13 +262,13 @@ namespace ObroVik.OL
 								// After more than 10 searches, entries of these item types are
 								// dropped whether or not a window was found.
 								if (sw.FindCount > 10)
-									if (sw.ItemType == (int)ObdelixItemType.OlAppointmentItem ||
-										sw.ItemType == (int)ObdelixItemType.OlContactItem ||
-										sw.ItemType == (int)ObdelixItemType.OlJournalItem ||
-										sw.ItemType == (int)ObdelixItemType.OlMailItem ||
-										sw.ItemType == (int)ObdelixItemType.OlNoteItem ||
-										sw.ItemType == (int)ObdelixItemType.OlPostItem ||
-										sw.ItemType == (int)ObdelixItemType.OlJournalItem)
+									if (sw.ItemType == (int)AdxItemType.OlAppointmentItem ||
+										sw.ItemType == (int)AdxItemType.OlContactItem ||
+										sw.ItemType == (int)AdxItemType.OlJournalItem ||
+										sw.ItemType == (int)AdxItemType.OlMailItem ||
+										sw.ItemType == (int)AdxItemType.OlNoteItem ||
+										sw.ItemType == (int)AdxItemType.OlPostItem ||
+										sw.ItemType == (int)AdxItemType.OlJournalItem)
 									isRemove = true;
 							}
 							else
@@ -364,7 +364,7 @@ namespace ObroVik.OL
 				searchWindow.VisibleState == (int) VisibleState.Unvisible) )
 			{
 				searchWindow.WindowHandle =	Utils.GetAppWindowHandle(searchWindow.HostVersion, 
-					(ObdelixItemType) searchWindow.ItemType, searchWindow.HostHandle);
+					(AdxItemType) searchWindow.ItemType, searchWindow.HostHandle);
 				searchWindow.FindCount += 1;
 			}
 			if ((int)searchWindow.WindowHandle > 0)
@@ -378,10 +378,10 @@ namespace ObroVik.OL
 					IsZeroRect = ((r.Right - r.Left) + (r.Bottom - r.Top)) <= 0;
 					if (searchWindow.HostVersion == 12)
 					{
-						switch ((ObdelixItemType) searchWindow.ItemType)
+						switch ((AdxItemType) searchWindow.ItemType)
 						{
-							case ObdelixItemType.OlNavigationPane:
-							case ObdelixItemType.OlTodoBar:
+							case AdxItemType.OlNavigationPane:
+							case AdxItemType.OlTodoBar:
 								// For host version 12, a navigation pane or to-do bar no wider
 								// than 50 pixels is treated as hidden.
 								bool IsMinimizedNavigationBar = (r.Right - r.Left) <= 50;

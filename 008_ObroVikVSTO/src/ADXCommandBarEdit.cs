@@ -124,7 +124,7 @@ namespace ObroVik.VSTO
         /// </summary>
         protected override object GetSupportedTypeControl()
         {
-            return Microsoft.Office.Core.MsoControlType.msoControlEdit;
+            return MsoControlType.msoControlEdit;
         }
         #endregion
 

@@ -3,9 +3,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using ADXVSTOConstructor;
-using Excel = Microsoft.Office.Interop.Excel;
-using Office = Microsoft.Office.Core;
 
 namespace ObroVik.VSTO
 {
@@ -245,7 +242,7 @@ namespace ObroVik.VSTO
         #endregion
 
         #region Locals
-        internal override void DoRibbonLoaded(Office.IRibbonUI ribbon)
+        internal override void DoRibbonLoaded(IRibbonUI ribbon)
         {
             if (this.OnRibbonLoaded != null)
             {

@@ -1,5 +1,4 @@
 using System.Reflection;
-using Microsoft.Office.Core;
 using System;
 using System.Windows.Forms;
 using System.Security.Permissions;
@@ -7,24 +6,9 @@ using System.Runtime.InteropServices;
 using System.ComponentModel.Design;
 using System.ComponentModel;
 using System.Xml;
-using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using Microsoft.Win32;
-using Excel = Microsoft.Office.Interop.Excel;
-using InfoPath = Microsoft.Office.Interop.InfoPath;
-using InfoPath2 = Microsoft.Office.Interop.InfoPath.Xml;
-using Microsoft.VisualStudio.Tools.Applications.VSTOInterop;
-using Microsoft.VisualStudio.Tools.Applications.ServerDocument;
-using _Inspector = ObroVik.VSTO.ADXOlExplorerInspectors._IInspector;
-using _Inspectors = ObroVik.VSTO.ADXOlExplorerInspectors._IInspectors;
-using _Explorer = ObroVik.VSTO.ADXOlExplorerInspectors._IExplorer;
-using _Explorers = ObroVik.VSTO.ADXOlExplorerInspectors._IExplorers;
-using COMIPersistStream = System.Runtime.InteropServices.ComTypes.IPersistStream;
-using Outlook = Microsoft.Office.Interop.Outlook;
-using WinAPI = ObroVik.VSTO.ADXOlExplorerInspectors.WinAPI;
-using VSShortcut = System.UInt64;
 using System.ComponentModel.Design.Serialization;
-using Microsoft.VisualBasic;
-using VSIP = Microsoft.VisualStudio.Tools.Applications.Runtime;
+using ObroVik.OL;
 
 namespace ObroVik.VSTO {
 /// <summary>

@@ -10,6 +10,7 @@ using Microsoft.Win32;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
+using ObroVik.OL;
 
 namespace ObroVik.VSTO{
 /// <summary>

@@ -1,3 +1,4 @@
+using ObroVik.OL;
 #pragma warning disable 1591
 
 namespace ObroVik.VSTO {

@@ -4,15 +4,16 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Drawing.Design;
+using ObroVik.OL;
 
 namespace ObroVik.VSTO
 {
-    #region OBDELIXActionPane
+    #region ADXActionPane
     /// <summary>
     /// Action pane component
     /// </summary>
 	[ComVisible(false), ToolboxItem(false), DesignTimeVisible(false)]
-    public sealed class OBDELIXActionPane : Component
+    public sealed class ADXActionPane : Component
     {
         /// <summary>
         /// Guards Dispose so the collection removal runs at most once, even if Dispose is called
@@ -20,7 +21,7 @@ namespace ObroVik.VSTO
         /// </summary>
         private bool disposed = false;
         private string typeName = string.Empty;
-        private OBDELIXActionPaneCollection collection = null;
+        private ADXActionPaneCollection collection = null;
         private Control control = null;
 
         #region construction & destruction & methods
@@ -28,11 +29,11 @@ namespace ObroVik.VSTO
         /// The container argument is not used, so a pane built this way is not added to that
         /// container.
         /// </summary>
-        public OBDELIXActionPane(IContainer container)
+        public ADXActionPane(IContainer container)
         {
             InitializeComponent();
         }
-        public OBDELIXActionPane()
+        public ADXActionPane()
         {
             InitializeComponent();
         }
@@ -56,7 +57,7 @@ namespace ObroVik.VSTO
 
         #region public properties
         [DefaultValue(""), Browsable(true)]
-        [Editor(typeof(OBDELIXProgIdEditor), typeof(UITypeEditor))]
+        [Editor(typeof(ADXProgIdEditor), typeof(UITypeEditor))]
         [Description("A type of an action pane control.")]
         public string TypeName
         {
@@ -85,7 +86,7 @@ namespace ObroVik.VSTO
         }
 
         [Browsable(false)]
-        public OBDELIXActionPaneCollection Collection
+        public ADXActionPaneCollection Collection
         {
             get
             {
@@ -96,7 +97,7 @@ namespace ObroVik.VSTO
         /// <summary>
         /// Called by the owning collection; passing null clears the back reference.
         /// </summary>
-        internal void SetCollection(OBDELIXActionPaneCollection collection)
+        internal void SetCollection(ADXActionPaneCollection collection)
         {
             this.collection = collection;
         }

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Runtime.InteropServices;
-using ObroVik.MSO;
+using ObroVik.OL;
 
 #pragma warning disable 1591
 namespace ObroVik.VSTO {
@@ -11,9 +11,9 @@ namespace ObroVik.VSTO {
 	/// OBDELIX VSTO CommandBars - Wraps the MSO CommandBarControl object (root for all controls).
 	/// </summary>
     [ComVisible(false)]
-    [Designer(typeof(OBDELIXCommandBarControlDesigner))]
+    [Designer(typeof(ADXCommandBarControlDesigner))]
     [ToolboxItem(false),DesignTimeVisible(false)]
-	public class OBDELIXCommandBarControl: System.ComponentModel.Component
+	public class ADXCommandBarControl: System.ComponentModel.Component
     {
         #region Fields
         private bool disposed = false;
@@ -22,14 +22,14 @@ namespace ObroVik.VSTO {
 		
 		private MsoControlOLEUsage oleUsage = MsoControlOLEUsage.msoControlOLEUsageNeither;
 		
-		private OBDELIXOlExplorerItemTypes olExplItemTypes =
-            OBDELIXOlExplorerItemTypes.olMailItem;
+		private ADXOlExplorerItemTypes olExplItemTypes =
+            ADXOlExplorerItemTypes.olMailItem;
 		
-		private OBDELIXOlInspectorItemTypes olInspItemTypes
-			= OBDELIXOlInspectorItemTypes.olMail;
+		private ADXOlInspectorItemTypes olInspItemTypes
+			= ADXOlInspectorItemTypes.olMail;
 
 		private ADXOLItemTypeAction olItemTypeAction =
-            ADXOLItemTypeAction.obdelixOlActionNone;
+            ADXOLItemTypeAction.adxOlActionNone;
 
 		private int height = 0;
 
@@ -47,11 +47,11 @@ namespace ObroVik.VSTO {
 
 		private int id = 1;
 
-		private OBDELIXBaseControlCollection collection = null;
+		private ADXBaseControlCollection collection = null;
 
 		private int before = 0;
 
-		private OBDELIXAddinModule addinModule = null;
+		private ADXAddinModule addinModule = null;
 
 		private int beforeID = 0;
 
@@ -83,13 +83,13 @@ namespace ObroVik.VSTO {
         #endregion
 
         #region constructors and destructors
-        public OBDELIXCommandBarControl(System.ComponentModel.IContainer container)
+        public ADXCommandBarControl(System.ComponentModel.IContainer container)
 		{
 			container.Add(this);
 			InitializeComponent();
         }        
 		
-        public OBDELIXCommandBarControl()
+        public ADXCommandBarControl()
 		{
 			InitializeComponent();
 		}
@@ -137,7 +137,7 @@ namespace ObroVik.VSTO {
             }
         }
 
-        internal virtual OBDELIXAddinModule AddinModule
+        internal virtual ADXAddinModule AddinModule
         {
             get
             {
@@ -372,9 +372,9 @@ namespace ObroVik.VSTO {
         /// </summary>
         ///
         [Description("")]
-        [DefaultValue(OBDELIXOlExplorerItemTypes.olMailItem), Browsable(true)]
-        [TypeConverter(typeof(OBDELIXOlExplorerItemTypesConvertor)), Editor(typeof(OBDELIXOlExplorerItemTypesEditor), typeof(System.Drawing.Design.UITypeEditor))]
-        public OBDELIXOlExplorerItemTypes OlExplorerItemTypes
+        [DefaultValue(ADXOlExplorerItemTypes.olMailItem), Browsable(true)]
+        [TypeConverter(typeof(ADXOlExplorerItemTypesConvertor)), Editor(typeof(ADXOlExplorerItemTypesEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        public ADXOlExplorerItemTypes OlExplorerItemTypes
         {
             get
             {
@@ -391,9 +391,9 @@ namespace ObroVik.VSTO {
         /// </summary>
         ///
         [Description("")]
-        [DefaultValue(OBDELIXOlInspectorItemTypes.olMail), Browsable(true)]
-        [TypeConverter(typeof(OBDELIXOlInspectorItemTypesConvertor)), Editor(typeof(OBDELIXOlInspectorItemTypesEditor), typeof(System.Drawing.Design.UITypeEditor))]
-        public OBDELIXOlInspectorItemTypes OlInspectorItemTypes
+        [DefaultValue(ADXOlInspectorItemTypes.olMail), Browsable(true)]
+        [TypeConverter(typeof(ADXOlInspectorItemTypesConvertor)), Editor(typeof(ADXOlInspectorItemTypesEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        public ADXOlInspectorItemTypes OlInspectorItemTypes
         {
             get
             {
@@ -410,7 +410,7 @@ namespace ObroVik.VSTO {
         /// </summary>
         ///
         [Description("")]
-        [DefaultValue(ADXOLItemTypeAction.obdelixOlActionNone), Browsable(true)]
+        [DefaultValue(ADXOLItemTypeAction.adxOlActionNone), Browsable(true)]
         public ADXOLItemTypeAction OlItemTypeAction
         {
             get
@@ -1016,7 +1016,7 @@ namespace ObroVik.VSTO {
         ///
         [Description("A unique value that identifies a control in the command bars system of the host application.")]
         [DefaultValue(""), Browsable(true)]
-        [TypeConverter(typeof(OBDELIXNewGuidConvertor)), Editor(typeof(OBDELIXNewGuidEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [TypeConverter(typeof(ADXNewGuidConvertor)), Editor(typeof(ADXNewGuidEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string ControlTag
         {
             get
@@ -1072,14 +1072,14 @@ namespace ObroVik.VSTO {
                 temporary = value;
                 if (collection != null)
                 {
-                    if (collection.Owner is OBDELIXCommandBar)
+                    if (collection.Owner is ADXCommandBar)
                     {
-                        if ((collection.Owner as OBDELIXCommandBar).Temporary)
+                        if ((collection.Owner as ADXCommandBar).Temporary)
                             temporary = true;
                     }
-                    else if (collection.Owner is OBDELIXCommandBarPopup)
+                    else if (collection.Owner is ADXCommandBarPopup)
                     {
-                        if ((collection.Owner as OBDELIXCommandBarPopup).Temporary)
+                        if ((collection.Owner as ADXCommandBarPopup).Temporary)
                             temporary = true;
                     }
                 }
@@ -1091,7 +1091,7 @@ namespace ObroVik.VSTO {
         /// </summary>
         ///
         [Browsable(false)]
-        public OBDELIXBaseControlCollection Collection
+        public ADXBaseControlCollection Collection
         {
             get
             {
@@ -1100,56 +1100,56 @@ namespace ObroVik.VSTO {
         }
 
         [Browsable(false)]
-        public OBDELIXCommandBarButton AsButton
+        public ADXCommandBarButton AsButton
         {
             get
             {
-                return this as OBDELIXCommandBarButton;
+                return this as ADXCommandBarButton;
             }
         }
 
         [Browsable(false)]
-        public OBDELIXCommandBarPopup AsPopup
+        public ADXCommandBarPopup AsPopup
         {
             get
             {
-                return this as OBDELIXCommandBarPopup;
+                return this as ADXCommandBarPopup;
             }
         }
 
         [Browsable(false)]
-        public OBDELIXCommandBarEdit AsEdit
+        public ADXCommandBarEdit AsEdit
         {
             get
             {
-                return this as OBDELIXCommandBarEdit;
+                return this as ADXCommandBarEdit;
             }
         }
 
         [Browsable(false)]
-        public OBDELIXCommandBarComboBox AsComboBox
+        public ADXCommandBarComboBox AsComboBox
         {
             get
             {
-                return this as OBDELIXCommandBarComboBox;
+                return this as ADXCommandBarComboBox;
             }
         }
 
         [Browsable(false)]
-        public OBDELIXCommandBarDropDownList AsDropDownList
+        public ADXCommandBarDropDownList AsDropDownList
         {
             get
             {
-                return this as OBDELIXCommandBarDropDownList;
+                return this as ADXCommandBarDropDownList;
             }
         }
 
         [Browsable(false)]
-        public OBDELIXCommandBarAdvancedControl AsAdvancedControl
+        public ADXCommandBarAdvancedControl AsAdvancedControl
         {
             get
             {
-                return this as OBDELIXCommandBarAdvancedControl;
+                return this as ADXCommandBarAdvancedControl;
             }
         }
 
@@ -1217,7 +1217,7 @@ namespace ObroVik.VSTO {
 		/// </summary>
 		/// <param name="addinModule">Specifies the component.</param>
 		/// 
-        public virtual void UpdateControlObj(OBDELIXAddinModule addinModule)
+        public virtual void UpdateControlObj(ADXAddinModule addinModule)
         {
             if (addinModule != null)
                 AddinModule = addinModule;
@@ -1284,10 +1284,10 @@ namespace ObroVik.VSTO {
 
                         // An owner that is neither a bar nor a popup leaves commandBar null, so
                         // the lookup below fails.
-                        if (this.collection.Owner is OBDELIXCommandBar)
-                            commandBar = (this.collection.Owner as OBDELIXCommandBar).CommandBarObj as ICommandBar;
-                        else if (this.collection.Owner is OBDELIXCommandBarPopup)
-                            commandBar = ((this.collection.Owner as OBDELIXCommandBarPopup).ControlObj as ICommandBarPopup).CommandBar;
+                        if (this.collection.Owner is ADXCommandBar)
+                            commandBar = (this.collection.Owner as ADXCommandBar).CommandBarObj as ICommandBar;
+                        else if (this.collection.Owner is ADXCommandBarPopup)
+                            commandBar = ((this.collection.Owner as ADXCommandBarPopup).ControlObj as ICommandBarPopup).CommandBar;
 
                         try
                         {
@@ -1316,10 +1316,10 @@ namespace ObroVik.VSTO {
                             controlAtPos = null;
                             controlAlreadyInPos = null;
 
-                            if (this.collection.Owner is OBDELIXCommandBar)
-                                commandBar = (this.collection.Owner as OBDELIXCommandBar).CommandBarObj as ICommandBar;
-                            else if (this.collection.Owner is OBDELIXCommandBarPopup)
-                                commandBar = ((this.collection.Owner as OBDELIXCommandBarPopup).ControlObj as ICommandBarPopup).CommandBar;
+                            if (this.collection.Owner is ADXCommandBar)
+                                commandBar = (this.collection.Owner as ADXCommandBar).CommandBarObj as ICommandBar;
+                            else if (this.collection.Owner is ADXCommandBarPopup)
+                                commandBar = ((this.collection.Owner as ADXCommandBarPopup).ControlObj as ICommandBarPopup).CommandBar;
 
                             try
                             {
@@ -1348,13 +1348,13 @@ namespace ObroVik.VSTO {
                 {
                     try
                     {
-                        if (this.collection.Owner is OBDELIXCommandBar)
+                        if (this.collection.Owner is ADXCommandBar)
                         {
-                            control.Move((this.collection.Owner as OBDELIXCommandBar).CommandBarObj, index);
+                            control.Move((this.collection.Owner as ADXCommandBar).CommandBarObj, index);
                         }
-                        else if (this.collection.Owner is OBDELIXCommandBarPopup)
+                        else if (this.collection.Owner is ADXCommandBarPopup)
                         {
-                            control.Move(((this.collection.Owner as OBDELIXCommandBarPopup).ControlObj as ICommandBarPopup).CommandBar, index);
+                            control.Move(((this.collection.Owner as ADXCommandBarPopup).ControlObj as ICommandBarPopup).CommandBar, index);
                         }
                     }
                     catch (Exception ex)
@@ -1366,7 +1366,7 @@ namespace ObroVik.VSTO {
         }
         #endregion
         #region internal methods
-        internal void SetCollection(OBDELIXBaseControlCollection collection)
+        internal void SetCollection(ADXBaseControlCollection collection)
         {
             this.collection = collection;
             // Assigning Temporary again applies the owner's temporary flag now that the collection
@@ -1414,7 +1414,7 @@ namespace ObroVik.VSTO {
                 Disconnect();
                 // The live control is removed only when the user closed the host; otherwise it is
                 // just disconnected.
-                if (this.addinModule.DisconnectMode == OBDELIXDisconnectMode.obdelixUserClosed)
+                if (this.addinModule.DisconnectMode == ADXDisconnectMode.adxUserClosed)
                 {
                     this.addinModule.DeleteFromContainer(this);
                     control.Delete(temp);
@@ -1436,7 +1436,7 @@ namespace ObroVik.VSTO {
                 this.ControlObj = null;
             }
         }
-        protected virtual OBDELIXBaseControlCollection GetSubCollection()
+        protected virtual ADXBaseControlCollection GetSubCollection()
         {
             return null;
         }
@@ -1452,25 +1452,25 @@ namespace ObroVik.VSTO {
         /// </summary>
         public string GetCommandBarName()
         {
-            OBDELIXBaseControlCollection col = Collection;
-            while (col.Owner is OBDELIXCommandBarPopup)
-                col = (col.Owner as OBDELIXCommandBarPopup).Collection;
+            ADXBaseControlCollection col = Collection;
+            while (col.Owner is ADXCommandBarPopup)
+                col = (col.Owner as ADXCommandBarPopup).Collection;
 
-            if (col.Owner is OBDELIXCommandBar)
-                return (col.Owner as OBDELIXCommandBar).CommandBarName;
+            if (col.Owner is ADXCommandBar)
+                return (col.Owner as ADXCommandBar).CommandBarName;
             else
                 return String.Empty;
         }
 
         [DesignOnly(true)]
-        public OBDELIXCommandBar GetCommandBar()
+        public ADXCommandBar GetCommandBar()
         {
-            OBDELIXBaseControlCollection col = Collection;
-            while (col.Owner is OBDELIXCommandBarPopup)
-                col = (col.Owner as OBDELIXCommandBarPopup).Collection;
+            ADXBaseControlCollection col = Collection;
+            while (col.Owner is ADXCommandBarPopup)
+                col = (col.Owner as ADXCommandBarPopup).Collection;
 
-            if (col.Owner is OBDELIXCommandBar)
-                return col.Owner as OBDELIXCommandBar;
+            if (col.Owner is ADXCommandBar)
+                return col.Owner as ADXCommandBar;
             else
                 return null;
         }
@@ -1481,7 +1481,7 @@ namespace ObroVik.VSTO {
             {
                 // Registry errors are swallowed; a failed write just means the next IsKeyChanged
                 // reports a change again.
-                using (OBDELIXRegistry reg = OBDELIXRegistry.CurrentUser.CreateKey(regKey))
+                using (ADXRegistry reg = ADXRegistry.CurrentUser.CreateKey(regKey))
                 {
                     if (reg.CurrentKey != null)
                     {
@@ -1509,7 +1509,7 @@ namespace ObroVik.VSTO {
             bool res = true;
             try
             {
-                using (OBDELIXRegistry reg = OBDELIXRegistry.CurrentUser.CreateKey(regKey))
+                using (ADXRegistry reg = ADXRegistry.CurrentUser.CreateKey(regKey))
                 {
                     if (reg.CurrentKey != null)
                     {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using ObroVik.MSO;
 
 #pragma warning disable 1591
 namespace ObroVik.VSTO {
@@ -12,7 +11,7 @@ namespace ObroVik.VSTO {
    /// </summary>
     [ComVisible(false)]
     [ToolboxItem(false), DesignTimeVisible(false)]
-    public class OBDELIXCustomCommandBarComboBox : OBDELIXCommandBarControl
+    public class ADXCustomCommandBarComboBox : ADXCommandBarControl
     {
         #region public events
         /// <summary>
@@ -20,7 +19,7 @@ namespace ObroVik.VSTO {
         /// </summary>
         /// 
         [Description("Occurs when the user change the contents of the combo box.")]
-        public event OBDELIXChange_EventHandler Change;
+        public event ADXChange_EventHandler Change;
         #endregion
 
         #region fields
@@ -33,7 +32,7 @@ namespace ObroVik.VSTO {
 
     	private int dropDownWidth = 100;
 
-    	private OBDELIXStringCollection items = null;
+    	private ADXStringCollection items = null;
 
     	private int listHeaderCount = 0;
 
@@ -41,18 +40,18 @@ namespace ObroVik.VSTO {
 
     	private string text = "";
 
-    	private OBDELIXMsoComboStyle style = OBDELIXMsoComboStyle.obdelixMsoComboNormal;
+    	private ADXMsoComboStyle style = ADXMsoComboStyle.adxMsoComboNormal;
         #endregion
 
         #region constructors and destructors
 
-        public OBDELIXCustomCommandBarComboBox(System.ComponentModel.IContainer container)
+        public ADXCustomCommandBarComboBox(System.ComponentModel.IContainer container)
             : base(container)
 		{
 			InitializeComponent();
         }
         
-        public OBDELIXCustomCommandBarComboBox()
+        public ADXCustomCommandBarComboBox()
 		{
 			InitializeComponent();
 		}
@@ -67,8 +66,8 @@ namespace ObroVik.VSTO {
                 disposed = true;
                 if (items != null)
                 {
-                    items.OnInsertComplete -= new OBDELIXStringCollection.OBDELIXOnInsertComplete_EventHandler(ItemInsertComplete);
-                    items.OnRemoveComplete -= new OBDELIXStringCollection.OBDELIXOnRemoveComplete_EventHandler(ItemRemoveComplete);
+                    items.OnInsertComplete -= new ADXStringCollection.ADXOnInsertComplete_EventHandler(ItemInsertComplete);
+                    items.OnRemoveComplete -= new ADXStringCollection.ADXOnRemoveComplete_EventHandler(ItemRemoveComplete);
                     items.Clear();
                 }
             }
@@ -77,11 +76,11 @@ namespace ObroVik.VSTO {
 
 		private void InitializeComponent()
 		{
-			items = new OBDELIXStringCollection(this);
+			items = new ADXStringCollection(this);
 			if (items != null)
 			{
-				items.OnInsertComplete += new OBDELIXStringCollection.OBDELIXOnInsertComplete_EventHandler(ItemInsertComplete);
-				items.OnRemoveComplete += new OBDELIXStringCollection.OBDELIXOnRemoveComplete_EventHandler(ItemRemoveComplete);
+				items.OnInsertComplete += new ADXStringCollection.ADXOnInsertComplete_EventHandler(ItemInsertComplete);
+				items.OnRemoveComplete += new ADXStringCollection.ADXOnRemoveComplete_EventHandler(ItemRemoveComplete);
 			}
 		}
 
@@ -179,7 +178,7 @@ namespace ObroVik.VSTO {
 
         }
 
-        protected virtual OBDELIXStringCollection GetItems()
+        protected virtual ADXStringCollection GetItems()
         {
             return items;
         }
@@ -263,8 +262,8 @@ namespace ObroVik.VSTO {
 		/// </summary>
 		/// 
         [Description("Returns or sets the way a command bar combo box is displayed.")]
-        [DefaultValue(OBDELIXMsoComboStyle.obdelixMsoComboNormal), Browsable(true)]
-        public OBDELIXMsoComboStyle Style
+        [DefaultValue(ADXMsoComboStyle.adxMsoComboNormal), Browsable(true)]
+        public ADXMsoComboStyle Style
         {
             get
             {
@@ -391,7 +390,7 @@ namespace ObroVik.VSTO {
                     {
                         // Exceptions thrown by subscribers are reported through the add-in module
                         // instead of going back to the host.
-                        AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex_));
+                        AddinModule.DoError(this, ADXExternalException.Wrap(ex_));
                     }
                 }
             }
@@ -442,7 +441,7 @@ namespace ObroVik.VSTO {
             }
         }
 
-        protected override OBDELIXBaseControlCollection GetSubCollection()
+        protected override ADXBaseControlCollection GetSubCollection()
         {
             return null;
         }
@@ -457,7 +456,7 @@ namespace ObroVik.VSTO {
         /// </summary>
         /// <param name="addinModule">Specifies the component.</param>
         /// 
-        public override void UpdateControlObj(OBDELIXAddinModule addinModule)
+        public override void UpdateControlObj(ADXAddinModule addinModule)
         {
             base.UpdateControlObj(addinModule);
 

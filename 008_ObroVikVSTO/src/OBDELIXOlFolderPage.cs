@@ -5,16 +5,17 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Reflection;
+using ObroVik.OL;
 
 namespace ObroVik.VSTO
 {
-    #region OBDELIXOlFolderPage
+    #region ADXOlFolderPage
     /// <summary>
     /// Outlook folder property page component
     /// </summary>
 	[ComVisible(false)]
 	[ToolboxItem(false), DesignTimeVisible(false)]
-    public sealed class OBDELIXOlFolderPage : Component
+    public sealed class ADXOlFolderPage : Component
     {
         /// <summary>
         /// Guards Dispose so collection removal and control disposal run at most once.
@@ -24,20 +25,20 @@ namespace ObroVik.VSTO
         private string pageType = "";
         private string pageTitle = "";
         private Control pageControl = null;
-        private OBDELIXAddinModule addinModule = null;
-        private OBDELIXOlFolderPageCollection collection = null;
-        private OBDELIXFolderNamesCollection folderNames = null;
-        private OBDELIXOlExplorerItemTypes itemTypes = OBDELIXOlExplorerItemTypes.olMailItem;
+        private ADXAddinModule addinModule = null;
+        private ADXOlFolderPageCollection collection = null;
+        private ADXFolderNamesCollection folderNames = null;
+        private ADXOlExplorerItemTypes itemTypes = ADXOlExplorerItemTypes.olMailItem;
 
         /// <summary>
         /// The container argument is not used, so a page built this way is not added to that
         /// container.
         /// </summary>
-        public OBDELIXOlFolderPage(IContainer container)
+        public ADXOlFolderPage(IContainer container)
         {
             InitializeComponent();
         }
-        public OBDELIXOlFolderPage()
+        public ADXOlFolderPage()
         {
             InitializeComponent();
         }
@@ -63,7 +64,7 @@ namespace ObroVik.VSTO
 
         private void InitializeComponent()
         {
-            folderNames = new OBDELIXFolderNamesCollection(this);
+            folderNames = new ADXFolderNamesCollection(this);
         }
 
         #region public properties
@@ -83,7 +84,7 @@ namespace ObroVik.VSTO
 
         [Browsable(true)]
         [Description("Folders for which the property page will be shown."), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public OBDELIXFolderNamesCollection FolderNames
+        public ADXFolderNamesCollection FolderNames
         {
             get
             {
@@ -92,8 +93,8 @@ namespace ObroVik.VSTO
         }
 
         [DefaultValue(""), Browsable(true)]
-        [TypeConverter(typeof(OBDELIXForCheckingPurposesConverter))]
-        [Editor(typeof(OBDELIXProgIdEditor), typeof(UITypeEditor))]
+        [TypeConverter(typeof(ADXForCheckingPurposesConverter))]
+        [Editor(typeof(ADXProgIdEditor), typeof(UITypeEditor))]
         [Description("A ProgID of the property page.")]
         public string PageType
         {
@@ -174,10 +175,10 @@ namespace ObroVik.VSTO
             }
         }
 
-        [DefaultValue(OBDELIXOlExplorerItemTypes.olMailItem), Browsable(true),
-        TypeConverter(typeof(OBDELIXOlExplorerItemTypesConvertor)), Editor(typeof(OBDELIXOlExplorerItemTypesEditor), typeof(UITypeEditor))]
+        [DefaultValue(ADXOlExplorerItemTypes.olMailItem), Browsable(true),
+        TypeConverter(typeof(ADXOlExplorerItemTypesConvertor)), Editor(typeof(ADXOlExplorerItemTypesEditor), typeof(UITypeEditor))]
         [Description("Item types for which the property page will be shown.")]
-        public OBDELIXOlExplorerItemTypes ItemTypes
+        public ADXOlExplorerItemTypes ItemTypes
         {
             get
             {
@@ -190,21 +191,21 @@ namespace ObroVik.VSTO
         }
 
         [Browsable(false)]
-        public OBDELIXOlFolderPageCollection Collection
+        public ADXOlFolderPageCollection Collection
         {
             get { return collection; }
         }
         #endregion
 
         #region internal
-        internal void SetCollection(OBDELIXOlFolderPageCollection collection)
+        internal void SetCollection(ADXOlFolderPageCollection collection)
         {
             this.collection = collection;
             // The module is taken from the collection's owner; SetModule can set it instead when
             // there is no collection.
             if (collection != null) addinModule = collection.Owner;
         }
-        internal void SetModule(OBDELIXAddinModule module)
+        internal void SetModule(ADXAddinModule module)
         {            
             addinModule = module;
         }

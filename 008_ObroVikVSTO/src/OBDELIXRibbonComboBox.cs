@@ -4,25 +4,25 @@ using System.ComponentModel;
 namespace ObroVik.VSTO 
 {
 	/// <summary>
-	/// The OBDELIXRibbonComboBox control.
+	/// The ADXRibbonComboBox control.
 	/// </summary>
 	[DesignTimeVisible(false), ToolboxItem(false), System.Runtime.InteropServices.ComVisible(false)]
-	public class OBDELIXRibbonComboBox : OBDELIXRibbonCustomComboBox
+	public class ADXRibbonComboBox : ADXRibbonCustomComboBox
 	{
 		#region Designer generated code
 
 		private bool disposed = false;	
 		private System.ComponentModel.Container components = null;
 		/// <summary>
-		/// Only OBDELIXRibbonItem children may be added to the Items collection.
+		/// Only ADXRibbonItem children may be added to the Items collection.
 		/// </summary>
-		private System.Type[] allowedTypes = {typeof(OBDELIXRibbonItem)};
+		private System.Type[] allowedTypes = {typeof(ADXRibbonItem)};
 		
 		/// <summary>
 		///  A constructor needed for the Windows Form Designer support.
 		/// </summary>
 		/// <param name="container">The container of this control</param>
-		public OBDELIXRibbonComboBox(System.ComponentModel.IContainer container)
+		public ADXRibbonComboBox(System.ComponentModel.IContainer container)
 		{
 			container.Add(this);
 			InitializeComponent();
@@ -31,13 +31,13 @@ namespace ObroVik.VSTO
 		/// <summary>
 		///  A default constructor.
 		/// </summary>
-		public OBDELIXRibbonComboBox()
+		public ADXRibbonComboBox()
 		{
 			InitializeComponent();
 		}
 
 		/// <summary>
-		/// Releases the resources used by the OBDELIXRibbonComboBox.
+		/// Releases the resources used by the ADXRibbonComboBox.
 		/// </summary>
 		/// <param name="disposing"> To release unmanaged and managed resources, set to true, otherwise it should be to false.</param>
 		protected override void Dispose( bool disposing )
@@ -64,9 +64,9 @@ namespace ObroVik.VSTO
 		/// </summary>
 		[CLSCompliant(false), Description("Items of the ribbon combo box."), Browsable(true),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
-		Editor(typeof(OBDELIXRibbonItemCollectionEditor), typeof(System.Drawing.Design.UITypeEditor)),
-		TypeConverter(typeof(OBDELIXRibbonItemCollectionConverter))]
-		public new OBDELIXRibbonControlCollection Items
+		Editor(typeof(ADXRibbonItemCollectionEditor), typeof(System.Drawing.Design.UITypeEditor)),
+		TypeConverter(typeof(ADXRibbonItemCollectionConverter))]
+		public new ADXRibbonControlCollection Items
 		{
 			// The collection itself is read-only as a property; items are changed through the
 			// collection, which the designer serializes by content.

@@ -6,16 +6,16 @@ using System.Collections;
 namespace ObroVik.VSTO 
 {
 	/// <summary>
-	/// The OBDELIXRibbonCustomComboBox control.
+	/// The ADXRibbonCustomComboBox control.
 	/// </summary>
 	[DesignTimeVisible(false), System.Runtime.InteropServices.ComVisible(false), ToolboxItem(false)]
-	public class OBDELIXRibbonCustomComboBox : OBDELIXRibbonCustomControl
+	public class ADXRibbonCustomComboBox : ADXRibbonCustomControl
 	{
 		/// <summary>
 		/// A handler of the control's OnChange event.
 		/// </summary>
 		[Description("")]
-		public event OBDELIXRibbonOnActionChange_EventHandler OnChange;
+		public event ADXRibbonOnActionChange_EventHandler OnChange;
 		
 		#region Designer generated code
 		
@@ -31,7 +31,7 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// Items collection.
 		/// </summary>
-		protected OBDELIXRibbonControlCollection items = null;
+		protected ADXRibbonControlCollection items = null;
 
 		private bool inUse = false;
       
@@ -39,7 +39,7 @@ namespace ObroVik.VSTO
 		///  A constructor needed for the Windows Form Designer support.
 		/// </summary>
 		/// <param name="container">The container of this control</param>
-		public OBDELIXRibbonCustomComboBox(System.ComponentModel.IContainer container)
+		public ADXRibbonCustomComboBox(System.ComponentModel.IContainer container)
 		{
 			container.Add(this);
 			InitializeComponent();
@@ -48,13 +48,13 @@ namespace ObroVik.VSTO
 		/// <summary>
 		///  A default constructor.
 		/// </summary>
-		public OBDELIXRibbonCustomComboBox()
+		public ADXRibbonCustomComboBox()
 		{
 			InitializeComponent();
 		}
 		
 		/// <summary>
-		/// Releases the resources used by the OBDELIXRibbonCustomComboBox.
+		/// Releases the resources used by the ADXRibbonCustomComboBox.
 		/// </summary>
 		/// <param name="disposing"> To release unmanaged and managed resources, set to true, otherwise it should be to false.</param>
 		protected override void Dispose( bool disposing )
@@ -75,7 +75,7 @@ namespace ObroVik.VSTO
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			this.items = new OBDELIXRibbonControlCollection(this, 1000);
+			this.items = new ADXRibbonControlCollection(this, 1000);
 		}
 
 		#endregion
@@ -83,14 +83,14 @@ namespace ObroVik.VSTO
 		/// <summary>
 		///  Determines item types for which the Ribbon Tab is shown.
 		/// </summary>
-		[Browsable(true), TypeConverter(typeof(OBDELIXRibbonsConvertor)), 
+		[Browsable(true), TypeConverter(typeof(ADXRibbonsConvertor)), 
 		Description("Item types for which the Ribbon Tab is shown."),
-		Editor(typeof(OBDELIXRibbonsEditor), typeof(System.Drawing.Design.UITypeEditor)),
+		Editor(typeof(ADXRibbonsEditor), typeof(System.Drawing.Design.UITypeEditor)),
 		DefaultValue(
-			(OBDELIXRibbons.msrOutlookMailRead | OBDELIXRibbons.msrOutlookMailCompose | 
-			OBDELIXRibbons.msrExcelWorkbook | OBDELIXRibbons.msrWordDocument | 
-			OBDELIXRibbons.msrAccessDatabase | OBDELIXRibbons.msrPowerPointPresentation))]
-		public new OBDELIXRibbons Ribbons
+			(ADXRibbons.msrOutlookMailRead | ADXRibbons.msrOutlookMailCompose | 
+			ADXRibbons.msrExcelWorkbook | ADXRibbons.msrWordDocument | 
+			ADXRibbons.msrAccessDatabase | ADXRibbons.msrPowerPointPresentation))]
+		public new ADXRibbons Ribbons
 		{
 			get{return this.AsRibbon.Ribbons;}
 			set{this.AsRibbon.Ribbons = value;}
@@ -123,7 +123,7 @@ namespace ObroVik.VSTO
 		[Browsable(true)]
 		[RefreshProperties(RefreshProperties.Repaint)]
 		[DefaultValue(-1)]
-		[Editor(typeof(OBDELIXImageIndexEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor(typeof(ADXImageIndexEditor), typeof(System.Drawing.Design.UITypeEditor))]
 		[TypeConverter(typeof(AdvancedImageIndexConverter))]
 		public int Image
 		{
@@ -305,8 +305,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// Method that handles the control's onAction event.
 		/// </summary>
-		/// <param name="e">An instance of the OBDELIXRibbonOnActionEventArgs class.</param>
-		protected override void DoInternalAction(OBDELIXRibbonOnActionEventArgs e)
+		/// <param name="e">An instance of the ADXRibbonOnActionEventArgs class.</param>
+		protected override void DoInternalAction(ADXRibbonOnActionEventArgs e)
 		{
 			// The text is stored before the handler runs, so subscribers and later getText
 			// requests see the new value even when no handler is attached.
@@ -324,7 +324,7 @@ namespace ObroVik.VSTO
 				{
 					// A handler exception is wrapped and reported through the module instead of
 					// leaving the callback.
-					this.AsRibbon.OBDELIXModule.DoError(this, OBDELIXExternalException.Wrap(exc));
+					this.AsRibbon.ADXModule.DoError(this, ADXExternalException.Wrap(exc));
 				}
 				finally
 				{
@@ -362,8 +362,8 @@ namespace ObroVik.VSTO
 			}
 			else
 			{
-				if(o.OBDELIXModule.Namespace != String.Empty) 
-					list["idQ"] = o.OBDELIXModule.Namespace +  ":" + o.Id;
+				if(o.ADXModule.Namespace != String.Empty) 
+					list["idQ"] = o.ADXModule.Namespace +  ":" + o.Id;
 				else
 					list["id"] = o.Id;
 				// Zero or a negative length writes no maxLength; values above 1024 are capped, so
@@ -409,9 +409,9 @@ namespace ObroVik.VSTO
 			{
 				// An id-based insert point is written only when a module namespace exists, as
 				// namespace:id; without one, nothing is written and the insert setting is ignored.
-				if(o.OBDELIXModule.Namespace != String.Empty) 
+				if(o.ADXModule.Namespace != String.Empty) 
 				{
-					list["insertAfterQ"] =  o.OBDELIXModule.Namespace +  ":" + o.InsertAfterId;
+					list["insertAfterQ"] =  o.ADXModule.Namespace +  ":" + o.InsertAfterId;
 				}
 			}
 			else if(o.InsertBeforeIdMso != String.Empty) 
@@ -419,9 +419,9 @@ namespace ObroVik.VSTO
 			// Insert before the custom control which has a specified Id
 			else if(o.InsertBeforeId != String.Empty) 
 			{
-				if(o.OBDELIXModule.Namespace != String.Empty) 
+				if(o.ADXModule.Namespace != String.Empty) 
 				{
-					list["insertBeforeQ"] =  o.OBDELIXModule.Namespace +  ":" + o.InsertBeforeId;
+					list["insertBeforeQ"] =  o.ADXModule.Namespace +  ":" + o.InsertBeforeId;
 				}
 			}
 			// getVisible is added on every path that reaches here, including the idMso case.
@@ -432,8 +432,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// A parent for the custom controls.
 		/// </summary>
-		/// <returns>OBDELIXRibbonCustomControl</returns>
-		protected override OBDELIXRibbonCustomControl GetRoot()
+		/// <returns>ADXRibbonCustomControl</returns>
+		protected override ADXRibbonCustomControl GetRoot()
 		{
 			return 	this.AsRibbon.Collection.Owner.AsRibbon.Root;
 		}
@@ -441,8 +441,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// Collection of child controls.
 		/// </summary>
-		/// <returns>OBDELIXRibbonControlCollection</returns>
-		protected override OBDELIXRibbonControlCollection GetControls()
+		/// <returns>ADXRibbonControlCollection</returns>
+		protected override ADXRibbonControlCollection GetControls()
 		{
 			return null;
 		}
@@ -450,8 +450,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// Collection of child items.
 		/// </summary>
-		/// <returns>OBDELIXRibbonControlCollection</returns>
-		protected override OBDELIXRibbonControlCollection GetItems()
+		/// <returns>ADXRibbonControlCollection</returns>
+		protected override ADXRibbonControlCollection GetItems()
 		{
 			// The items collection is exposed to the base class; derived combo boxes publish it as
 			// Items.

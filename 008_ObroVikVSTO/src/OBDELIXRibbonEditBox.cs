@@ -3,10 +3,10 @@ using System.ComponentModel;
 namespace ObroVik.VSTO 
 {
 	/// <summary>
-	/// The OBDELIXRibbonEditBox control.
+	/// The ADXRibbonEditBox control.
 	/// </summary>
 	[DesignTimeVisible(false), ToolboxItem(false), System.Runtime.InteropServices.ComVisible(false)]
-	public class OBDELIXRibbonEditBox : OBDELIXRibbonCustomComboBox
+	public class ADXRibbonEditBox : ADXRibbonCustomComboBox
 	{
 		#region Designer generated code
 
@@ -17,7 +17,7 @@ namespace ObroVik.VSTO
 		///  A constructor needed for the Windows Form Designer support.
 		/// </summary>
 		/// <param name="container">The container of this control</param>
-		public OBDELIXRibbonEditBox(System.ComponentModel.IContainer container)
+		public ADXRibbonEditBox(System.ComponentModel.IContainer container)
 		{
 			// As in the base class, the container takes the component before initialization.
 			container.Add(this);
@@ -27,13 +27,13 @@ namespace ObroVik.VSTO
 		/// <summary>
 		///  A default constructor.
 		/// </summary>
-		public OBDELIXRibbonEditBox()
+		public ADXRibbonEditBox()
 		{
 			InitializeComponent();
 		}
 
 		/// <summary>
-		/// Releases the resources used by the OBDELIXRibbonEditBox.
+		/// Releases the resources used by the ADXRibbonEditBox.
 		/// </summary>
 		/// <param name="disposing"> To release unmanaged and managed resources, set to true, otherwise it should be to false.</param>
 		protected override void Dispose( bool disposing )

@@ -4,10 +4,10 @@ using System.Collections;
 namespace ObroVik.VSTO 
 {
 	/// <summary>
-	/// The OBDELIXRibbonItem control.
+	/// The ADXRibbonItem control.
 	/// </summary>
 	[DesignTimeVisible(false), ToolboxItem(false), System.Runtime.InteropServices.ComVisible(false)]
-	public class OBDELIXRibbonItem : OBDELIXRibbonCustomControl
+	public class ADXRibbonItem : ADXRibbonCustomControl
 	{
 		#region Designer generated code
 
@@ -18,7 +18,7 @@ namespace ObroVik.VSTO
 		///  A constructor needed for the Windows Form Designer support.
 		/// </summary>
 		/// <param name="container">The container of this control</param>
-		public OBDELIXRibbonItem(System.ComponentModel.IContainer container)
+		public ADXRibbonItem(System.ComponentModel.IContainer container)
 		{
 			container.Add(this);
 			InitializeComponent();
@@ -27,13 +27,13 @@ namespace ObroVik.VSTO
 		/// <summary>
 		///  A default constructor.
 		/// </summary>
-		public OBDELIXRibbonItem()
+		public ADXRibbonItem()
 		{
 			InitializeComponent();
 		}
 
 		/// <summary>
-		/// Releases the resources used by the OBDELIXRibbonItem.
+		/// Releases the resources used by the ADXRibbonItem.
 		/// </summary>
 		/// <param name="disposing"> To release unmanaged and managed resources, set to true, otherwise it should be to false.</param>
 		protected override void Dispose( bool disposing )
@@ -70,7 +70,7 @@ namespace ObroVik.VSTO
 		/// </summary>
 		[Description("Specifies the bitmap that appears on the ribbon control.")]
 		[DefaultValue(-1)]
-		[Editor(typeof(OBDELIXImageIndexEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor(typeof(ADXImageIndexEditor), typeof(System.Drawing.Design.UITypeEditor))]
 		[Browsable(true)]
 		[RefreshProperties(RefreshProperties.Repaint)]
 		[TypeConverter(typeof(AdvancedImageIndexConverter))]
@@ -148,8 +148,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// A parent for the custom controls.
 		/// </summary>
-		/// <returns>OBDELIXRibbonCustomControl</returns>
-		protected override OBDELIXRibbonCustomControl GetRoot()
+		/// <returns>ADXRibbonCustomControl</returns>
+		protected override ADXRibbonCustomControl GetRoot()
 		{
 			// The root is found through the owning combo box's collection, so the item must
 			// already be placed in a collection.
@@ -159,8 +159,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// Collection of child controls.
 		/// </summary>
-		/// <returns>OBDELIXRibbonControlCollection</returns>
-		protected override OBDELIXRibbonControlCollection GetControls()
+		/// <returns>ADXRibbonControlCollection</returns>
+		protected override ADXRibbonControlCollection GetControls()
 		{
 			// Items are leaves, with no child controls or items.
 			return null;
@@ -169,8 +169,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// Collection of child items.
 		/// </summary>
-		/// <returns>OBDELIXRibbonControlCollection</returns>
-		protected override OBDELIXRibbonControlCollection GetItems()
+		/// <returns>ADXRibbonControlCollection</returns>
+		protected override ADXRibbonControlCollection GetItems()
 		{
 			return null;
 		}

@@ -1,8 +1,8 @@
 namespace ObroVik.VSTO
 {
-  #region OBDELIXRibbonMenu
+  #region ADXRibbonMenu
   [System.Runtime.InteropServices.ComVisible(false), System.ComponentModel.DesignTimeVisible(false), System.ComponentModel.ToolboxItem(false)]
-  public class OBDELIXRibbonMenu : OBDELIXRibbonCustomControl
+  public class ADXRibbonMenu : ADXRibbonCustomControl
   {
     private bool disposed = false;
     /// <summary>
@@ -13,15 +13,15 @@ namespace ObroVik.VSTO
     /// <summary>
     /// Created in InitializeComponent and released in Dispose.
     /// </summary>
-    private OBDELIXRibbonControlCollection controls = null;
-    private OBDELIXRibbonXItemSize itemSize = OBDELIXRibbonXItemSize.Normal;
+    private ADXRibbonControlCollection controls = null;
+    private ADXRibbonXItemSize itemSize = ADXRibbonXItemSize.Normal;
 
     #region Designer Support
     /// <summary>
     /// Registers with the designer container before the child collection exists. container must not
     /// be null.
     /// </summary>
-    public OBDELIXRibbonMenu(System.ComponentModel.IContainer container)
+    public ADXRibbonMenu(System.ComponentModel.IContainer container)
     {
       ///
       /// Required for Windows.Forms Class Composition Designer support
@@ -30,7 +30,7 @@ namespace ObroVik.VSTO
       InitializeComponent();
     }
     
-    public OBDELIXRibbonMenu()
+    public ADXRibbonMenu()
     {
       ///
       /// Required for Windows.Forms Class Composition Designer support
@@ -63,7 +63,7 @@ namespace ObroVik.VSTO
     private void InitializeComponent()
     {
       this.components = new System.ComponentModel.Container();
-      this.controls = new OBDELIXRibbonControlCollection(this, this.collectionRestricted);
+      this.controls = new ADXRibbonControlCollection(this, this.collectionRestricted);
     }
     #endregion
 
@@ -71,15 +71,15 @@ namespace ObroVik.VSTO
 
     [System.ComponentModel.Description("Item types for which the Ribbon Tab is shown.")]
     [System.ComponentModel.Browsable(true)]
-    [System.ComponentModel.DefaultValue(ObroVik.VSTO.OBDELIXRibbons.msrWordDocument |
-      ObroVik.VSTO.OBDELIXRibbons.msrExcelWorkbook |
-      ObroVik.VSTO.OBDELIXRibbons.msrOutlookMailRead |
-      ObroVik.VSTO.OBDELIXRibbons.msrOutlookMailCompose |
-      ObroVik.VSTO.OBDELIXRibbons.msrPowerPointPresentation |
-      ObroVik.VSTO.OBDELIXRibbons.msrAccessDatabase)]
-    [System.ComponentModel.Editor(typeof(ObroVik.VSTO.OBDELIXRibbonsEditor), typeof(System.Drawing.Design.UITypeEditor))]
-    [System.ComponentModel.TypeConverter(typeof(ObroVik.VSTO.OBDELIXRibbonsConvertor))]
-    public ObroVik.VSTO.OBDELIXRibbons Ribbons
+    [System.ComponentModel.DefaultValue(ObroVik.VSTO.ADXRibbons.msrWordDocument |
+      ObroVik.VSTO.ADXRibbons.msrExcelWorkbook |
+      ObroVik.VSTO.ADXRibbons.msrOutlookMailRead |
+      ObroVik.VSTO.ADXRibbons.msrOutlookMailCompose |
+      ObroVik.VSTO.ADXRibbons.msrPowerPointPresentation |
+      ObroVik.VSTO.ADXRibbons.msrAccessDatabase)]
+    [System.ComponentModel.Editor(typeof(ObroVik.VSTO.ADXRibbonsEditor), typeof(System.Drawing.Design.UITypeEditor))]
+    [System.ComponentModel.TypeConverter(typeof(ObroVik.VSTO.ADXRibbonsConvertor))]
+    public ObroVik.VSTO.ADXRibbons Ribbons
     {
       get  { return this.AsRibbon.Ribbons; }
       set  { this.AsRibbon.Ribbons = value; }
@@ -104,7 +104,7 @@ namespace ObroVik.VSTO
     [System.ComponentModel.Browsable(true)]
     [System.ComponentModel.DefaultValue(-1)]
     [System.ComponentModel.RefreshProperties(System.ComponentModel.RefreshProperties.Repaint)]
-    [System.ComponentModel.Editor(typeof(ObroVik.VSTO.OBDELIXImageIndexEditor), typeof(System.Drawing.Design.UITypeEditor))]
+    [System.ComponentModel.Editor(typeof(ObroVik.VSTO.ADXImageIndexEditor), typeof(System.Drawing.Design.UITypeEditor))]
     [System.ComponentModel.TypeConverter(typeof(ObroVik.VSTO.AdvancedImageIndexConverter))]
     public int Image
     {
@@ -135,7 +135,7 @@ namespace ObroVik.VSTO
     /// </summary>
     [System.ComponentModel.DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Content)]
     [System.ComponentModel.Browsable(false)]
-    public ObroVik.VSTO.OBDELIXRibbonControlCollection Controls
+    public ObroVik.VSTO.ADXRibbonControlCollection Controls
     {
       get { return this.controls; }
       set { this.controls = value; }
@@ -202,8 +202,8 @@ namespace ObroVik.VSTO
     }
     [System.ComponentModel.Description("")]
     [System.ComponentModel.Browsable(true)]
-    [System.ComponentModel.DefaultValue(ObroVik.VSTO.OBDELIXRibbonXControlSize.Regular)]
-    public ObroVik.VSTO.OBDELIXRibbonXControlSize Size
+    [System.ComponentModel.DefaultValue(ObroVik.VSTO.ADXRibbonXControlSize.Regular)]
+    public ObroVik.VSTO.ADXRibbonXControlSize Size
     {
       get { return this.AsRibbon.Size; }
       set { this.AsRibbon.Size = value; }
@@ -215,8 +215,8 @@ namespace ObroVik.VSTO
     /// </summary>
     [System.ComponentModel.Description("")]
     [System.ComponentModel.Browsable(true)]
-    [System.ComponentModel.DefaultValue(ObroVik.VSTO.OBDELIXRibbonXItemSize.Normal)]
-    public ObroVik.VSTO.OBDELIXRibbonXItemSize ItemSize
+    [System.ComponentModel.DefaultValue(ObroVik.VSTO.ADXRibbonXItemSize.Normal)]
+    public ObroVik.VSTO.ADXRibbonXItemSize ItemSize
     {
       get { return this.itemSize; }
       set { this.itemSize = value; }
@@ -272,11 +272,11 @@ namespace ObroVik.VSTO
     #endregion
 
     #region Methods
-    protected override OBDELIXRibbonControlCollection GetControls()
+    protected override ADXRibbonControlCollection GetControls()
     {
       return this.controls;
     }
-    protected override OBDELIXRibbonControlCollection GetItems()
+    protected override ADXRibbonControlCollection GetItems()
     {
       // A menu exposes child controls through GetControls only, not through an item list.
       return null;
@@ -308,14 +308,14 @@ namespace ObroVik.VSTO
       {
         // With a module namespace the id is qualified, for example namespace "ns" and Id "menu1"
         // give idQ "ns:menu1". Without one the plain Id is used.
-        if (r.OBDELIXModule.Namespace != string.Empty)
-          list["idQ"] = r.OBDELIXModule.Namespace + ":" + r.Id;
+        if (r.ADXModule.Namespace != string.Empty)
+          list["idQ"] = r.ADXModule.Namespace + ":" + r.Id;
         else
           list["id"] = r.Id;
         // Only Normal and Large are mapped. Any other ItemSize value writes no itemSize attribute.
-        if (this.itemSize == ObroVik.VSTO.OBDELIXRibbonXItemSize.Normal)
+        if (this.itemSize == ObroVik.VSTO.ADXRibbonXItemSize.Normal)
           list["itemSize"] = "normal";
-        else if (this.itemSize == ObroVik.VSTO.OBDELIXRibbonXItemSize.Large)
+        else if (this.itemSize == ObroVik.VSTO.ADXRibbonXItemSize.Large)
           list["itemSize"] = "large";
         // The getImage callback is requested only for a valid image index; the default -1 means no
         // image.
@@ -328,15 +328,15 @@ namespace ObroVik.VSTO
           list["showImage"] = "false";
         list["getShowLabel"] = "getShowLabel_Callback";
         list["getEnabled"] = "getEnabled_Callback";
-        // Inside a OBDELIXRibbonOfficeMenu root the description callback is omitted, and getTitle
+        // Inside a ADXRibbonOfficeMenu root the description callback is omitted, and getTitle
         // may be added below instead.
-        if (this.GetRoot() is OBDELIXRibbonOfficeMenu == false)
+        if (this.GetRoot() is ADXRibbonOfficeMenu == false)
           list["getDescription"] = "getDescription_Callback";
         list["getKeytip"] = "getKeytip_Callback";
         list["getLabel"] = "getLabel_Callback";
         list["getSupertip"] = "getSuperTip_Callback";
         list["getScreentip"] = "getScreenTip_Callback";
-        if (this.GetRoot() is OBDELIXRibbonOfficeMenu)
+        if (this.GetRoot() is ADXRibbonOfficeMenu)
         {
           // getTitle is requested only for a non-empty Title under an office-menu root.
           if (r.Title != string.Empty)
@@ -353,8 +353,8 @@ namespace ObroVik.VSTO
       {
         // A custom InsertAfterId is written only in qualified form. Without a namespace no insert
         // attribute is produced, and the before values are still not considered.
-        if (r.OBDELIXModule.Namespace != string.Empty)
-          list["insertAfterQ"] = r.OBDELIXModule.Namespace + ":" + r.InsertAfterId;
+        if (r.ADXModule.Namespace != string.Empty)
+          list["insertAfterQ"] = r.ADXModule.Namespace + ":" + r.InsertAfterId;
       }
       else if (r.InsertBeforeIdMso != string.Empty)
       {
@@ -363,19 +363,19 @@ namespace ObroVik.VSTO
       else if (r.InsertBeforeId != string.Empty)
       {
         // Likewise, InsertBeforeId produces nothing when the module has no namespace.
-        if (r.OBDELIXModule.Namespace != string.Empty)
-          list["insertBeforeQ"] = r.OBDELIXModule.Namespace + ":" + r.InsertBeforeId;
+        if (r.ADXModule.Namespace != string.Empty)
+          list["insertBeforeQ"] = r.ADXModule.Namespace + ":" + r.InsertBeforeId;
       }
       if (r.ImageMso != string.Empty)
         list["imageMso"] = r.ImageMso;
       // getSize is requested only when the menu sits directly in a container other than a menu,
       // split button or button group, and not under an office-menu root.
-      if (!((r.Collection.Owner is OBDELIXRibbonMenu) || (r.Collection.Owner is OBDELIXRibbonSplitButton) || (r.Collection.Owner is OBDELIXRibbonButtonGroup) || (this.GetRoot() is OBDELIXRibbonOfficeMenu)))
+      if (!((r.Collection.Owner is ADXRibbonMenu) || (r.Collection.Owner is ADXRibbonSplitButton) || (r.Collection.Owner is ADXRibbonButtonGroup) || (this.GetRoot() is ADXRibbonOfficeMenu)))
         list["getSize"] = "getSize_Callback";
       list["getVisible"] = "getVisible_Callback";
       return list;
     }
-    protected override OBDELIXRibbonCustomControl GetRoot()
+    protected override ADXRibbonCustomControl GetRoot()
     {
       // The root comes from the owning collection's owner, so the control must already belong to a
       // collection before attributes are built.
@@ -394,21 +394,21 @@ namespace ObroVik.VSTO
     /// <summary>
     /// Only these types may be added as children of a menu. A menu may nest another menu.
     /// </summary>
-    private System.Type[] allowedTypes = new System.Type[] { typeof(OBDELIXRibbonButton), 
-      typeof(OBDELIXRibbonCheckBox), typeof(OBDELIXRibbonMenu), typeof(OBDELIXRibbonMenuSeparator),
-      typeof(OBDELIXRibbonGallery), typeof(OBDELIXRibbonSplitButton) };
+    private System.Type[] allowedTypes = new System.Type[] { typeof(ADXRibbonButton), 
+      typeof(ADXRibbonCheckBox), typeof(ADXRibbonMenu), typeof(ADXRibbonMenuSeparator),
+      typeof(ADXRibbonGallery), typeof(ADXRibbonSplitButton) };
   }
   #endregion
 
-  #region OBDELIXRibbonMenuSeparator
+  #region ADXRibbonMenuSeparator
   [System.Runtime.InteropServices.ComVisible(false), System.ComponentModel.DesignTimeVisible(false), System.ComponentModel.ToolboxItem(false)]
-  public class OBDELIXRibbonMenuSeparator : OBDELIXRibbonCustomControl
+  public class ADXRibbonMenuSeparator : ADXRibbonCustomControl
   {
     private bool disposed = false;
     private System.ComponentModel.Container components = null;
 
     #region Designer Support
-    public OBDELIXRibbonMenuSeparator(System.ComponentModel.IContainer container)
+    public ADXRibbonMenuSeparator(System.ComponentModel.IContainer container)
     {
       ///
       /// Required for Windows.Forms Class Composition Designer support
@@ -417,7 +417,7 @@ namespace ObroVik.VSTO
       InitializeComponent();
     }
     
-    public OBDELIXRibbonMenuSeparator()
+    public ADXRibbonMenuSeparator()
     {
       ///
       /// Required for Windows.Forms Class Composition Designer support
@@ -453,15 +453,15 @@ namespace ObroVik.VSTO
     #region Properties	
     [System.ComponentModel.Description("Item types for which the Ribbon Tab is shown.")]
     [System.ComponentModel.Browsable(true)]
-    [System.ComponentModel.DefaultValue(ObroVik.VSTO.OBDELIXRibbons.msrWordDocument |
-       ObroVik.VSTO.OBDELIXRibbons.msrExcelWorkbook |
-       ObroVik.VSTO.OBDELIXRibbons.msrOutlookMailRead |
-       ObroVik.VSTO.OBDELIXRibbons.msrOutlookMailCompose |
-       ObroVik.VSTO.OBDELIXRibbons.msrPowerPointPresentation |
-       ObroVik.VSTO.OBDELIXRibbons.msrAccessDatabase)]
-    [System.ComponentModel.Editor(typeof(ObroVik.VSTO.OBDELIXRibbonsEditor), typeof(System.Drawing.Design.UITypeEditor))]
-    [System.ComponentModel.TypeConverter(typeof(ObroVik.VSTO.OBDELIXRibbonsConvertor))]
-    public ObroVik.VSTO.OBDELIXRibbons Ribbons
+    [System.ComponentModel.DefaultValue(ObroVik.VSTO.ADXRibbons.msrWordDocument |
+       ObroVik.VSTO.ADXRibbons.msrExcelWorkbook |
+       ObroVik.VSTO.ADXRibbons.msrOutlookMailRead |
+       ObroVik.VSTO.ADXRibbons.msrOutlookMailCompose |
+       ObroVik.VSTO.ADXRibbons.msrPowerPointPresentation |
+       ObroVik.VSTO.ADXRibbons.msrAccessDatabase)]
+    [System.ComponentModel.Editor(typeof(ObroVik.VSTO.ADXRibbonsEditor), typeof(System.Drawing.Design.UITypeEditor))]
+    [System.ComponentModel.TypeConverter(typeof(ObroVik.VSTO.ADXRibbonsConvertor))]
+    public ObroVik.VSTO.ADXRibbons Ribbons
     {
       get  { return this.AsRibbon.Ribbons; }
       set  { this.AsRibbon.Ribbons = value; }
@@ -532,8 +532,8 @@ namespace ObroVik.VSTO
       IADXRibbonComponent r = this.AsRibbon;
       // The separator always gets an id or idQ; with an empty Id the attribute value is empty or
       // ends in a colon.
-      if (r.OBDELIXModule.Namespace != string.Empty)
-        list["idQ"] = r.OBDELIXModule.Namespace + ":" + r.Id;
+      if (r.ADXModule.Namespace != string.Empty)
+        list["idQ"] = r.ADXModule.Namespace + ":" + r.Id;
       else
         list["id"] = r.Id;
       // Same priority as in the menu: only the first non-empty insert position is written.
@@ -550,7 +550,7 @@ namespace ObroVik.VSTO
           list["getTitle"] = "getLabel_Callback";
       return list;
     }
-    protected override OBDELIXRibbonCustomControl GetRoot()
+    protected override ADXRibbonCustomControl GetRoot()
     {
       // As with the menu, this requires an owning collection.
       return AsRibbon.Collection.Owner.AsRibbon.Root;
@@ -558,11 +558,11 @@ namespace ObroVik.VSTO
     /// <summary>
     /// A separator has neither child controls nor items.
     /// </summary>
-    protected override OBDELIXRibbonControlCollection GetControls()
+    protected override ADXRibbonControlCollection GetControls()
     {
       return null;
     }
-    protected override OBDELIXRibbonControlCollection GetItems()
+    protected override ADXRibbonControlCollection GetItems()
     {
       return null;
     }

@@ -5,10 +5,10 @@ using System.Collections;
 namespace ObroVik.VSTO 
 {
 	/// <summary>
-	/// The OBDELIXRibbonSeparator control.
+	/// The ADXRibbonSeparator control.
 	/// </summary>
 	[DesignTimeVisible(false), ToolboxItem(false), System.Runtime.InteropServices.ComVisible(false)]
-	public class OBDELIXRibbonSeparator : OBDELIXRibbonCustomControl
+	public class ADXRibbonSeparator : ADXRibbonCustomControl
 	{
 		#region Designer generated code
 
@@ -19,7 +19,7 @@ namespace ObroVik.VSTO
 		///  A constructor needed for the Windows Form Designer support.
 		/// </summary>
 		/// <param name="container">The container of this control</param>
-		public OBDELIXRibbonSeparator(System.ComponentModel.IContainer container)
+		public ADXRibbonSeparator(System.ComponentModel.IContainer container)
 		{
 			// The container takes the component before initialization, as the designer expects.
 			container.Add(this);
@@ -29,13 +29,13 @@ namespace ObroVik.VSTO
 		/// <summary>
 		///  A default constructor.
 		/// </summary>
-		public OBDELIXRibbonSeparator()
+		public ADXRibbonSeparator()
 		{
 			InitializeComponent();
 		}
 
 		/// <summary>
-		/// Releases the resources used by the OBDELIXRibbonSeparator.
+		/// Releases the resources used by the ADXRibbonSeparator.
 		/// </summary>
 		/// <param name="disposing"> To release unmanaged and managed resources, set to true, otherwise it should be to false.</param>
 		protected override void Dispose( bool disposing )
@@ -60,13 +60,13 @@ namespace ObroVik.VSTO
 		/// <summary>
 		///  Determines item types for which the Ribbon Tab is shown.
 		/// </summary>
-		[Browsable(true), TypeConverter(typeof(OBDELIXRibbonsConvertor)), 
+		[Browsable(true), TypeConverter(typeof(ADXRibbonsConvertor)), 
 		Description("Item types for which the Ribbon Tab is shown."),
-		Editor(typeof(OBDELIXRibbonsEditor), typeof(System.Drawing.Design.UITypeEditor)),
+		Editor(typeof(ADXRibbonsEditor), typeof(System.Drawing.Design.UITypeEditor)),
 		DefaultValue(
-			(OBDELIXRibbons.msrOutlookMailRead | OBDELIXRibbons.msrOutlookMailCompose | OBDELIXRibbons.msrExcelWorkbook | 
-			OBDELIXRibbons.msrWordDocument | OBDELIXRibbons.msrAccessDatabase | OBDELIXRibbons.msrPowerPointPresentation))]
-		public new OBDELIXRibbons Ribbons
+			(ADXRibbons.msrOutlookMailRead | ADXRibbons.msrOutlookMailCompose | ADXRibbons.msrExcelWorkbook | 
+			ADXRibbons.msrWordDocument | ADXRibbons.msrAccessDatabase | ADXRibbons.msrPowerPointPresentation))]
+		public new ADXRibbons Ribbons
 		{
 			// All placement and identity properties are stored on the ribbon component rather than
 			// in fields of this class.
@@ -148,8 +148,8 @@ namespace ObroVik.VSTO
 			// With a module namespace the id is written qualified as idQ in the form namespace:id,
 			// for example a namespace "ns" and Id "sep1" give "ns:sep1"; otherwise the plain id
 			// attribute is used.
-			if(o.OBDELIXModule.Namespace != String.Empty) 
-				list["idQ"] = o.OBDELIXModule.Namespace +  ":" + o.Id;
+			if(o.ADXModule.Namespace != String.Empty) 
+				list["idQ"] = o.ADXModule.Namespace +  ":" + o.Id;
 			else
 				list["id"] = o.Id;
 			// Only one insert position is emitted, checked in this order: after an idMso, after an
@@ -168,8 +168,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// A parent for the custom controls.
 		/// </summary>
-		/// <returns>OBDELIXRibbonCustomControl</returns>
-		protected override OBDELIXRibbonCustomControl GetRoot()
+		/// <returns>ADXRibbonCustomControl</returns>
+		protected override ADXRibbonCustomControl GetRoot()
 		{
 			// The root is reached through the owning collection's owner, so a separator must
 			// belong to a collection before this is called.
@@ -179,8 +179,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// Collection of child controls.
 		/// </summary>
-		/// <returns>OBDELIXRibbonControlCollection</returns>
-		protected override OBDELIXRibbonControlCollection GetControls()
+		/// <returns>ADXRibbonControlCollection</returns>
+		protected override ADXRibbonControlCollection GetControls()
 		{
 			// A separator has no child controls or items, so both collections are null.
 			return null;
@@ -189,8 +189,8 @@ namespace ObroVik.VSTO
 		/// <summary>
 		/// Collection of child items.
 		/// </summary>
-		/// <returns>OBDELIXRibbonControlCollection</returns>
-		protected override OBDELIXRibbonControlCollection GetItems()
+		/// <returns>ADXRibbonControlCollection</returns>
+		protected override ADXRibbonControlCollection GetItems()
 		{
 			return null;
 		}

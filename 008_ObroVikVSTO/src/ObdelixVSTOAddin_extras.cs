@@ -7,24 +7,25 @@ using System.Runtime.InteropServices;
 using System.Reflection;
 using System.Drawing;
 using System.Timers;
+using ObroVik.OL;
 
 namespace ObroVik.VSTO {
-#region OBDELIXWordAddin
+#region ADXWordAddin
 	/// <summary>
 	/// Allows you to write an application-level add-in.
 	/// </summary>
-	public class OBDELIXWordAddin : OBDELIXWordModule 
+	public class ADXWordAddin : ADXWordModule 
 	{
 		#region private fields
-		private OBDELIXTaskPaneBeforeCreate_EventHandler onTaskPaneBeforeCreate;
-		private OBDELIXTaskPaneAfterCreate_EventHandler onTaskPaneAfterCreate;
-		private OBDELIXTaskPaneBeforeShow_EventHandler onTaskPaneBeforeShow;
-		private OBDELIXTaskPaneAfterShow_EventHandler onTaskPaneAfterShow;
-		private OBDELIXTaskPaneBeforeDestroy_EventHandler onTaskPaneBeforeDestroy;
-		private OBDELIXRibbonBeforeCreate_EventHandler onRibbonBeforeCreate;
-		private OBDELIXRibbonBeforeLoad_EventHandler onRibbonBeforeLoad;
-		private OBDELIXRibbonLoaded_EventHandler onRibbonLoaded;
-		private OBDELIXHostAfterAction_EventHandler onMailMergeDataSourceValidate2;
+		private ADXTaskPaneBeforeCreate_EventHandler onTaskPaneBeforeCreate;
+		private ADXTaskPaneAfterCreate_EventHandler onTaskPaneAfterCreate;
+		private ADXTaskPaneBeforeShow_EventHandler onTaskPaneBeforeShow;
+		private ADXTaskPaneAfterShow_EventHandler onTaskPaneAfterShow;
+		private ADXTaskPaneBeforeDestroy_EventHandler onTaskPaneBeforeDestroy;
+		private ADXRibbonBeforeCreate_EventHandler onRibbonBeforeCreate;
+		private ADXRibbonBeforeLoad_EventHandler onRibbonBeforeLoad;
+		private ADXRibbonLoaded_EventHandler onRibbonLoaded;
+		private ADXHostAfterAction_EventHandler onMailMergeDataSourceValidate2;
 
 		#endregion
 
@@ -32,8 +33,8 @@ namespace ObroVik.VSTO {
 		/// <summary>
 		/// Occurs before a new Task Pane is actually created.
 		/// </summary>
-		[OBDELIXBrowsable(true), Category("Custom Task Panes"), Description("")]
-		public event OBDELIXTaskPaneBeforeCreate_EventHandler OnTaskPaneBeforeCreate 
+		[ADXBrowsable(true), Category("Custom Task Panes"), Description("")]
+		public event ADXTaskPaneBeforeCreate_EventHandler OnTaskPaneBeforeCreate 
 		{
 			add 
 			{ 
@@ -48,8 +49,8 @@ namespace ObroVik.VSTO {
 		/// <summary>
 		/// Occurs after a new Task Pane has been successfully created.
 		/// </summary>
-		[OBDELIXBrowsable(true), Category("Custom Task Panes"), Description("")]
-		public event OBDELIXTaskPaneAfterCreate_EventHandler OnTaskPaneAfterCreate 
+		[ADXBrowsable(true), Category("Custom Task Panes"), Description("")]
+		public event ADXTaskPaneAfterCreate_EventHandler OnTaskPaneAfterCreate 
 		{
 			add 
 			{ 
@@ -64,8 +65,8 @@ namespace ObroVik.VSTO {
 		/// <summary>
 		/// Occurs before a Task Pane becomes visible.
 		/// </summary>
-		[OBDELIXBrowsable(true), Category("Custom Task Panes"), Description("")]
-		public event OBDELIXTaskPaneBeforeShow_EventHandler OnTaskPaneBeforeShow 
+		[ADXBrowsable(true), Category("Custom Task Panes"), Description("")]
+		public event ADXTaskPaneBeforeShow_EventHandler OnTaskPaneBeforeShow 
 		{
 			add 
 			{ 
@@ -80,8 +81,8 @@ namespace ObroVik.VSTO {
 		/// <summary>
 		/// Occurs after a Task Pane becomes visible.
 		/// </summary>
-		[OBDELIXBrowsable(true), Category("Custom Task Panes"), Description("")]
-		public event OBDELIXTaskPaneAfterShow_EventHandler OnTaskPaneAfterShow 
+		[ADXBrowsable(true), Category("Custom Task Panes"), Description("")]
+		public event ADXTaskPaneAfterShow_EventHandler OnTaskPaneAfterShow 
 		{
 			add 
 			{ 
@@ -96,8 +97,8 @@ namespace ObroVik.VSTO {
 		/// <summary>
 		/// Occurs before a Task Pane is actually destroyed.
 		/// </summary>
-		[OBDELIXBrowsable(true), Category("Custom Task Panes"), Description("")]
-		public event OBDELIXTaskPaneBeforeDestroy_EventHandler OnTaskPaneBeforeDestroy 
+		[ADXBrowsable(true), Category("Custom Task Panes"), Description("")]
+		public event ADXTaskPaneBeforeDestroy_EventHandler OnTaskPaneBeforeDestroy 
 		{
 			add 
 			{ 
@@ -112,8 +113,8 @@ namespace ObroVik.VSTO {
 		/// <summary>
 		///  Occurs before the Ribbon markup file is loaded.
 		/// </summary>
-		[OBDELIXBrowsable(true), Category("Ribbon UI"), Description(".")] 
-		public event OBDELIXRibbonBeforeCreate_EventHandler OnRibbonBeforeCreate
+		[ADXBrowsable(true), Category("Ribbon UI"), Description(".")] 
+		public event ADXRibbonBeforeCreate_EventHandler OnRibbonBeforeCreate
 		{
 			add 
 			{ 
@@ -128,8 +129,8 @@ namespace ObroVik.VSTO {
 		/// <summary>
 		/// Occurs once, when the Ribbon markup file is about to be loaded.
 		/// </summary>
-		[OBDELIXBrowsable(true), Category("Ribbon UI"), Description("Occurs once, when the Ribbon markup file is about to be loaded.")] 
-		public event OBDELIXRibbonBeforeLoad_EventHandler OnRibbonBeforeLoad
+		[ADXBrowsable(true), Category("Ribbon UI"), Description("Occurs once, when the Ribbon markup file is about to be loaded.")] 
+		public event ADXRibbonBeforeLoad_EventHandler OnRibbonBeforeLoad
 		{
 			add
 			{ 
@@ -144,8 +145,8 @@ namespace ObroVik.VSTO {
 		/// <summary>
 		/// Occurs once, when the Ribbon markup file is successfully loaded.
 		/// </summary>
-		[OBDELIXBrowsable(true), Category("Ribbon UI"), Description("Occurs once, when the Ribbon markup file is successfully loaded.")] 
-		public event OBDELIXRibbonLoaded_EventHandler OnRibbonLoaded
+		[ADXBrowsable(true), Category("Ribbon UI"), Description("Occurs once, when the Ribbon markup file is successfully loaded.")] 
+		public event ADXRibbonLoaded_EventHandler OnRibbonLoaded
 		{
 			add
 			{
@@ -161,7 +162,7 @@ namespace ObroVik.VSTO {
 		/// Occurs when a user performs address verification by clicking Validate in the Mail Merge Recipients dialog box.
 		/// </summary>
 		[Category("Application"), Description("Occurs when a user performs address verification by clicking Validate in the Mail Merge Recipients dialog box.")]
-		public event OBDELIXHostAfterAction_EventHandler MailMergeDataSourceValidate2 
+		public event ADXHostAfterAction_EventHandler MailMergeDataSourceValidate2 
 		{
 			add 
 			{ 
@@ -180,7 +181,7 @@ namespace ObroVik.VSTO {
 		/// <summary>
 		/// Required for the Designer support.
 		/// </summary>
-		public OBDELIXWordAddin() 
+		public ADXWordAddin() 
 		{
 			// The parameterless constructor is used by the designer and sets automation mode; the
 			// other constructor takes the host object directly.
@@ -188,7 +189,7 @@ namespace ObroVik.VSTO {
 			InitializeComponent();
 		}
 
-		public OBDELIXWordAddin(object application):base(null) 
+		public ADXWordAddin(object application):base(null) 
 		{
 			vstoApplication = application;
 			// The host's Application object is read with late binding, so any object exposing an
@@ -220,7 +221,7 @@ namespace ObroVik.VSTO {
 		/// </summary>
 		private void InitializeComponent() 
 		{
-			actionPanesCollection = new OBDELIXActionPaneCollection(this);
+			actionPanesCollection = new ADXActionPaneCollection(this);
 		}
 		#endregion
 
@@ -229,7 +230,7 @@ namespace ObroVik.VSTO {
 		/// Gets an action pane collection.
 		/// </summary>
 		[Browsable(false)]
-		public override OBDELIXActionPaneCollection ActionPanes 
+		public override ADXActionPaneCollection ActionPanes 
 		{
 			get
 			{
@@ -242,7 +243,7 @@ namespace ObroVik.VSTO {
 		/// </summary>
 		[Browsable(true), Description("Gets a collection of custom task panes.")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		public OBDELIXTaskPaneCollection TaskPanes
+		public ADXTaskPaneCollection TaskPanes
 		{
 			get
 			{
@@ -280,7 +281,7 @@ namespace ObroVik.VSTO {
 			ICOMAddIns comAddins = null;
 			// This registration runs only when HostVersion starts with "12." (Word 2007); for
 			// every other version the method does nothing.
-			if (Globals.IndexOfOBDELIXString(HostVersion, "12.") != 0) {
+			if (Globals.IndexOfADXString(HostVersion, "12.") != 0) {
 				try {
 					_id = null;
 					comAddins = applicationObject.GetType().InvokeMember("COMAddIns", BindingFlags.GetProperty, null, applicationObject, null) as ICOMAddIns;
@@ -291,7 +292,7 @@ namespace ObroVik.VSTO {
 						try {
 							_id = i;
 							comAddIn = comAddins.Item(ref _id);
-							if (Globals.CompareOBDELIXStrings(comAddIn.ProgId, addinProgID)) {
+							if (Globals.CompareADXStrings(comAddIn.ProgId, addinProgID)) {
 								// Exposing remoteModule through the Object property makes it
 								// reachable by other code through this add-in's COMAddIn entry.
 								comAddIn.Object = remoteModule;
@@ -318,10 +319,10 @@ namespace ObroVik.VSTO {
 		/// Returns a Ribbons object that represents the existing Ribbons in your Word Add-In.
 		/// </summary>
 		[Browsable(true), Category("Ribbon UI"), Description("")]
-		[TypeConverter(typeof(OBDELIXRibbonsWordConvertor))]
-		[Editor(typeof(OBDELIXRibbonsWordEditor), typeof(UITypeEditor))]
-		[DefaultValue(OBDELIXRibbons.msrNone)]
-		public override OBDELIXRibbons StartFromScratch 
+		[TypeConverter(typeof(ADXRibbonsWordConvertor))]
+		[Editor(typeof(ADXRibbonsWordEditor), typeof(UITypeEditor))]
+		[DefaultValue(ADXRibbons.msrNone)]
+		public override ADXRibbons StartFromScratch 
 		{
 			get
 			{
@@ -365,7 +366,7 @@ namespace ObroVik.VSTO {
 				{
 					// Handler exceptions are wrapped and routed to DoError instead of reaching the
 					// host.
-					DoError(this, OBDELIXExternalException.Wrap(exception));
+					DoError(this, ADXExternalException.Wrap(exception));
 				}
 			}
 		}
@@ -380,7 +381,7 @@ namespace ObroVik.VSTO {
 				}
 				catch (Exception exception) 
 				{
-					DoError(this, OBDELIXExternalException.Wrap(exception));
+					DoError(this, ADXExternalException.Wrap(exception));
 				}
 			}
 		}
@@ -391,7 +392,7 @@ namespace ObroVik.VSTO {
 			{
 				try 
 				{
-					OBDELIXRibbonBeforeLoadEventArgs ribbonLoadArgs = new OBDELIXRibbonBeforeLoadEventArgs(ribbonId, xmlText);
+					ADXRibbonBeforeLoadEventArgs ribbonLoadArgs = new ADXRibbonBeforeLoadEventArgs(ribbonId, xmlText);
 					onRibbonBeforeLoad(this, ribbonLoadArgs);
 					// Handlers may replace the ribbon XML. If a handler throws, the caller's text
 					// is kept.
@@ -399,12 +400,12 @@ namespace ObroVik.VSTO {
 				}
 				catch (Exception exception) 
 				{
-					DoError(this, OBDELIXExternalException.Wrap(exception));
+					DoError(this, ADXExternalException.Wrap(exception));
 				}
 			}
 		}
 
-		internal override void DoTaskPaneBeforeCreate(OBDELIXTaskPane pane, OBDELIXTaskPaneCreateEventArgs ctpCreateArgs) 
+		internal override void DoTaskPaneBeforeCreate(ADXTaskPane pane, ADXTaskPaneCreateEventArgs ctpCreateArgs) 
 		{
 			try 
 			{
@@ -418,14 +419,14 @@ namespace ObroVik.VSTO {
 			}
 			catch (Exception exception) 
 			{
-				DoError(this, OBDELIXExternalException.Wrap(exception));
+				DoError(this, ADXExternalException.Wrap(exception));
 			}
 			finally
 			{
 				pane.LockUpdates = false;
 			}
 		}
-		internal override void DoTaskPaneAfterCreate(OBDELIXTaskPane pane, OBDELIXTaskPane.OBDELIXCustomTaskPaneInstance instance, object control) 
+		internal override void DoTaskPaneAfterCreate(ADXTaskPane pane, ADXTaskPane.ADXCustomTaskPaneInstance instance, object control) 
 		{
 			try 
 			{
@@ -437,21 +438,21 @@ namespace ObroVik.VSTO {
 			}
 			catch (Exception exception) 
 			{
-				DoError(this, OBDELIXExternalException.Wrap(exception));
+				DoError(this, ADXExternalException.Wrap(exception));
 			}
 			finally
 			{
 				pane.LockUpdates = false;
 			}
 		}
-		internal override void DoTaskPaneBeforeShow(OBDELIXTaskPane pane, OBDELIXTaskPane.OBDELIXCustomTaskPaneInstance instance) 
+		internal override void DoTaskPaneBeforeShow(ADXTaskPane pane, ADXTaskPane.ADXCustomTaskPaneInstance instance) 
 		{
 			try 
 			{
 				if (onTaskPaneBeforeShow != null) 
 				{
 					pane.LockUpdates = true;
-					OBDELIXTaskPaneShowEventArgs ctpShowArgs = new OBDELIXTaskPaneShowEventArgs(false, instance);
+					ADXTaskPaneShowEventArgs ctpShowArgs = new ADXTaskPaneShowEventArgs(false, instance);
 					onTaskPaneBeforeShow(pane, ctpShowArgs);
 					// The pane is shown unless a handler cancels. Because this line follows the
 					// handler call, a handler exception leaves the visibility unchanged.
@@ -460,14 +461,14 @@ namespace ObroVik.VSTO {
 			}
 			catch (Exception exception) 
 			{
-				DoError(this, OBDELIXExternalException.Wrap(exception));
+				DoError(this, ADXExternalException.Wrap(exception));
 			}
 			finally
 			{
 				pane.LockUpdates = false;
 			}
 		}
-		internal override void DoTaskPaneAfterShow(OBDELIXTaskPane pane, OBDELIXTaskPane.OBDELIXCustomTaskPaneInstance instance) 
+		internal override void DoTaskPaneAfterShow(ADXTaskPane pane, ADXTaskPane.ADXCustomTaskPaneInstance instance) 
 		{
 			try 
 			{
@@ -478,10 +479,10 @@ namespace ObroVik.VSTO {
 			}
 			catch (Exception exception) 
 			{
-				DoError(this, OBDELIXExternalException.Wrap(exception));
+				DoError(this, ADXExternalException.Wrap(exception));
 			}
 		}
-		internal override void DoTaskPaneBeforeDestroy(OBDELIXTaskPane pane, OBDELIXTaskPane.OBDELIXCustomTaskPaneInstance instance) 
+		internal override void DoTaskPaneBeforeDestroy(ADXTaskPane pane, ADXTaskPane.ADXCustomTaskPaneInstance instance) 
 		{
 			try 
 			{
@@ -493,7 +494,7 @@ namespace ObroVik.VSTO {
 			}
 			catch (Exception exception) 
 			{
-				DoError(this, OBDELIXExternalException.Wrap(exception));
+				DoError(this, ADXExternalException.Wrap(exception));
 			}
 			finally
 			{
@@ -507,7 +508,7 @@ namespace ObroVik.VSTO {
 			{
 				try 
 				{
-					OBDELIXHostAfterActionEventArgs ahaArgs = new OBDELIXHostAfterActionEventArgs(doc, handled);
+					ADXHostAfterActionEventArgs ahaArgs = new ADXHostAfterActionEventArgs(doc, handled);
 					onMailMergeDataSourceValidate2(this, ahaArgs);
 					// The handled flag is written back only when the handlers finish; an exception
 					// leaves it as the host passed it.
@@ -515,7 +516,7 @@ namespace ObroVik.VSTO {
 				}
 				catch (Exception exception) 
 				{
-					DoError(this, OBDELIXExternalException.Wrap(exception));
+					DoError(this, ADXExternalException.Wrap(exception));
 				}
 			}
 		}
@@ -523,25 +524,25 @@ namespace ObroVik.VSTO {
 	}
 #endregion
 
-#region OBDELIXCommandBar
+#region ADXCommandBar
 	/// <summary>
 	/// Represents a command bar.
 	/// </summary>
-	[ToolboxBitmap(typeof(OBDELIXCommandBar), "CommandBar.bmp"),
+	[ToolboxBitmap(typeof(ADXCommandBar), "CommandBar.bmp"),
 	DesignTimeVisible(true), ToolboxItem(false), ComVisible(false),
-	Designer(typeof(OBDELIXCommandBarDesigner))]
-	public class OBDELIXCommandBar: Component {
+	Designer(typeof(ADXCommandBarDesigner))]
+	public class ADXCommandBar: Component {
 		#region private fields
-		private OBDELIXCommandBarControlCollection controls;
+		private ADXCommandBarControlCollection controls;
 		private bool disposed = false;
 		private Container components = null;
 		private ICommandBar commandBar = null;
 		private bool enabled = true;
-		private OBDELIXMsoBarPosition position = OBDELIXMsoBarPosition.obdelixMsoBarFloating;
+		private ADXMsoBarPosition position = ADXMsoBarPosition.adxMsoBarFloating;
 		private bool temporary = false;
 		private int commandBarLeft = -1;
 		private string commandBarName = "";
-		private OBDELIXMsoBarProtection protection = OBDELIXMsoBarProtection.obdelixMsoBarNoProtection;
+		private ADXMsoBarProtection protection = ADXMsoBarProtection.adxMsoBarNoProtection;
 		private int commandBarTop = -1;
 		private int rowIndex = -1;
 		private bool visible = true;
@@ -553,7 +554,7 @@ namespace ObroVik.VSTO {
 		private int updateCounter = 0;
 		private bool isConnectedCommandBar = false;
 		private string description = "";
-		private OBDELIXAddinModule addinModule = null;
+		private ADXAddinModule addinModule = null;
 		private string commandBarTag = "";
 		#endregion
 
@@ -562,15 +563,15 @@ namespace ObroVik.VSTO {
 		/// Required for the Designer support.
 		/// </summary>
 		/// <param name="container"></param>
-		public OBDELIXCommandBar(IContainer container):base() {
+		public ADXCommandBar(IContainer container):base() {
 			container.Add(this);
 			InitializeComponent();
 		}
 
 		/// <summary>
-		/// Required by the OBDELIXRemote class.
+		/// Required by the ADXRemote class.
 		/// </summary>
-		public OBDELIXCommandBar():base() {
+		public ADXCommandBar():base() {
 			InitializeComponent();
 		}
 
@@ -580,7 +581,7 @@ namespace ObroVik.VSTO {
 		/// </summary>
 		private void InitializeComponent() {
 			components = new Container();
-			controls = new OBDELIXCommandBarControlCollection(this);
+			controls = new ADXCommandBarControlCollection(this);
 			commandBarTag = Guid.NewGuid().ToString();
 		}
 
@@ -621,7 +622,7 @@ namespace ObroVik.VSTO {
 			}
 		}
 
-		internal OBDELIXAddinModule AddinModule{
+		internal ADXAddinModule AddinModule{
 			get {
 				return addinModule;
 			}
@@ -684,7 +685,7 @@ namespace ObroVik.VSTO {
 		/// A name of the command bar.
 		/// </summary>
 		[Browsable(true), DefaultValue(""),
-		TypeConverter(typeof(OBDELIXForCheckingPurposesConverter)),
+		TypeConverter(typeof(ADXForCheckingPurposesConverter)),
 		Description("A name of the command bar.")]
 		public string CommandBarName {
 			get	{
@@ -756,7 +757,7 @@ namespace ObroVik.VSTO {
 		/// Controls of the command bar.
 		/// </summary>
 		[Browsable(true), Description("Controls of the command bar."), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		public OBDELIXCommandBarControlCollection Controls {
+		public ADXCommandBarControlCollection Controls {
 			get {
 				return controls;
 			}
@@ -766,20 +767,20 @@ namespace ObroVik.VSTO {
 		/// Returns a value that represents the type of a command bar.
 		/// </summary>
 		[Browsable(false)]
-		public OBDELIXMsoBarType Type_ {
+		public ADXMsoBarType Type_ {
 			get	{
 				if (IsConnected)
 					return commandBar.Type;
 				else
-					return OBDELIXMsoBarType.obdelixMsoBarTypeNormal;
+					return ADXMsoBarType.adxMsoBarTypeNormal;
 			}
 		}
 		
 		/// <summary>
 		/// A position of the command bar.
 		/// </summary>
-		[Browsable(true), DefaultValue(OBDELIXMsoBarPosition.obdelixMsoBarFloating), Description("A position of the command bar.")]
-		public OBDELIXMsoBarPosition Position {
+		[Browsable(true), DefaultValue(ADXMsoBarPosition.adxMsoBarFloating), Description("A position of the command bar.")]
+		public ADXMsoBarPosition Position {
 			get {
 				if (IsConnected)
 					return commandBar.Position;
@@ -789,7 +790,7 @@ namespace ObroVik.VSTO {
 			set {
 				// A bar holding an advanced control cannot become a popup or menu bar; the
 				// assignment is silently ignored.
-				if (((value == OBDELIXMsoBarPosition.obdelixMsoBarPopup) || (value == OBDELIXMsoBarPosition.obdelixMsoBarMenuBar)) && IsAdvancedControlExists())
+				if (((value == ADXMsoBarPosition.adxMsoBarPopup) || (value == ADXMsoBarPosition.adxMsoBarMenuBar)) && IsAdvancedControlExists())
 					return;
 				try {
 					if (IsConnected)
@@ -800,16 +801,16 @@ namespace ObroVik.VSTO {
 			}
 		}
 		private bool IsAdvancedControlExists() {
-			foreach (OBDELIXCommandBarControl item in Controls)
-				if (item is OBDELIXCommandBarAdvancedControl)
+			foreach (ADXCommandBarControl item in Controls)
+				if (item is ADXCommandBarAdvancedControl)
 					return true;
 			return false;
 		}
 		/// <summary>
 		/// Returns or sets the way a command bar is protected from user customization.
 		/// </summary>
-		[Browsable(true), DefaultValue(OBDELIXMsoBarProtection.obdelixMsoBarNoProtection), Description("Returns or sets the way a command bar is protected from user customization.")]
-		public OBDELIXMsoBarProtection Protection {
+		[Browsable(true), DefaultValue(ADXMsoBarProtection.adxMsoBarNoProtection), Description("Returns or sets the way a command bar is protected from user customization.")]
+		public ADXMsoBarProtection Protection {
 			get	{
 				if (IsConnected)
 					return commandBar.Protection;
@@ -819,7 +820,7 @@ namespace ObroVik.VSTO {
 			set {
 				// A bar holding an advanced control only accepts the no-change-dock protection;
 				// any other value is ignored.
-				if ((value != OBDELIXMsoBarProtection.obdelixMsoBarNoChangeDock) && (IsAdvancedControlExists()))
+				if ((value != ADXMsoBarProtection.adxMsoBarNoChangeDock) && (IsAdvancedControlExists()))
 					return;
 				try	{
 					if (IsConnected)
@@ -1120,7 +1121,7 @@ namespace ObroVik.VSTO {
 		#endregion
 		private void ApplyChanges(string regKey) {
 			try {
-				using(OBDELIXRegistry reg = OBDELIXRegistry.CurrentUser.CreateKey(regKey)) {
+				using(ADXRegistry reg = ADXRegistry.CurrentUser.CreateKey(regKey)) {
 					if (reg.CurrentKey != null) {
 						// The default value stores the bar name; UpdateCounter is what
 						// IsKeyChanged later compares against.
@@ -1137,7 +1138,7 @@ namespace ObroVik.VSTO {
 			// registry failure counts as changed and forces an update.
 			bool result = true;
 			try {
-				using(OBDELIXRegistry reg = OBDELIXRegistry.CurrentUser.CreateKey(regKey)) {
+				using(ADXRegistry reg = ADXRegistry.CurrentUser.CreateKey(regKey)) {
 					if (reg.CurrentKey != null) {
 						object tmp = reg.CurrentKey.GetValue("UpdateCounter", null);
 						if (tmp != null)
@@ -1148,7 +1149,7 @@ namespace ObroVik.VSTO {
 			catch {}
 			return result;
 		}
-		public virtual void UpdateCommandBarObj(OBDELIXAddinModule addinModule) {
+		public virtual void UpdateCommandBarObj(ADXAddinModule addinModule) {
 			if (addinModule != null)
 				this.addinModule = addinModule;
 			if (IsConnected) {
@@ -1218,7 +1219,7 @@ namespace ObroVik.VSTO {
 				// The native bar is deleted only when the user closed the add-in and the bar is
 				// not built in; on any other disconnect it stays in the host and only the managed
 				// link is dropped.
-				if (addinModule.DisconnectMode == OBDELIXDisconnectMode.obdelixUserClosed 
+				if (addinModule.DisconnectMode == ADXDisconnectMode.adxUserClosed 
 					&& !commandBar.BuiltIn)
 				 {
 					 if (deleteFromContainer)
@@ -1241,11 +1242,11 @@ namespace ObroVik.VSTO {
 				CommandBarObj = null;
 			}
 		}
-		internal void UninstallControl(OBDELIXCommandBarControl control) {
-			if ((addinModule != null) && (addinModule.DisconnectMode == OBDELIXDisconnectMode.obdelixUserClosed)) {
+		internal void UninstallControl(ADXCommandBarControl control) {
+			if ((addinModule != null) && (addinModule.DisconnectMode == ADXDisconnectMode.adxUserClosed)) {
 				// A popup with an _Id other than 1 is located by _Id; every other control is
 				// located by its tag, first on this bar and then anywhere in the host.
-				if ((control is OBDELIXCommandBarPopup) && (control._Id != 1)) {
+				if ((control is ADXCommandBarPopup) && (control._Id != 1)) {
 					control.ControlObj = addinModule.FindControlObj(commandBar, MsoControlType.msoControlPopup, control._Id);
 					if (control.ControlObj == null)
 						control.ControlObj = addinModule.FindControlObj(control._ControlType, control._Id);
@@ -1255,8 +1256,8 @@ namespace ObroVik.VSTO {
 					if (control.ControlObj == null)
 						control.ControlObj = addinModule.FindControlObj(control._ControlType, control._ControlTag);
 				}
-				if (control is OBDELIXCommandBarPopup)
-					(control as OBDELIXCommandBarPopup).Uninstall();
+				if (control is ADXCommandBarPopup)
+					(control as ADXCommandBarPopup).Uninstall();
 				else if (control.ControlObj != null)
 					control.Delete(false);
 			}
@@ -1287,8 +1288,8 @@ namespace ObroVik.VSTO {
 				// Only the first control is reconnected here.
 				if (Controls.Count > 0) 
 				{
-					OBDELIXCommandBarControl control = Controls[0];
-					if ((control is OBDELIXCommandBarPopup) && (control._Id != 1)) {
+					ADXCommandBarControl control = Controls[0];
+					if ((control is ADXCommandBarPopup) && (control._Id != 1)) {
 						controlObj = addinModule.FindControlObj(CommandBarObj, MsoControlType.msoControlPopup, control._Id);
 						if (controlObj == null)
 							controlObj = AddinModule.FindControlObj(MsoControlType.msoControlPopup, control._Id);
@@ -1306,20 +1307,20 @@ namespace ObroVik.VSTO {
 							}
 						}
 					}
-					if (control is OBDELIXCommandBarPopup) 
+					if (control is ADXCommandBarPopup) 
 					{
 						control.AddinModule = AddinModule;
 						control.ControlObj = controlObj;
-						(control as OBDELIXCommandBarPopup).ReconnectControls(this);						
+						(control as ADXCommandBarPopup).ReconnectControls(this);						
 					} 
 					else 
 					{
-						if (control is OBDELIXCommandBarAdvancedControl)
+						if (control is ADXCommandBarAdvancedControl)
 						{
 							// An advanced control that was just recreated skips UpdateControlObj.
 							if(!newControlCreated)
 							{
-								OBDELIXCommandBarAdvancedControl myAdvancedControl = control as OBDELIXCommandBarAdvancedControl;
+								ADXCommandBarAdvancedControl myAdvancedControl = control as ADXCommandBarAdvancedControl;
 								if (myAdvancedControl.Control != null) myAdvancedControl.UpdateControlObj(addinModule);
 							}
 						}
@@ -1327,8 +1328,8 @@ namespace ObroVik.VSTO {
 						{
 							control.AddinModule = AddinModule;
 							control.ControlObj = controlObj;
-							if ((control is OBDELIXCustomCommandBarComboBox) && (control._IsConnected))
-								(control as OBDELIXCustomCommandBarComboBox).InitComboBox();
+							if ((control is ADXCustomCommandBarComboBox) && (control._IsConnected))
+								(control as ADXCustomCommandBarComboBox).InitComboBox();
 						}
 					}
 				}
@@ -1337,18 +1338,18 @@ namespace ObroVik.VSTO {
 
 		internal void CheckControls() {
 			if (addinModule != null) {
-				if (AddinModule.HostType == OBDELIXOfficeHostApp.ohaWord) {
-					OBDELIXCommandBarControl control;
+				if (AddinModule.HostType == ADXOfficeHostApp.ohaWord) {
+					ADXCommandBarControl control;
 					for (int i = 0; i < Controls.Count; i ++) {
 						control = Controls[i];
-						if (control is OBDELIXCustomCommandBarComboBox) {
+						if (control is ADXCustomCommandBarComboBox) {
 							control.AddinModule = AddinModule;
 							// Reading IsConnected is kept only for its side effects on the combo
 							// box connection.
 							bool _id = control.IsConnected;
 						}
-						else if (control is OBDELIXCommandBarPopup)
-							(control as OBDELIXCommandBarPopup).CheckControls();
+						else if (control is ADXCommandBarPopup)
+							(control as ADXCommandBarPopup).CheckControls();
 					}
 				}
 			}

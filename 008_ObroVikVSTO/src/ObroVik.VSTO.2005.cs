@@ -1,3 +1,4 @@
+using ObroVik.OL;
 namespace ObroVik.VSTO {
 	#region ADXTaskPane
 

@@ -11,6 +11,7 @@ using System.IO;
 using System.Xml;
 using System.Text;
 using System.Runtime.CompilerServices;
+using ObroVik.OL;
 
 #region ObroVik.VSTO
 
@@ -1739,7 +1740,7 @@ namespace ObroVik.VSTO
 				// "Microsoft.Outlook.Mail.Compose"
 			else if(Globals.IndexOfADXString(ribbonID, "Mail.Compose") > 0)
 			{
-				return (((int)ADXRibbons.msrOutlookMailComoose & (int)ribbons) == (int)ADXRibbons.msrOutlookMailComoose);
+				return (((int)ADXRibbons.msrOutlookMailCompose & (int)ribbons) == (int)ADXRibbons.msrOutlookMailCompose);
 			}
 				// "Microsoft.Outlook.MeetingRequest.Read"
 			else if(Globals.IndexOfADXString(ribbonID, "MeetingRequest.Read") > 0)

@@ -143,9 +143,9 @@ namespace ObroVik.VSTO
     /// wrapper the source passes and must not assume a primitive.
     /// </summary>
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(-600)]
     void Click();
     [DispId(-601)]
@@ -180,9 +180,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsCheckBoxEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(2)]
     void Change();
     /// <summary>
@@ -216,9 +216,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsComboBoxEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(2)]
     void Change();
     [DispId(-610)]
@@ -258,9 +258,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsImageEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(-600)]
     void Click();
     [DispId(-601)]
@@ -282,9 +282,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsLabelControlEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(-600)]
     void Click();
     [DispId(-601)]
@@ -306,9 +306,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsListBoxEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(2)]
     void Change();
     [DispId(-610)]
@@ -338,9 +338,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsOptionButtonEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(2)]
     void Change();
     [DispId(-610)]
@@ -374,9 +374,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsScrollBarEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(2)]
     void Change();
     [DispId(-608)]
@@ -398,9 +398,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsSpinButtonEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(2)]
     void Change();
     [DispId(-608)]
@@ -427,9 +427,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsTextBoxEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(2)]
     void Change();
     [DispId(-601)]
@@ -459,9 +459,9 @@ namespace ObroVik.VSTO
   public interface IMSFormsToggleButtonEvents
   {
     [DispId(3)]
-    void BeforeDragOver(object cancel, object data, float x, float y, OBDELIXDragState dragState, object effect, short shift);
+    void BeforeDragOver(object cancel, object data, float x, float y, ADXDragState dragState, object effect, short shift);
     [DispId(4)]
-    void BeforeDropOrPaste(object cancel, OBDELIXAction action, object data, float x, float y, object effect, short shift);
+    void BeforeDropOrPaste(object cancel, ADXAction action, object data, float x, float y, object effect, short shift);
     [DispId(2)]
     void Change();
     [DispId(-610)]
@@ -513,6 +513,365 @@ namespace ObroVik.VSTO
     void BeforeClose(ref bool cancel);
   }
   
+  #endregion
+  
+  #region Office host declarations
+  /// <summary>
+  /// The Office objects the modules call. They are declared as dispatch interfaces with only the
+  /// members the code uses: a call goes through IDispatch and the member is found by its name, so
+  /// the order and the missing members do not matter. The Guid is the interface ID of the Office
+  /// object, which is what a cast (QueryInterface) tests.
+  /// </summary>
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C0302-0000-0000-C000-000000000046")]
+  public interface _ICommandBars
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C0302-0000-0000-C000-000000000046")]
+  public interface ICommandBars : _ICommandBars
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C0304-0000-0000-C000-000000000046")]
+  public interface ICommandBar
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C0306-0000-0000-C000-000000000046")]
+  public interface ICommandBarControls
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C0308-0000-0000-C000-000000000046")]
+  public interface ICommandBarControl
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C030E-0000-0000-C000-000000000046")]
+  public interface ICommandBarButton : ICommandBarControl
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C030A-0000-0000-C000-000000000046")]
+  public interface ICommandBarPopup : ICommandBarControl
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C030C-0000-0000-C000-000000000046")]
+  public interface _ICommandBarComboBox : ICommandBarControl
+  {
+  }
+  /// <summary>
+  /// The combo box with its Change event (the event source is _CommandBarComboBoxEvents,
+  /// 000C0354, DispId 1).
+  /// </summary>
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C030C-0000-0000-C000-000000000046")]
+  public interface ICommandBarComboBox : _ICommandBarComboBox
+  {
+    event _CommandBarComboBoxEvents_ChangeEventHandler Change;
+  }
+  [ComVisible(false)]
+  public delegate void _CommandBarComboBoxEvents_ChangeEventHandler(ICommandBarComboBox ctrl);
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C0339-0000-0000-C000-000000000046")]
+  public interface ICOMAddIns
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C033A-0000-0000-C000-000000000046")]
+  public interface ICOMAddIn
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("2DF8D04D-5BFA-101B-BDE5-00AA0044DE52")]
+  public interface IDocumentProperties
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("2DF8D04E-5BFA-101B-BDE5-00AA0044DE52")]
+  public interface IDocumentProperty
+  {
+  }
+  /// <summary>
+  /// The Outlook inspector (_Inspector).
+  /// </summary>
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("00063005-0000-0000-C000-000000000046")]
+  public interface IOlInspector
+  {
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+  [ComVisible(false)]
+  [Guid("00000114-0000-0000-C000-000000000046")]
+  public interface IOLEWindow
+  {
+    void GetWindow(out IntPtr phwnd);
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("7BF80981-BF32-101A-8BBB-00AA00300CAB")]
+  public interface IPictureDisp
+  {
+  }
+  #endregion
+
+  #region Ribbon interfaces
+  /// <summary>
+  /// Office asks the add-in for this interface and calls GetCustomUI through the vtable.
+  /// </summary>
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+  [ComVisible(true)]
+  [Guid("000C0396-0000-0000-C000-000000000046")]
+  public interface IRibbonExtensibility
+  {
+    [DispId(1)]
+    string GetCustomUI(string ribbonID);
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+  [ComVisible(true)]
+  [Guid("000C0395-0000-0000-C000-000000000046")]
+  public interface IRibbonControl
+  {
+    [DispId(1)]
+    string Id { get; }
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+  [ComVisible(true)]
+  [Guid("000C03A7-0000-0000-C000-000000000046")]
+  public interface IRibbonUI
+  {
+  }
+  #endregion
+
+  #region Office event interfaces
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000C0352-0000-0000-C000-000000000046")]
+  public interface ICommandBarsEvents
+  {
+    [DispId(1)]
+    void OnUpdate();
+  }
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("000630B2-0000-0000-C000-000000000046")]
+  public interface IRemindersEvents
+  {
+    [DispId(0xFAA2)]
+    void BeforeReminderShow(ref bool cancel);
+    [DispId(0xFAA3)]
+    void ReminderAdd(object reminderObj);
+    [DispId(0xFAA4)]
+    void ReminderChange(object reminderObj);
+    [DispId(0xFAA5)]
+    void ReminderFire(object reminderObj);
+    [DispId(0xFAA6)]
+    void ReminderRemove();
+    [DispId(0xFAA7)]
+    void Snooze(object reminderObj);
+  }
+  /// <summary>
+  /// Word application events (ApplicationEvents4).
+  /// </summary>
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("00020A01-0000-0000-C000-000000000046")]
+  public interface IWordApplicationEvents4
+  {
+    [DispId(1)]
+    void Startup();
+    [DispId(2)]
+    void Quit();
+    [DispId(3)]
+    void DocumentChange();
+    [DispId(4)]
+    void DocumentOpen(object doc);
+    [DispId(6)]
+    void DocumentBeforeClose(object doc, ref bool cancel);
+    [DispId(7)]
+    void DocumentBeforePrint(object doc, ref bool cancel);
+    [DispId(8)]
+    void DocumentBeforeSave(object doc, ref bool saveAsUI, ref bool cancel);
+    [DispId(9)]
+    void NewDocument(object doc);
+    [DispId(10)]
+    void WindowActivate(object doc, object wn);
+    [DispId(11)]
+    void WindowDeactivate(object doc, object wn);
+    [DispId(12)]
+    void WindowSelectionChange(object sel);
+    [DispId(13)]
+    void WindowBeforeRightClick(object sel, ref bool cancel);
+    [DispId(14)]
+    void WindowBeforeDoubleClick(object sel, ref bool cancel);
+    [DispId(15)]
+    void EPostagePropertyDialog(object document);
+    [DispId(16)]
+    void EPostageInsert(object document);
+    [DispId(17)]
+    void MailMergeAfterMerge(object document, object documentResult);
+    [DispId(18)]
+    void MailMergeAfterRecordMerge(object document);
+    [DispId(19)]
+    void MailMergeBeforeMerge(object document, long startRecord, long endRecord, ref bool cancel);
+    [DispId(20)]
+    void MailMergeBeforeRecordMerge(object document, ref bool cancel);
+    [DispId(21)]
+    void MailMergeDataSourceLoad(object document);
+    [DispId(22)]
+    void MailMergeDataSourceValidate(object document, ref bool handled);
+    [DispId(23)]
+    void MailMergeWizardSendToCustom(object document);
+    [DispId(24)]
+    void MailMergeWizardStateChange(object document, ref int fromState, ref int toState, ref bool handled);
+    [DispId(25)]
+    void WindowSize(object document, object window);
+    [DispId(26)]
+    void XMLSelectionChange(object selection, object oldXMLNode, object newXMLNode, ref long reason);
+    [DispId(27)]
+    void XMLValidationError(object xmlNode);
+    [DispId(28)]
+    void DocumentSync(object document, ADXSyncEventType syncEventType);
+    [DispId(29)]
+    void EPostageInsertEx(object document, int cpDeliveryAddrStart, int cpDeliveryAddrEnd, int cpReturnAddrStart, int cpReturnAddrEnd, int xaWidth, int yaHeight, string bstrPrinterName, string bstrPaperFeed, bool fPrint, ref bool fCancel);
+  }
+  /// <summary>
+  /// InfoPath application events, found on Application.Events.
+  /// </summary>
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("096CD72D-0786-11D1-95FA-0080C78EE3BB")]
+  public interface IInfoPathApplicationEvents
+  {
+    [DispId(1)]
+    void WindowActivate(object document, object window);
+    [DispId(2)]
+    void WindowDeactivate(object document, object window);
+    [DispId(3)]
+    void WindowSize(object document, object window);
+    [DispId(4)]
+    void XDocumentBeforeClose(object document, ref bool fCancel);
+    [DispId(5)]
+    void XDocumentBeforePrint(object document, ref bool fCancel);
+    [DispId(6)]
+    void XDocumentBeforeSave(object document, ref bool fCancel);
+    [DispId(7)]
+    void NewXDocument(object document);
+    [DispId(8)]
+    void XDocumentOpen(object document);
+    [DispId(9)]
+    void Quit();
+    [DispId(10)]
+    void XDocumentChange();
+  }
+  #endregion
+
+  #region Office enums
+  public enum MsoControlType
+  {
+    msoControlCustom = 0,
+    msoControlButton = 1,
+    msoControlEdit = 2,
+    msoControlDropdown = 3,
+    msoControlComboBox = 4,
+    msoControlPopup = 10
+  }
+  public enum MsoControlOLEUsage
+  {
+    msoControlOLEUsageNeither = 0,
+    msoControlOLEUsageServer = 1,
+    msoControlOLEUsageClient = 2,
+    msoControlOLEUsageBoth = 3
+  }
+  /// <summary>
+  /// The Outlook item classes (the Class property of an item).
+  /// </summary>
+  public enum olObjectClass
+  {
+    olRecipient = 4,
+    olAppointment = 26,
+    olContact = 40,
+    olJournal = 42,
+    olMail = 43,
+    olPost = 45,
+    olTask = 48,
+    olTaskRequest = 49,
+    olTaskRequestUpdate = 50,
+    olTaskRequestAccept = 51,
+    olTaskRequestDecline = 52,
+    olMeetingRequest = 53,
+    olMeetingCancellation = 54,
+    olMeetingResponseNegative = 55,
+    olMeetingResponsePositive = 56,
+    olMeetingResponseTentative = 57,
+    olDistributionList = 69
+  }
+  /// <summary>
+  /// The names of the Outlook item classes; the name of an item's Class is a registry key name.
+  /// </summary>
+  public enum OutlookNativeObjectClasses
+  {
+    olRecipient = 4,
+    olAppointment = 26,
+    olContact = 40,
+    olDocument = 41,
+    olJournal = 42,
+    olMail = 43,
+    olNote = 44,
+    olPost = 45,
+    olReport = 46,
+    olRemote = 47,
+    olTask = 48,
+    olTaskRequest = 49,
+    olTaskRequestUpdate = 50,
+    olTaskRequestAccept = 51,
+    olTaskRequestDecline = 52,
+    olMeetingRequest = 53,
+    olMeetingCancellation = 54,
+    olMeetingResponseNegative = 55,
+    olMeetingResponsePositive = 56,
+    olMeetingResponseTentative = 57,
+    olDistributionList = 69
+  }
   #endregion
   
 }

@@ -1,0 +1,11 @@
+using System.ComponentModel;
+
+namespace ObroVik.OL
+{
+	/// <summary>
+	/// The type converter of FormClassName: the class name is plain text.
+	/// </summary>
+	internal class ADXForCheckingPurposesConverter : StringConverter
+	{
+	}
+}
