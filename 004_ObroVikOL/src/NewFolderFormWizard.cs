@@ -86,7 +86,7 @@ namespace ObroVik.OL
 			return null;
 		}
 
-		public void Execute(object Application, int hwndOwner, ref
+		public void Execute(object Application, IntPtr hwndOwner, ref
 			object[] ContextParams, ref object[] CustomParams, ref
 			wizardResult retval)
 		{
@@ -307,10 +307,6 @@ namespace ObroVik.OL
 					// stay with its UI suppressed.
 					application.SuppressUI = vBSuppressUI;
 				}
-
-				// Success is reported here regardless of the value the language-specific add step
-				// returned above.
-				retval = wizardResult.wizardResultSuccess;
 			}
 			else
 			{
@@ -388,13 +384,15 @@ namespace ObroVik.OL
 		#endregion
 
 		/// <summary>
-		/// Returns failure when the file cannot be added or opened; DoError may rethrow if the user
-		/// chooses Cancel.
+		/// Returns failure when rendering gave no file, or the file cannot be added or opened; DoError
+		/// may rethrow if the user chooses Cancel.
 		/// </summary>
 		private wizardResult AddProjectItem(string fileName, ProjectItems projectItems)
 		{
 			try
 			{
+				if (fileName == string.Empty)
+					return wizardResult.wizardResultFailure;
 				ProjectItem newItem = projectItems.AddFromFile (fileName);
                 
 				// If you want to show the code module when it's created...
@@ -421,7 +419,7 @@ namespace ObroVik.OL
 			object oTemplateGenerator = null;
 			try
 			{
-				Type oTemplateGeneratorType = Type.GetTypeFromProgID("ADXXNETOL1VSTOPREUtils.ADXOLTemplateGenerator");
+				Type oTemplateGeneratorType = ComActivator.GetTypeFromProgID("ADXXNETOL1VSTOPREUtils.ADXOLTemplateGenerator");
 				if(oTemplateGeneratorType == null)
 					throw new Exception("Class ADXOutlookTemplateGenerator is not registered.");
 				oTemplateGenerator = Activator.CreateInstance(oTemplateGeneratorType);
@@ -483,12 +481,12 @@ namespace ObroVik.OL
 					return Path.Combine(destdir, newItemName);
 				}
 				else
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(oTemplateGenerator);
+					if(System.Runtime.InteropServices.Marshal.IsComObject(oTemplateGenerator)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oTemplateGenerator);
 			}
 			catch(Exception ex)
 			{
 				DoError(this, ex);
-				if(oTemplateGenerator != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(oTemplateGenerator);
+				if(oTemplateGenerator != null && System.Runtime.InteropServices.Marshal.IsComObject(oTemplateGenerator)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oTemplateGenerator);
 				if(sw != null) sw.Close();
 				if(fs != null) fs.Close();
 			}

@@ -602,7 +602,7 @@ namespace ObroVik.OL
         private int IsRegistered()
         {
             int isReg = 0;
-            Type oObj = Type.GetTypeFromProgID("ADXOLUtils.DTTools", false);
+            Type oObj = ComActivator.GetTypeFromProgID("ADXOLUtils.DTTools", false);
             if (oObj == null)
                 return 2;
             object adxOLUtils = Activator.CreateInstance(oObj);
@@ -680,7 +680,7 @@ namespace ObroVik.OL
 
                 if (ADXSolution.CurrentProjectName != String.Empty)
                 {
-                    Type oObj = Type.GetTypeFromProgID("ADXOLUtils.ADXOLTemplateGenerator");
+                    Type oObj = ComActivator.GetTypeFromProgID("ADXOLUtils.ADXOLTemplateGenerator");
                     if (oObj == null)
                         throw new Exception("Class ADXOutlookTemplateGenerator is not registered.");
                     object adxADXOutlookTmpGenerator = null;

@@ -38,6 +38,99 @@ namespace ObroVik.OL {
       }
     }
 
+    internal AdxSplitter(ADXForm AAdxControl) : base() {
+      this.fAdxControl = AAdxControl;
+      this.fButton = new AdxSplitterButton(this);
+      InitializeComponent();
+    }
+
+    /// <summary>
+    /// A press on the button only arms it; elsewhere it starts a drag (not while minimized): the
+    /// host's client area is taken as the limit and the XOR outline is drawn at the bar.
+    /// </summary>
+    protected override void OnMouseDown(MouseEventArgs e) {
+      base.OnMouseDown(e);
+      if (e.Button != MouseButtons.Left) return;
+      fMouseDown = true;
+      if (fButton.IsCursor()) {
+        fButton.State = AdxItemState.isPressed;
+        DrawSplitter();
+        return;
+      }
+      if (this.fAdxControl.FormRegion.State == AdxRegionState.ssMinimize) return;
+      fSplitMove = true;
+      this.Capture = true;
+      GetClipRect();
+      WindowsAPI.GetWindowRect(this.AdxHandle, out MoveRect);
+      TopDown = Control.MousePosition;
+      OldPos = new Point(0, 0);
+      DrawMoveSplitter(OldPos, false);
+    }
+
+    /// <summary>
+    /// While dragging, the outline follows the mouse as far as VerifyConstrains allows; otherwise
+    /// the button is highlighted under the mouse.
+    /// </summary>
+    protected override void OnMouseMove(MouseEventArgs e) {
+      base.OnMouseMove(e);
+      if (fSplitMove) {
+        Point newPos = new Point(Control.MousePosition.X - TopDown.X, Control.MousePosition.Y - TopDown.Y);
+        if (VerifyConstrains(newPos)) {
+          DrawMoveSplitter(OldPos, false);
+          OldPos = newPos;
+          DrawMoveSplitter(OldPos, false);
+        }
+      }
+      else if (!fMouseDown) {
+        AdxItemState newState = fButton.IsCursor() ? AdxItemState.isFocused : AdxItemState.isUp;
+        if (fButton.State != newState) {
+          fButton.State = newState;
+          DrawSplitter();
+        }
+      }
+    }
+
+    protected override void OnMouseLeave(EventArgs e) {
+      base.OnMouseLeave(e);
+      if (!fMouseDown && fButton.State != AdxItemState.isUp) {
+        fButton.State = AdxItemState.isUp;
+        DrawSplitter();
+      }
+    }
+
+    /// <summary>
+    /// Ends a drag: the outline is erased, the bar moved by the drag offset and the host laid out
+    /// again, so the form takes the offset (DeltaX/DeltaY) into its size. A click released on the
+    /// button minimizes the region to the bar, or restores it.
+    /// </summary>
+    protected override void OnMouseUp(MouseEventArgs e) {
+      base.OnMouseUp(e);
+      if (fSplitMove) {
+        fSplitMove = false;
+        this.Capture = false;
+        DeltaX = OldPos.X;
+        DeltaY = OldPos.Y;
+        DrawMoveSplitter(OldPos, true);
+        this.fAdxControl.appWindow.AdxRefresh();
+        DeltaX = 0;
+        DeltaY = 0;
+      }
+      else if (fMouseDown && fButton.IsCursor()) {
+        if (this.fAdxControl.FormRegion.State == AdxRegionState.ssMinimize) {
+          this.fAdxControl.FormRegion.State = AdxRegionState.ssNormal;
+          this.fAdxControl.ShowOnTop();
+        }
+        else {
+          this.fAdxControl.FormRegion.State = AdxRegionState.ssMinimize;
+          this.fAdxControl.HideOfTop();
+        }
+        this.fAdxControl.appWindow.AdxRefresh();
+        fButton.State = AdxItemState.isFocused;
+        DrawSplitter();
+      }
+      fMouseDown = false;
+    }
+
     public new void Dispose() {
       this.fButton = null;
       base.Dispose();

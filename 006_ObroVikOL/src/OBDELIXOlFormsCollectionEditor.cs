@@ -36,29 +36,6 @@ namespace ObroVik.OL
         
 		protected override CollectionForm CreateCollectionForm()
 		{
-            // The control-name map is built once and shared through Helper; the names must match
-            // the control names inside the base collection form, or those controls are left
-            // untouched.
-            if (Helper.OBDELIXOlFormsCollectionEditorMap == null)
-            {
-                // Thirteen entries in a table sized 26 with load factor 0.5.
-                Helper.OBDELIXOlFormsCollectionEditorMap = new Hashtable(26, 0.5f);
-
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("helpButton", 0);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("cancelButton", 1);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("okButton", 2);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("groupBox1", 3);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("addDownButton", 4);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("removeButton", 5);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("addButton", 6);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("propertyBrowser", 7);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("propertiesLabel", 8);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("downButton", 9);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("upButton", 10);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("listbox", 11);
-                Helper.OBDELIXOlFormsCollectionEditorMap.Add("membersLabel", 12);
-            }
-
 			CollectionForm form = base.CreateCollectionForm();
 			Form frmCollectionForm = form as Form;
 			// The title is always taken from ADXOlFormsCollection, whatever collection type
@@ -67,44 +44,40 @@ namespace ObroVik.OL
 		
 			foreach (Control ctrl in frmCollectionForm.Controls)
 			{
-				// Controls without a name, or whose name is not in the map, are skipped.
-				object index = (ctrl.Name != null) ? Helper.OBDELIXOlFormsCollectionEditorMap[ctrl.Name] : null;
-				if (index == null)
-					continue;
-
-				switch ((int)index)
+				// Controls whose name is not listed are left untouched.
+				switch (ctrl.Name)
 				{
-					case 0:	// helpButton
+					case "helpButton":
 						ctrl.Visible = false;
 						break;
 					// With Cancel hidden there is no way to back out from the form, so OK is
 					// relabelled Close and shifted 130 pixels right into the freed space.
-					case 1:	// cancelButton
+					case "cancelButton":
 						ctrl.Visible = false;
 						break;
-					case 2:	// okButton
+					case "okButton":
 						ctrl.Text = "Close";
 						ctrl.Left = ctrl.Left + 130;
 						break;
-					case 3:	// groupBox1
+					case "groupBox1":
 						break;
-					case 4:	// addDownButton
+					case "addDownButton":
 						break;
-					case 5:	// removeButton
+					case "removeButton":
 						break;
-					case 6:	// addButton
+					case "addButton":
 						break;
-					case 7:	// propertyBrowser
+					case "propertyBrowser":
 						break;
-					case 8:	// propertiesLabel
+					case "propertiesLabel":
 						break;
-					case 9:	// downButton
+					case "downButton":
 						break;
-					case 10:	// upButton
+					case "upButton":
 						break;
-					case 11:	// listbox
+					case "listbox":
 						break;
-					case 12:	// membersLabel
+					case "membersLabel":
 						ctrl.Text = "Pages";
 						break;					
 					default:

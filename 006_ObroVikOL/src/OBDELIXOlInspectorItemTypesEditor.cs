@@ -12,7 +12,7 @@ namespace ObroVik.OL
 	/// Drop-down editor that shows each inspector item-type flag as a check box and rebuilds the
 	/// flag value from the boxes that are checked when the drop-down closes.
 	/// </summary>
-	internal class ADXOlInspectorItemTypesEditor : System.Drawing.Design.UITypeEditor
+	public class ADXOlInspectorItemTypesEditor : System.Drawing.Design.UITypeEditor
 	{
 		private IWindowsFormsEditorService edSvc = null;
 		private CheckedListBox listBox = null;

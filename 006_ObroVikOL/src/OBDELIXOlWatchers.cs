@@ -76,8 +76,9 @@ namespace ObroVik.OL {
 		#region IDisposable member
 		public void Dispose() {
 			this.OnShowSearchWindow -= OnShowSearchWindow;
-            this.OnShowSearchWindow -= OnShowSearchWindow;
+            this.OnHideSearchWindow -= OnHideSearchWindow;
             this.OnDeleteEmulateWindow -= OnDeleteEmulateWindow;
+			this.OnHideWindow -= OnHideWindow;
 			this.OnAsyncWordEditorHide -= OnAsyncWordEditorHide;
 			
 			// Every queued message object is disposed before the list is dropped; the list is

@@ -14,7 +14,7 @@ namespace ObroVik.OL
     /// Drop-down editor that lists candidate form class names, filled by the component's
     /// ADXOlFormsItemDesigner, and returns the picked name.
     /// </summary>
-    internal class ADXProgIdEditor : System.Drawing.Design.UITypeEditor
+    public class ADXProgIdEditor : System.Drawing.Design.UITypeEditor
     {
         private IWindowsFormsEditorService edSvc = null;
         private ListBox listBox = null;
@@ -152,7 +152,7 @@ namespace ObroVik.OL
     /// <summary>
     /// Converts explorer item-type flags to and from a semicolon-separated list of names.
     /// </summary>
-    internal class ADXOlExplorerItemTypesConvertor : TypeConverter
+    public class ADXOlExplorerItemTypesConvertor : TypeConverter
     {
         // this method returns true if this object can be converted to the specified type, using the specified context.
         public override bool CanConvertTo(System.ComponentModel.ITypeDescriptorContext context, Type sourceType) 
@@ -255,7 +255,7 @@ namespace ObroVik.OL
     /// Converts inspector item-type flags to and from a semicolon-separated list of names, in the
     /// same format as the explorer converter.
     /// </summary>
-    internal class ADXOlInspectorItemTypesConvertor : TypeConverter
+    public class ADXOlInspectorItemTypesConvertor : TypeConverter
     {
         // this method returns true if this object can be converted to the specified type, using the specified context.
         public override bool CanConvertTo(System.ComponentModel.ITypeDescriptorContext context, Type sourceType) 

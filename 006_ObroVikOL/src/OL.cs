@@ -8,7 +8,7 @@ namespace ObroVik.OL
 	/// <remarks>This enum type is used by the Office Host Apps collection editor.</remarks>
 	[Flags]
 	[System.Runtime.InteropServices.ComVisible(false)]
-	internal enum ADXOfficeHostApp 
+	public enum ADXOfficeHostApp 
 	{
 		/// <summary>Office host application is unkown</summary>
 		ohaUnknown = 0,
@@ -35,16 +35,16 @@ namespace ObroVik.OL
 	}
 
 	[System.Runtime.InteropServices.ComVisible(false)]
-	internal delegate void ADXOlExplorer_EventHandler(object sender, object explorer);
+	public delegate void ADXOlExplorer_EventHandler(object sender, object explorer);
 	[System.Runtime.InteropServices.ComVisible(false)]
-	internal delegate void ADXOlExplorerBeforeFolderSwitch_EventHandler(object sender, ADXOlExplorerBeforeFolderSwitchEventArgs e);
+	public delegate void ADXOlExplorerBeforeFolderSwitch_EventHandler(object sender, ADXOlExplorerBeforeFolderSwitchEventArgs e);
 
 	/// <summary>
 	/// Defines Outlook default folders
 	/// </summary>
 	/// <remarks>This enum type is used by the DefaultFolders collection editor.</remarks>
 	[System.Runtime.InteropServices.ComVisible(false)]
-	internal enum ADXOlDefaultFolders 
+	public enum ADXOlDefaultFolders 
 	{
 		/// <summary>Default folder: Deleted Items</summary>
 		olFolderDeletedItems = 3,

@@ -12,7 +12,7 @@ namespace ObroVik.OL
     /// construction.
     /// </summary>
     [ComVisible(false)]
-	internal class ADXOlExplorerBeforeFolderSwitchEventArgs : EventArgs
+	public class ADXOlExplorerBeforeFolderSwitchEventArgs : EventArgs
 	{
 		#region Fields
         private object explorer;

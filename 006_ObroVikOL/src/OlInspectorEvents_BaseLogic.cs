@@ -132,7 +132,7 @@ namespace ObroVik.OL
 					// The receiver is told to delete the emulate window first, while its handle is
 					// still valid.
 					Utils.SendMessageFindWindows(WindowsAPI.GetDesktopWindow(), 
-						"OBDELIXOlReceiverWindowCaption", Globals.WindowClassName, Globals.msgDeleteEmulateWindow,
+						Globals.ADXOlReceiverWindowCaption, Globals.WindowClassName, Globals.msgDeleteEmulateWindow,
 					emulateWindowHandle, IntPtr.Zero);
 					emulateWindow.Dispose();
 					emulateWindow = null;

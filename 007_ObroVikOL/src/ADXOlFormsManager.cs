@@ -1671,7 +1671,7 @@ namespace ObroVik.OL
 					Window_EventHandler asyncHideInspectorBarWindow = new Window_EventHandler(this.OnAsyncWordEditorHide);
                     // The receiver window must exist before the watch engine and the watch
                     // objects, because both are given its handle as the target for their messages.
-                    _receiverWindow = new ADXOlReceiverWindow(this, "ADXOlReceiverWindowCaption", 
+                    _receiverWindow = new ADXOlReceiverWindow(this, Globals.ADXOlReceiverWindowCaption, 
                         showOutlookBarWindow, hideOutlookBarWindow, null, hideInspectorBarWindow, asyncHideInspectorBarWindow);
                     _outlookHook = new ADXOLHook();
 
@@ -2160,11 +2160,9 @@ namespace ObroVik.OL
 					if(this.Items[i].formInstances[k] != null)
 					{
 						ADXOlForm form = (ADXOlForm)this.Items[i].formInstances[k];
-						// This expression is true for every visible form, whichever explorer it
-						// sits in, so every visible form gets the event.
+						// Only the visible forms of this explorer get the event.
 						bool RaiseADXSelectionChange = 
 							form.outlookWindowHandle == ExplorerArgs.ExplorerWindowHandle &&
-							form.Visible ||
 							form.Visible;
 						if(RaiseADXSelectionChange)
 						{

@@ -362,77 +362,77 @@ namespace ObroVik.OL {
 		}
 
 		/// <summary>
-		/// Checks each OlObjectClass value as a bit mask, so one class number may set several flags
-		/// when its bits include another's value. With no match the result is olUnknown.
+		/// Maps an OlObjectClass number to its one item-type flag. With no match the result is
+		/// olUnknown.
 		/// </summary>
 		internal static ADXOlInspectorItemTypes ConvertItemClassToOlInspectorItemTypes(int ItemClass)
 		{
 			ADXOlInspectorItemTypes types = ADXOlInspectorItemTypes.olUnknown;
-			if ((ItemClass & (int)OlObjectClass.olRecipient) == (int)OlObjectClass.olRecipient)
+			if (ItemClass == (int)OlObjectClass.olRecipient)
 			{
 				types = types | ADXOlInspectorItemTypes.olRecipient;
 			}
-			if((ItemClass & (int)OlObjectClass.olAppointment) == (int)OlObjectClass.olAppointment)
+			if(ItemClass == (int)OlObjectClass.olAppointment)
 			{
 				types = types | ADXOlInspectorItemTypes.olAppointment;
 			}
-			if((ItemClass & (int)OlObjectClass.olMeetingRequest) == (int)OlObjectClass.olMeetingRequest)
+			if(ItemClass == (int)OlObjectClass.olMeetingRequest)
 			{
 				types = types | ADXOlInspectorItemTypes.olMeetingRequest;
 			}
-			if((ItemClass & (int)OlObjectClass.olMeetingCancel) == (int)OlObjectClass.olMeetingCancel)
+			if(ItemClass == (int)OlObjectClass.olMeetingCancel)
 			{
 				types = types | ADXOlInspectorItemTypes.olMeetingCancellation;
 			}
-			if((ItemClass & (int)OlObjectClass.olMeetingResponseNegative) == (int)OlObjectClass.olMeetingResponseNegative)
+			if(ItemClass == (int)OlObjectClass.olMeetingResponseNegative)
 			{
 				types = types | ADXOlInspectorItemTypes.olMeetingResponseNegative;
 			}
-			if((ItemClass & (int)OlObjectClass.olMeetingResponsePositive) == (int)OlObjectClass.olMeetingResponsePositive)
+			if(ItemClass == (int)OlObjectClass.olMeetingResponsePositive)
 			{
 				types = types | ADXOlInspectorItemTypes.olMeetingResponsePositive;
 			}
-			if((ItemClass & (int)OlObjectClass.olMeetingResponseTentative) == (int)OlObjectClass.olMeetingResponseTentative)
+			if(ItemClass == (int)OlObjectClass.olMeetingResponseTentative)
 			{
 				types = types | ADXOlInspectorItemTypes.olMeetingResponseTentative;
 			}
-			if((ItemClass & (int)OlObjectClass.olContact) == (int)OlObjectClass.olContact)
+			if(ItemClass == (int)OlObjectClass.olContact)
 			{
 				types = types | ADXOlInspectorItemTypes.olContact;
 			}
-			if((ItemClass & (int)OlObjectClass.olJournal) == (int)OlObjectClass.olJournal)
+			if(ItemClass == (int)OlObjectClass.olJournal)
 			{
 				types = types | ADXOlInspectorItemTypes.olJournal;
 			}
-			if((ItemClass & (int)OlObjectClass.olMail) == (int)OlObjectClass.olMail)
+			if(ItemClass == (int)OlObjectClass.olMail)
 			{
 				types = types | ADXOlInspectorItemTypes.olMail;
 			}
-			if((ItemClass & (int)OlObjectClass.olPost) == (int)OlObjectClass.olPost)
+			if(ItemClass == (int)OlObjectClass.olPost)
 			{
 				types = types | ADXOlInspectorItemTypes.olPost;
 			}
-			if((ItemClass & (int)OlObjectClass.olTask) == (int)OlObjectClass.olTask)
+			if(ItemClass == (int)OlObjectClass.olTask)
 			{
 				types = types | ADXOlInspectorItemTypes.olTask;
 			}
-			if((ItemClass & (int)OlObjectClass.olTaskRequest) == (int)OlObjectClass.olTaskRequest)
+			if(ItemClass == (int)OlObjectClass.olTaskRequest)
 			{
 				types = types | ADXOlInspectorItemTypes.olTaskRequest;
 			}
-			if((ItemClass & (int)OlObjectClass.olTaskRequestUpdate) == (int)OlObjectClass.olTaskRequestUpdate)
+			if(ItemClass == (int)OlObjectClass.olTaskRequestUpdate)
 			{
 				types = types | ADXOlInspectorItemTypes.olTaskRequestUpdate;
 			}
-			if((ItemClass & (int)OlObjectClass.olTaskRequestAccept) == (int)OlObjectClass.olTaskRequestAccept)
+			if(ItemClass == (int)OlObjectClass.olTaskRequestAccept)
 			{
 				types = types | ADXOlInspectorItemTypes.olTaskRequestAccept;
 			}
-			if((ItemClass & (int)OlObjectClass.olTaskRequestDecline) == (int)OlObjectClass.olTaskRequestDecline)
+			if(ItemClass == (int)OlObjectClass.olTaskRequestDecline)
 			{
 				types = types | ADXOlInspectorItemTypes.olTaskRequestDecline;
 			}
-			if((ItemClass & (int)OlObjectClass.olDistributionList) == (int)OlObjectClass.olDistributionList)
+			if(ItemClass == (int)OlObjectClass.olDistributionList)
 			{
 				types = types | ADXOlInspectorItemTypes.olDistributionList;
 			}

@@ -803,6 +803,20 @@ namespace ObroVik.VSTO
     [DispId(10)]
     void XDocumentChange();
   }
+  /// <summary>
+  /// Excel application events (AppEvents), the two the Excel modules raise.
+  /// </summary>
+  [ComImport]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+  [ComVisible(false)]
+  [Guid("00024413-0000-0000-C000-000000000046")]
+  public interface IExcelApplicationEvents
+  {
+    [DispId(0xA33)]
+    void WorkbookRowsetComplete(object workbook, string description, string sheet, bool success);
+    [DispId(0xA34)]
+    void AfterCalculate();
+  }
   #endregion
 
   #region Office enums
