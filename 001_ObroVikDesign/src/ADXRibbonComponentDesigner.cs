@@ -8,7 +8,7 @@ using System.Windows.Forms.Design;
 using Microsoft.Win32;
 using System.Security.Policy;
 using System.Runtime.InteropServices;
-using ObroVik.MSO;
+using ObroVik.VSTO;
 
 namespace ObroVik.Design
 {

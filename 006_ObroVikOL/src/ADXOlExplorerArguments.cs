@@ -27,8 +27,9 @@ namespace ObroVik.OL
 		}
 
 		/// <summary>
-		/// Takes the given folder, or the explorer's current folder when FolderObj is null (as the
-		/// folder that is being switched to in BeforeFolderSwitch).
+		/// Takes the given folder (the new folder of BeforeFolderSwitch, WebView processing), or the
+		/// explorer's current folder when FolderObj is null. The given folder stays the caller's:
+		/// a reference of its own is taken for Dispose to release.
 		/// </summary>
 		public ADXOlExplorerArguments(ADXOlFormsManager FormsManager, object ExplorerObj, object FolderObj, ADXOlCodeContext CodeContext)
 		{

@@ -31,7 +31,9 @@ namespace ObroVik.OL
         /// <summary>Visio host application</summary>
         ohaVisio = 1 << 8,
         /// <summary>Publisher host application</summary>
-        ohaPublisher = 1 << 9
+        ohaPublisher = 1 << 9,
+        /// <summary>InfoPath host application</summary>
+        ohaInfoPath = 1 << 10
 	}
 
 	[System.Runtime.InteropServices.ComVisible(false)]

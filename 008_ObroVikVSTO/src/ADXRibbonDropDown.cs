@@ -93,7 +93,7 @@ namespace ObroVik.VSTO {
             IADXRibbonComponent asComponent = AsRibbon;
             if ((Id != string.Empty) && (IdMso == string.Empty)) {
                 if(sizeString > 0) {
-                    result["sizeString"] = sizeString;
+                    result["sizeString"] = sizeString.ToString();
                 }
             }
             return result;

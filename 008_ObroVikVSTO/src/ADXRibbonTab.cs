@@ -12,7 +12,7 @@ namespace ObroVik.VSTO
     /// </summary>
     [DesignTimeVisible(true)]
     [ComVisible(false)]
-    [ToolboxItem(true)]
+    [ToolboxItem(false)]
     public class ADXRibbonTab : ADXRibbonCustomControl
     {
         private bool disposed = false;

@@ -1700,11 +1700,10 @@ namespace ObroVik.VSTO
 
 			if(ribbonElement.Controls != null)
 			{
-				if(ribbonElement.Controls.Count > 0)
+				for (int i = 0; i < ribbonElement.Controls.Count; i++)
 				{
-					// Only the child at index 0 is processed here. dialogCount is local, so it is
-					// always 0 at the check.
-					IADXRibbonComponent com = ribbonElement.Controls[0];
+					// Only the first dialog box launcher of an element is written.
+					IADXRibbonComponent com = ribbonElement.Controls[i];
 					
 					if(com is ADXRibbonDialogBoxLauncher)
 					{

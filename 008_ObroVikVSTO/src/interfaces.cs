@@ -528,6 +528,10 @@ namespace ObroVik.VSTO
   [Guid("000C0302-0000-0000-C000-000000000046")]
   public interface _ICommandBars
   {
+    int Count { get; }
+    ICommandBar this[object index] { get; }
+    ICommandBar Add(object name, object position, object menuBar, object temporary);
+    ICommandBarControl FindControl(object type, object id, object tag, object visible);
   }
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -542,6 +546,27 @@ namespace ObroVik.VSTO
   [Guid("000C0304-0000-0000-C000-000000000046")]
   public interface ICommandBar
   {
+    bool AdaptiveMenu { get; set; }
+    bool BuiltIn { get; }
+    string Context { get; set; }
+    ICommandBarControls Controls { get; }
+    void Delete();
+    bool Enabled { get; set; }
+    ICommandBarControl FindControl(object type, object id, object tag, object visible, object recursive);
+    int Height { get; set; }
+    int Index { get; }
+    int InstanceId { get; }
+    int Left { get; set; }
+    string Name { get; set; }
+    string NameLocal { get; set; }
+    object Parent { get; }
+    ADXMsoBarPosition Position { get; set; }
+    ADXMsoBarProtection Protection { get; set; }
+    int RowIndex { get; set; }
+    int Top { get; set; }
+    ADXMsoBarType Type { get; }
+    bool Visible { get; set; }
+    int Width { get; set; }
   }
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -549,6 +574,9 @@ namespace ObroVik.VSTO
   [Guid("000C0306-0000-0000-C000-000000000046")]
   public interface ICommandBarControls
   {
+    int Count { get; }
+    ICommandBarControl this[object index] { get; }
+    ICommandBarControl Add(object type, object id, object parameter, object before, object temporary);
   }
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -556,6 +584,31 @@ namespace ObroVik.VSTO
   [Guid("000C0308-0000-0000-C000-000000000046")]
   public interface ICommandBarControl
   {
+    bool BeginGroup { get; set; }
+    bool BuiltIn { get; }
+    string Caption { get; set; }
+    void Delete(object temporary);
+    string DescriptionText { get; set; }
+    bool Enabled { get; set; }
+    int Height { get; set; }
+    int HelpContextId { get; set; }
+    string HelpFile { get; set; }
+    int Id { get; }
+    int Index { get; }
+    bool IsPriorityDropped { get; }
+    int Left { get; }
+    ICommandBarControl Move(object bar, object before);
+    MsoControlOLEUsage OLEUsage { get; set; }
+    string OnAction { get; set; }
+    string Parameter { get; set; }
+    ICommandBar Parent { get; }
+    int Priority { get; set; }
+    string Tag { get; set; }
+    string TooltipText { get; set; }
+    int Top { get; }
+    MsoControlType Type { get; }
+    bool Visible { get; set; }
+    int Width { get; set; }
   }
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -563,13 +616,22 @@ namespace ObroVik.VSTO
   [Guid("000C030E-0000-0000-C000-000000000046")]
   public interface ICommandBarButton : ICommandBarControl
   {
+    event _CommandBarButtonEvents_ClickEventHandler Click;
   }
+  /// <summary>
+  /// The Click event of a button (the event source is _CommandBarButtonEvents, 000C0351,
+  /// DispId 1).
+  /// </summary>
+  [ComVisible(false)]
+  public delegate void _CommandBarButtonEvents_ClickEventHandler(ICommandBarButton ctrl, ref bool cancelDefault);
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
   [ComVisible(false)]
   [Guid("000C030A-0000-0000-C000-000000000046")]
   public interface ICommandBarPopup : ICommandBarControl
   {
+    ICommandBar CommandBar { get; }
+    ICommandBarControls Controls { get; }
   }
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -577,6 +639,18 @@ namespace ObroVik.VSTO
   [Guid("000C030C-0000-0000-C000-000000000046")]
   public interface _ICommandBarComboBox : ICommandBarControl
   {
+    void AddItem(string text, object index);
+    void Clear();
+    int DropDownLines { get; set; }
+    int DropDownWidth { get; set; }
+    string get_List(int index);
+    void set_List(int index, string value);
+    int ListCount { get; }
+    int ListHeaderCount { get; set; }
+    int ListIndex { get; set; }
+    void RemoveItem(int index);
+    ADXMsoComboStyle Style { get; set; }
+    string Text { get; set; }
   }
   /// <summary>
   /// The combo box with its Change event (the event source is _CommandBarComboBoxEvents,
@@ -598,6 +672,8 @@ namespace ObroVik.VSTO
   [Guid("000C0339-0000-0000-C000-000000000046")]
   public interface ICOMAddIns
   {
+    int Count { get; }
+    ICOMAddIn Item(ref object index);
   }
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -605,6 +681,8 @@ namespace ObroVik.VSTO
   [Guid("000C033A-0000-0000-C000-000000000046")]
   public interface ICOMAddIn
   {
+    string ProgId { get; }
+    object Object { get; set; }
   }
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -612,6 +690,8 @@ namespace ObroVik.VSTO
   [Guid("2DF8D04D-5BFA-101B-BDE5-00AA0044DE52")]
   public interface IDocumentProperties
   {
+    int Count { get; }
+    IDocumentProperty this[object index] { get; }
   }
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -619,6 +699,8 @@ namespace ObroVik.VSTO
   [Guid("2DF8D04E-5BFA-101B-BDE5-00AA0044DE52")]
   public interface IDocumentProperty
   {
+    string Name { get; }
+    object Value { get; }
   }
   /// <summary>
   /// The Outlook inspector (_Inspector).
@@ -629,6 +711,7 @@ namespace ObroVik.VSTO
   [Guid("00063005-0000-0000-C000-000000000046")]
   public interface IOlInspector
   {
+    ICommandBars CommandBars { get; }
   }
   [ComImport]
   [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]

@@ -1,7 +1,6 @@
 // Stand-in for DeployPluginsLib71, the Visual Studio .NET 2003 setup-project (.vdproj) interop:
 // the plug-ins of a deployment project and the modules, folders, assemblies and custom actions
-// they hold. Only the members that ObroVik.OL's ADXSolutionUtilites calls are here; the
-// collections keep what is added to them.
+// they hold. Only the types and members that ObroVik.OL's ADXSolutionUtilites uses are here.
 using System;
 using System.Collections;
 using System.IO;
@@ -65,61 +64,6 @@ namespace DeployPluginsLib71
 		string SourcePath { get; set; }
 		VsdFolder Folder { get; set; }
 		bool IsDependency { get; set; }
-	}
-
-	/// <summary>A list of plug-in items.</summary>
-	public class VsdCollection : IVsdCollection
-	{
-		private ArrayList items = new ArrayList();
-
-		public void Add(object item)
-		{
-			items.Add(item);
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return items.GetEnumerator();
-		}
-	}
-
-	/// <summary>A plug-in of a deployment project; the kind is given by the interface.</summary>
-	public class VsdPlugIn : IVsdMergeModulePlugIn, IVsdFolderPlugIn, IVsdFilePlugIn, IVsdCustomActionPlugIn
-	{
-		private VsdCollection items = new VsdCollection();
-
-		public IVsdCollection Items
-		{
-			get { return items; }
-		}
-	}
-
-	/// <summary>The plug-ins of a deployment project by name: MergeModule, Folder, File, CustomAction.</summary>
-	public class VsdPlugInCollection : IVsdPlugInCollection
-	{
-		private Hashtable plugIns = new Hashtable();
-
-		public IVsdPlugIn Item(object index)
-		{
-			VsdPlugIn plugIn = (VsdPlugIn)plugIns[index];
-			if (plugIn == null)
-			{
-				plugIn = new VsdPlugIn();
-				plugIns[index] = plugIn;
-			}
-			return plugIn;
-		}
-	}
-
-	/// <summary>A deployment (setup) project.</summary>
-	public class VsdDeployable : IVsdDeployable
-	{
-		private VsdPlugInCollection plugIns = new VsdPlugInCollection();
-
-		public IVsdPlugInCollection PlugIns
-		{
-			get { return plugIns; }
-		}
 	}
 
 	public class VsdFolder { }

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+using System.Xml;
+using ObroVik.VSTO;
+using Office;
+using Xunit;
+
+namespace ObroVik.VSTO.Tests
+{
+	/// <summary>
+	/// An Excel add-in module as its designer code builds it: a tab with a group and a button.
+	/// </summary>
+	public class RibbonAddin : ADXExcelAddin
+	{
+		public readonly Container Parts = new Container();
+		public ADXRibbonTab Tab;
+		public ADXRibbonGroup Group;
+		public ADXRibbonButton Button;
+		public int Clicks;
+
+		public RibbonAddin(object vstoApp) : base(vstoApp)
+		{
+			BeginInit();
+			Tab = new ADXRibbonTab(Parts);
+			Tab.Id = "tab1";
+			Tab.Caption = "My Tab";
+			Group = new ADXRibbonGroup(Parts);
+			Group.Id = "group1";
+			Group.Caption = "My Group";
+			Button = new ADXRibbonButton(Parts);
+			Button.Id = "button1";
+			Button.Caption = "Press";
+			Button.OnClick += delegate { Clicks++; };
+			Tab.Controls.Add(Group);
+			Group.Controls.Add(Button);
+			EndInit();
+		}
+
+		public override IContainer GetContainer()
+		{
+			return Parts;
+		}
+	}
+
+	public class RibbonTests
+	{
+		private class Control : IRibbonControl
+		{
+			private string id;
+			public Control(string id) { this.id = id; }
+			public string Id { get { return id; } }
+		}
+
+		// Office's part: start the add-in the way the VSTO template does, ask for the markup, stop.
+		private static string CustomUI(Action<RibbonAddin> change, string ribbonID, out RibbonAddin module, out List<string> boxes)
+		{
+			VstoAddIn vsto = new VstoAddIn(new ExcelApplication("12.0"));
+			boxes = UserBoxes.CloseWhile(delegate { ADXAddinModule.Initialize(vsto, typeof(RibbonAddin)); });
+			module = (RibbonAddin)ADXAddinModule.CurrentInstance;
+			try
+			{
+				if (change != null)
+					change(module);
+				return ((IRibbonExtensibility)module).GetCustomUI(ribbonID);
+			}
+			finally
+			{
+				UserBoxes.CloseWhile(delegate { ADXAddinModule.Finalize(vsto); });
+			}
+		}
+
+		private static XmlDocument Xml(string customUI)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(customUI);
+			return doc;
+		}
+
+		private static XmlNamespaceManager Ns(XmlDocument doc)
+		{
+			XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
+			ns.AddNamespace("c", "http://schemas.microsoft.com/office/2006/01/customui");
+			return ns;
+		}
+
+		[Fact]
+		public void TabGroupButtonBuildCustomUIWhoseCallbacksTheModuleHas()
+		{
+			RibbonAddin module;
+			List<string> boxes;
+			XmlDocument doc = Xml(CustomUI(null, "Microsoft.Excel.Workbook", out module, out boxes));
+
+			Assert.Equal(new[] { "ObroVik for VSTO" }, boxes.ToArray());
+			XmlNode button = doc.SelectSingleNode("/c:customUI/c:ribbon/c:tabs/c:tab[@id='tab1']/c:group[@id='group1']/c:button[@id='button1']", Ns(doc));
+			Assert.NotNull(button);
+			foreach (XmlNode attribute in doc.SelectNodes("//@*"))
+			{
+				if (attribute.Value.EndsWith("_Callback"))
+					Assert.NotNull(typeof(RibbonAddin).GetMethod(attribute.Value, BindingFlags.Public | BindingFlags.Instance));
+			}
+
+			// Office calls the named callbacks with the control's id.
+			string onAction = button.Attributes["onAction"].Value;
+			typeof(RibbonAddin).GetMethod(onAction).Invoke(module, new object[] { new Control("button1") });
+			Assert.Equal(1, module.Clicks);
+			Assert.Equal("Press", module.getLabel_Callback(new Control("button1")));
+		}
+
+		[Fact]
+		public void EveryChildIsWrittenButOneDialogBoxLauncher()
+		{
+			RibbonAddin module;
+			List<string> boxes;
+			XmlDocument doc = Xml(CustomUI(delegate(RibbonAddin m)
+			{
+				ADXRibbonButton second = new ADXRibbonButton(m.Parts);
+				second.Id = "button2";
+				m.Group.Controls.Add(second);
+				for (int i = 1; i <= 2; i++)
+				{
+					ADXRibbonDialogBoxLauncher launcher = new ADXRibbonDialogBoxLauncher(m.Parts);
+					launcher.Id = "launcher" + i;
+					m.Group.Controls.Add(launcher);
+				}
+			}, "Microsoft.Excel.Workbook", out module, out boxes));
+
+			XmlNodeList children = doc.SelectNodes("//c:group[@id='group1']/*", Ns(doc));
+			Assert.Equal(3, children.Count);
+			Assert.Equal(new[] { "button", "button", "dialogBoxLauncher" }, new[] { children[0].LocalName, children[1].LocalName, children[2].LocalName });
+			Assert.Equal("launcher1", children[2].FirstChild.Attributes["id"].Value);
+		}
+
+		[Fact]
+		public void ContextualTabGoesIntoTheTabSetOfItsContext()
+		{
+			RibbonAddin module;
+			List<string> boxes;
+			XmlDocument doc = Xml(CustomUI(delegate(RibbonAddin m) { m.Tab.Context = "Excel.TabSetChartTools"; }, "Microsoft.Excel.Workbook", out module, out boxes));
+
+			Assert.Null(doc.SelectSingleNode("//c:tabs", Ns(doc)));
+			Assert.NotNull(doc.SelectSingleNode("/c:customUI/c:ribbon/c:contextualTabs/c:tabSet[@idMso='TabSetChartTools']/c:tab[@id='tab1']/c:group/c:button", Ns(doc)));
+		}
+
+		[Fact]
+		public void ComponentsOfOtherRibbonsAreLeftOut()
+		{
+			RibbonAddin module;
+			List<string> boxes;
+			Action<RibbonAddin> wordOnlyButton = delegate(RibbonAddin m) { m.Button.Ribbons = ADXRibbons.msrWordDocument; };
+
+			XmlDocument excel = Xml(CustomUI(wordOnlyButton, "Microsoft.Excel.Workbook", out module, out boxes));
+			Assert.NotNull(excel.SelectSingleNode("//c:group[@id='group1']", Ns(excel)));
+			Assert.Null(excel.SelectSingleNode("//c:button", Ns(excel)));
+
+			XmlDocument contact = Xml(CustomUI(null, "Microsoft.Outlook.Contact", out module, out boxes));
+			Assert.Null(contact.SelectSingleNode("//c:tab", Ns(contact)));
+		}
+	}
+}
