@@ -82,7 +82,7 @@ namespace ObroVik.OL
 		{
 			fGradient.Dispose();
 			// Theme data is closed only if it was opened, which is when fTheme is non-zero.
-			if (fTheme != 0) fTheme = WindowsAPI.CloseThemeData(fHostHandle);
+			if (fTheme != 0) fTheme = WindowsAPI.CloseThemeData((IntPtr)fTheme);
 			base.Dispose();
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Microsoft.Win32;
@@ -30,11 +31,19 @@ public class SetupProgramTests : IDisposable
 
 	private static int Run(string program, out int boxes, params string[] args)
 	{
+		List<string> captions;
+		int rc = Run(program, out captions, args);
+		boxes = captions.Count;
+		return rc;
+	}
+
+	private static int Run(string program, out List<string> captions, params string[] args)
+	{
 		int rc = -1;
-		boxes = UserBoxes.CloseWhile(delegate
+		captions = UserBoxes.CloseWhile(delegate
 		{
 			rc = (int)Assembly.Load(program).EntryPoint.Invoke(null, new object[] { args });
-		}).Count;
+		});
 		return rc;
 	}
 
@@ -89,13 +98,15 @@ public class SetupProgramTests : IDisposable
 	}
 
 	[Fact]
-	public void VstoInstallWritesProductKeyThenStopsAtTheMissingRuntime()
+	public void VstoInstallExtractsRuntimeRegistersUtilsThenStopsAtTheLicenceGate()
 	{
-		int boxes;
+		List<string> boxes;
 		Assert.Equal(1, Run("PelteLor.VSTO", out boxes, "Install", root, "1"));
 		using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Vsto))
 			Assert.Equal(1, key.GetValue("VS2005"));
-		Assert.Equal(1, boxes);
+		Assert.Equal("ObroVik.VSTO", AssemblyName.GetAssemblyName(Path.Combine(root, @"Bin/ObroVik.VSTO.dll")).Name);
+		Assert.NotNull(Registry.ClassesRoot.OpenSubKey(@"ADXVSTOUtils.WizardGenerator\CLSID"));
+		Assert.Equal("ObroVik for VSTO", boxes[0]);
 	}
 
 	[Fact]
