@@ -53,7 +53,7 @@ namespace ObroVik.OL
 		public void Dispose()
 		{
 			if(folderObj != null){
-				Marshal.ReleaseComObject(folderObj);
+				Globals.ReleaseComObject(folderObj);
 				folderObj = null;
 			}
 			explorerObj = null;

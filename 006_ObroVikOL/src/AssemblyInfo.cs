@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("ObroVik.OL.Tests")]
+[assembly: InternalsVisibleTo("FormsManager.Tests")]

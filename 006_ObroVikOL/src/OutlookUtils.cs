@@ -578,7 +578,7 @@ internal class OutlookUtils
                 {
                     // The current level is released before moving up; only objParent, which
                     // becomes objTmpObj, is kept.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objTmpObj);
+                    Globals.ReleaseComObject(objTmpObj);
                     objTmpObj=null;
                 }	
 			
@@ -601,7 +601,7 @@ internal class OutlookUtils
         }
         finally
         {
-            if (objTmpObj!=null) System.Runtime.InteropServices.Marshal.ReleaseComObject(objTmpObj);
+            if (objTmpObj!=null) Globals.ReleaseComObject(objTmpObj);
         }
         return strFullName;
     }
@@ -826,7 +826,7 @@ internal class OutlookUtils
             {
                 if (objExplorers!=null) 
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objExplorers);
+                    Globals.ReleaseComObject(objExplorers);
                     objExplorers = null;
                 }
             }

@@ -1296,7 +1296,7 @@ namespace ObroVik.OL
 								// Each add-in is released in finally, so one that throws does not
 								// leak COM references for the rest.
 								if(COMAddIn != null)
-									Marshal.ReleaseComObject(COMAddIn);							
+									Globals.ReleaseComObject(COMAddIn);							
 
 								if(addinObject != null)
 									addinObject = null;
@@ -1307,7 +1307,7 @@ namespace ObroVik.OL
 					{
 						if(COMAddIns != null)
 						{
-							Marshal.ReleaseComObject(COMAddIns);
+							Globals.ReleaseComObject(COMAddIns);
 						}
 					}
 				}			

@@ -578,14 +578,15 @@ namespace ObroVik.OL {
 		}
 
 		/// <summary>
-		/// Null is skipped; a failed release is reported with a message box instead of an
-		/// exception.
+		/// Null is skipped, and so is an object that is not a COM object (a managed object standing
+		/// for Outlook holds no COM reference); a failed release is reported with a message box
+		/// instead of an exception.
 		/// </summary>
 		public static void ReleaseComObject(object obj)
 		{
 			try
 			{
-				if (obj != null)
+				if (obj != null && Marshal.IsComObject(obj))
 				{
 					Marshal.ReleaseComObject(obj);
 				}

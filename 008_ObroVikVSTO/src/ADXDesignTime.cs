@@ -14,8 +14,50 @@ namespace ObroVik.VSTO
 	/// The root designer of an add-in module: a document of non-visual components (ribbon
 	/// components, command bars, task panes) shown in the component tray.
 	/// </summary>
-	public class AddinModuleDesigner : ComponentDocumentDesigner
+	public class AddinModuleDesigner : ComponentDesigner, IRootDesigner
 	{
+		private ComponentTray tray = null;
+
+		ViewTechnology[] IRootDesigner.SupportedTechnologies
+		{
+			get { return new ViewTechnology[] { ViewTechnology.Default }; }
+		}
+
+		/// <summary>
+		/// The view is the component tray; it takes the module's components, and each one added later.
+		/// </summary>
+		object IRootDesigner.GetView(ViewTechnology technology)
+		{
+			if (tray == null)
+			{
+				tray = new ComponentTray(this, Component.Site);
+				foreach (IComponent component in Component.Site.Container.Components)
+					if (component != Component)
+						tray.AddComponent(component);
+				IComponentChangeService changes = (IComponentChangeService)GetService(typeof(IComponentChangeService));
+				if (changes != null)
+					changes.ComponentAdded += new ComponentEventHandler(OnComponentAdded);
+			}
+			return tray;
+		}
+
+		private void OnComponentAdded(object sender, ComponentEventArgs e)
+		{
+			tray.AddComponent(e.Component);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && tray != null)
+			{
+				IComponentChangeService changes = (IComponentChangeService)GetService(typeof(IComponentChangeService));
+				if (changes != null)
+					changes.ComponentAdded -= new ComponentEventHandler(OnComponentAdded);
+				tray.Dispose();
+				tray = null;
+			}
+			base.Dispose(disposing);
+		}
 	}
 
 	public class ADXCommandBarDesigner : ComponentDesigner

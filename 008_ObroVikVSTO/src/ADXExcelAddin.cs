@@ -187,14 +187,14 @@ namespace ObroVik.VSTO
                         {
                             // Every item fetched is released, including the one that matched,
                             // before break leaves the loop.
-                            if (ad != null) Marshal.ReleaseComObject(ad);
+                            if (ad != null) Globals.ReleaseComObject(ad);
                         }
                     }
                 }
                 catch { }
                 finally
                 {
-                    if (aa != null) Marshal.ReleaseComObject(aa);
+                    if (aa != null) Globals.ReleaseComObject(aa);
                 }
             }
         }

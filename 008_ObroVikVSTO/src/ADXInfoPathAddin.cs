@@ -192,9 +192,9 @@ public class ADXInfoPathAddin : ADXAddinModule {
                 {
                     disposed = true;
                     if (m_oConnectionPoint != null)
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+                        Globals.ReleaseComObject(m_oConnectionPoint);
                     if (events != null)
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(events);
+                        Globals.ReleaseComObject(events);
                 }
                 GC.SuppressFinalize(this);
             }
@@ -253,8 +253,8 @@ public class ADXInfoPathAddin : ADXAddinModule {
                         if (m_Cookie != 0 && m_oConnectionPoint != null)
                         {
                             m_oConnectionPoint.Unadvise(m_Cookie);
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(events);
+                            Globals.ReleaseComObject(m_oConnectionPoint);
+                            Globals.ReleaseComObject(events);
                         }
                     }
                     catch
@@ -264,6 +264,7 @@ public class ADXInfoPathAddin : ADXAddinModule {
                     {
                         m_Cookie = 0;
                         m_oConnectionPoint = null;
+                        events = null;
                     }
                 }
             }
@@ -542,7 +543,7 @@ public class ADXInfoPathAddin : ADXAddinModule {
                         finally
                         {
                             if (addinObj != null)
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(addinObj);
+                                Globals.ReleaseComObject(addinObj);
                         }
                     }
                 }
@@ -550,7 +551,7 @@ public class ADXInfoPathAddin : ADXAddinModule {
                 finally
                 {
                     if (addAddInsObj != null)
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(addAddInsObj);
+                        Globals.ReleaseComObject(addAddInsObj);
                 }
             }
         }

@@ -64,7 +64,7 @@ namespace ObroVik.VSTO{
         public void Dispose(){
             if(!disposed){
                 disposed = true;
-                if (m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+                if (m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
         }
@@ -112,7 +112,7 @@ namespace ObroVik.VSTO{
             try{
                 if (m_Cookie != 0 && m_oConnectionPoint != null){
                     m_oConnectionPoint.Unadvise(m_Cookie);	
-                    Marshal.ReleaseComObject(m_oConnectionPoint);
+                    Globals.ReleaseComObject(m_oConnectionPoint);
                 }
             }
             catch{
@@ -159,8 +159,8 @@ namespace ObroVik.VSTO{
         public void Dispose(){
             if(!disposed){
                 disposed = true;
-                if(remindersObj != null) Marshal.ReleaseComObject(remindersObj);
-                if (m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+                if(remindersObj != null) Globals.ReleaseComObject(remindersObj);
+                if (m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
         }
@@ -203,8 +203,8 @@ namespace ObroVik.VSTO{
             try{
                 if (m_Cookie != 0 && m_oConnectionPoint != null){
                     m_oConnectionPoint.Unadvise(m_Cookie);
-                    Marshal.ReleaseComObject(m_oConnectionPoint);
-                    Marshal.ReleaseComObject(remindersObj);
+                    Globals.ReleaseComObject(m_oConnectionPoint);
+                    Globals.ReleaseComObject(remindersObj);
                 }
             }
             catch{
@@ -289,7 +289,7 @@ namespace ObroVik.VSTO{
             if (!disposed) {
                 disposed = true;
                 remindersCollection.Dispose();
-                if (m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+                if (m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
         }
@@ -327,7 +327,7 @@ namespace ObroVik.VSTO{
             try{
                 if (m_Cookie != 0 && m_oConnectionPoint != null){
                     m_oConnectionPoint.Unadvise(m_Cookie);	
-                    Marshal.ReleaseComObject(m_oConnectionPoint);
+                    Globals.ReleaseComObject(m_oConnectionPoint);
                 }
             }
             catch{
@@ -377,7 +377,7 @@ namespace ObroVik.VSTO{
                     finally{
                         // The inspector is released as soon as its CommandBars has been taken. The
                         // CommandBars reference is kept until the outer finally block.
-                        if(inspectorObj != null) Marshal.ReleaseComObject(inspectorObj);
+                        if(inspectorObj != null) Globals.ReleaseComObject(inspectorObj);
                     }
                     // Runs outside the inner try, so an exception here propagates. The outer
                     // finally block still releases the command bars and the item.
@@ -385,7 +385,7 @@ namespace ObroVik.VSTO{
                 }
             }
             finally{
-                if(commandBarsObj != null) Marshal.ReleaseComObject(commandBarsObj);
+                if(commandBarsObj != null) Globals.ReleaseComObject(commandBarsObj);
                 ObroVik.VSTO.Globals.ReleaseComObject(item);
             }
         }
@@ -584,8 +584,8 @@ namespace ObroVik.VSTO{
                     explorerObj.Dispose();
                 }
         
-                if(explorersObj != null) Marshal.ReleaseComObject(explorersObj);
-                if(m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+                if(explorersObj != null) Globals.ReleaseComObject(explorersObj);
+                if(m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
         }
@@ -634,8 +634,8 @@ namespace ObroVik.VSTO{
                         explorerObj.Dispose();
                     }
                     m_oConnectionPoint.Unadvise(m_Cookie);	
-                    Marshal.ReleaseComObject(m_oConnectionPoint);
-                    Marshal.ReleaseComObject(explorersObj);
+                    Globals.ReleaseComObject(m_oConnectionPoint);
+                    Globals.ReleaseComObject(explorersObj);
                 }
             }
             catch{
@@ -683,12 +683,12 @@ namespace ObroVik.VSTO{
                             // NewExplorer.
                             if(module.CommandBars(i) is ADXOlInspectorCommandBar) continue;
                             commandBar = module.CommandBars(i);
-                            if(commandBar.Controls.Count > 0){
-                                // Only the first control of a bar is checked. If it is an advanced
-                                // control, its adapter's non-public NewExplorer method is called
-                                // by reflection with the explorer as its single argument.
-                                if(commandBar.Controls[0] is ADXCommandBarAdvancedControl){
-                                    curControl = (commandBar.Controls[0] as ADXCommandBarAdvancedControl);
+                            for(int j = 0; j < commandBar.Controls.Count; j++){
+                                // For each advanced control, its adapter's non-public NewExplorer
+                                // method is called by reflection with the explorer as its single
+                                // argument.
+                                if(commandBar.Controls[j] is ADXCommandBarAdvancedControl){
+                                    curControl = (commandBar.Controls[j] as ADXCommandBarAdvancedControl);
                                     if(curControl.ControlAdapter != null) curControl.ControlAdapter.GetType().InvokeMember("NewExplorer",
                                                                                                                            BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.InvokeMethod ,
                                                                                                                            null,
@@ -756,8 +756,8 @@ namespace ObroVik.VSTO{
                 // reached from DoExplorerClose returns at once because disposed is already true.
                 if (m_Cookie != 0) DoExplorerClose();
                 commandBarsUpdate.Dispose();
-                if (explorerObj != null) Marshal.ReleaseComObject(explorerObj);
-                if (m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+                if (explorerObj != null) Globals.ReleaseComObject(explorerObj);
+                if (m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
         }
@@ -795,7 +795,7 @@ namespace ObroVik.VSTO{
                             finally{
                                 // The local CommandBars reference is released whether or not the
                                 // CommandBars sink connected.
-                                if(commandBarsObj != null) Marshal.ReleaseComObject(commandBarsObj);
+                                if(commandBarsObj != null) Globals.ReleaseComObject(commandBarsObj);
                             }
                             firstStart = true;
                         }
@@ -818,8 +818,8 @@ namespace ObroVik.VSTO{
             try{
                 if (m_Cookie != 0 && m_oConnectionPoint != null){
                     m_oConnectionPoint.Unadvise(m_Cookie);	
-                    Marshal.ReleaseComObject(m_oConnectionPoint);
-                    Marshal.ReleaseComObject(explorerObj);
+                    Globals.ReleaseComObject(m_oConnectionPoint);
+                    Globals.ReleaseComObject(explorerObj);
                 }
             }
             catch{
@@ -871,9 +871,9 @@ namespace ObroVik.VSTO{
                             // reconnect their controls.
                             if(!commandBar._IsConnected) module.InternalAddCmdBar(commandBar, true);
                             else commandBar.ReconnectControls();
-                            if(commandBar.Controls.Count > 0){
-                                if(commandBar.Controls[0] is ADXCommandBarAdvancedControl){
-                                    curControl = (commandBar.Controls[0] as ADXCommandBarAdvancedControl);
+                            for(int j = 0; j < commandBar.Controls.Count; j++){
+                                if(commandBar.Controls[j] is ADXCommandBarAdvancedControl){
+                                    curControl = (commandBar.Controls[j] as ADXCommandBarAdvancedControl);
                                     if(curControl.ControlAdapter != null) curControl.ControlAdapter.GetType().InvokeMember("ExplorerActivate",
                                                                                                                            BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.InvokeMethod ,
                                                                                                                            null,
@@ -883,9 +883,8 @@ namespace ObroVik.VSTO{
                             }
                         }
                     }
-                    // Only the first entry in the built-in control list is added.
-                    if(module.GetBuiltInControlTagList().GetValueList().Count > 0){
-                        module.InternalAddBuiltInControl(module.GetBuiltInControlTagList().GetValueList()[0] as ADXBuiltInControl);
+                    for(int k = 0; k < module.GetBuiltInControlTagList().GetValueList().Count; k++){
+                        module.InternalAddBuiltInControl(module.GetBuiltInControlTagList().GetValueList()[k] as ADXBuiltInControl);
                     }
                 }
                 catch{
@@ -941,8 +940,8 @@ namespace ObroVik.VSTO{
                 catch{
                 }
                 finally{
-                    if(curFolderObj != null) Marshal.ReleaseComObject(curFolderObj);
-                    if(activeExplorerObj != null) Marshal.ReleaseComObject(activeExplorerObj);
+                    if(curFolderObj != null) Globals.ReleaseComObject(curFolderObj);
+                    if(activeExplorerObj != null) Globals.ReleaseComObject(activeExplorerObj);
                 }
                 bool prevState, needScanControls;
                 foreach(IComponent component in module.GetCommandBarList().GetValueList()){					
@@ -1004,9 +1003,9 @@ namespace ObroVik.VSTO{
             for(int i = 0; i < module.CommandBarsCount; i++){
                 if(module.CommandBars(i) is ADXOlInspectorCommandBar) continue;
                 commandBar = module.CommandBars(i);
-                if(commandBar.Controls.Count > 0){
-                    if(commandBar.Controls[0] is ADXCommandBarAdvancedControl){
-                        curControl = (commandBar.Controls[0] as ADXCommandBarAdvancedControl);
+                for(int j = 0; j < commandBar.Controls.Count; j++){
+                    if(commandBar.Controls[j] is ADXCommandBarAdvancedControl){
+                        curControl = (commandBar.Controls[j] as ADXCommandBarAdvancedControl);
                         if(curControl.ControlAdapter != null) curControl.ControlAdapter.GetType().InvokeMember("ExplorerClose",
                                                                                                                BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.InvokeMethod ,
                                                                                                                null,
@@ -1216,8 +1215,8 @@ namespace ObroVik.VSTO{
             if(!disposed){
                 disposed = true;
 
-                if(inspectorsObj != null) Marshal.ReleaseComObject(inspectorsObj);
-                if(m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+                if(inspectorsObj != null) Globals.ReleaseComObject(inspectorsObj);
+                if(m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
         }
@@ -1263,8 +1262,8 @@ namespace ObroVik.VSTO{
                         inspectorObj.Dispose();
                     }
                     m_oConnectionPoint.Unadvise(m_Cookie);	
-                    Marshal.ReleaseComObject(m_oConnectionPoint);
-                    Marshal.ReleaseComObject(inspectorsObj);
+                    Globals.ReleaseComObject(m_oConnectionPoint);
+                    Globals.ReleaseComObject(inspectorsObj);
                 }
             }
             catch{
@@ -1306,7 +1305,7 @@ namespace ObroVik.VSTO{
                 }
                 finally{
                     // The item is needed only for its class, so it is released at once.
-                    if(item != null) Marshal.ReleaseComObject(item);
+                    if(item != null) Globals.ReleaseComObject(item);
                 }
                 
                 // Returning here still runs the finally block below, which raises NewInspector and
@@ -1332,7 +1331,7 @@ namespace ObroVik.VSTO{
                     catch{
                     }
                     if(commandBarsObj != null){
-                        Marshal.ReleaseComObject(commandBarsObj);
+                        Globals.ReleaseComObject(commandBarsObj);
                         OlInspectorEvents_BaseLogic inspectorObj;
                         // Same version prefix rule as for explorers: 12., 11. and 10. use the _10
                         // interface.
@@ -1357,9 +1356,9 @@ namespace ObroVik.VSTO{
                                 for(int i = 0; i < module.CommandBarsCount; i++){
                                     if(module.CommandBars(i) is ADXOlInspectorCommandBar){
                                         commandBar = module.CommandBars(i);
-                                        if(commandBar.Controls.Count > 0){
-                                            if(commandBar.Controls[0] is ADXCommandBarAdvancedControl){
-                                                curControl = (commandBar.Controls[0] as ADXCommandBarAdvancedControl);
+                                        for(int j = 0; j < commandBar.Controls.Count; j++){
+                                            if(commandBar.Controls[j] is ADXCommandBarAdvancedControl){
+                                                curControl = (commandBar.Controls[j] as ADXCommandBarAdvancedControl);
                                                 if(curControl.ControlAdapter != null) curControl.ControlAdapter.GetType().InvokeMember("NewInspector",
                                                                                                                                        BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.InvokeMethod ,
                                                                                                                                        null,
@@ -1438,8 +1437,8 @@ namespace ObroVik.VSTO{
                 // point are null, so the releases below are skipped.
                 m_Cookie = 0;
                 installedCommandBars.Clear();
-                if (inspectorObj != null) Marshal.ReleaseComObject(inspectorObj);
-                if (m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+                if (inspectorObj != null) Globals.ReleaseComObject(inspectorObj);
+                if (m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
         }
@@ -1486,7 +1485,7 @@ namespace ObroVik.VSTO{
                             }
                         }
                         finally{
-                            if(activeExplorerObj != null) Marshal.ReleaseComObject(activeExplorerObj);
+                            if(activeExplorerObj != null) Globals.ReleaseComObject(activeExplorerObj);
                         }
                     }
                     cpc = null;
@@ -1502,8 +1501,8 @@ namespace ObroVik.VSTO{
             try{
                 if (m_Cookie != 0 && m_oConnectionPoint != null){
                     m_oConnectionPoint.Unadvise(m_Cookie);	
-                    Marshal.ReleaseComObject(m_oConnectionPoint);
-                    Marshal.ReleaseComObject(inspectorObj);
+                    Globals.ReleaseComObject(m_oConnectionPoint);
+                    Globals.ReleaseComObject(inspectorObj);
                 }
             }
             catch{
@@ -1566,9 +1565,9 @@ namespace ObroVik.VSTO{
                                 commandBar.ReconnectControls();
                                 if(this.installedCommandBars.IndexOf(commandBar) < 0) this.installedCommandBars.Add(commandBar);
                             }
-                            if(commandBar.Controls.Count > 0){
-                                if(commandBar.Controls[0] is ADXCommandBarAdvancedControl){
-                                    ADXCommandBarAdvancedControl curControl = (commandBar.Controls[0] as ADXCommandBarAdvancedControl);
+                            for(int j = 0; j < commandBar.Controls.Count; j++){
+                                if(commandBar.Controls[j] is ADXCommandBarAdvancedControl){
+                                    ADXCommandBarAdvancedControl curControl = (commandBar.Controls[j] as ADXCommandBarAdvancedControl);
                                     if(curControl.ControlAdapter != null) curControl.ControlAdapter.GetType().InvokeMember("InspectorActivate",
                                                                                                                            BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.InvokeMethod ,
                                                                                                                            null,
@@ -1577,11 +1576,11 @@ namespace ObroVik.VSTO{
                                 }
                             }
                             module.ScanOlInspectorControls(itemClass, commandBar, commandBar.Controls);
-                            if(module.GetBuiltInControlTagList().GetValueList().Count > 0){
-                                // The built-in control is added only when it belongs to the bar
+                            for(int k = 0; k < module.GetBuiltInControlTagList().GetValueList().Count; k++){
+                                // A built-in control is added only when it belongs to the bar
                                 // being processed.
-                                if((module.GetBuiltInControlTagList().GetValueList()[0] as ADXBuiltInControl).CommandBar == commandBar){
-                                    module.InternalAddBuiltInControl(module.GetBuiltInControlTagList().GetValueList()[0] as ADXBuiltInControl);
+                                if((module.GetBuiltInControlTagList().GetValueList()[k] as ADXBuiltInControl).CommandBar == commandBar){
+                                    module.InternalAddBuiltInControl(module.GetBuiltInControlTagList().GetValueList()[k] as ADXBuiltInControl);
                                 }
                             }
                         }
@@ -1690,7 +1689,7 @@ namespace ObroVik.VSTO{
             catch{
             }
             finally{
-                if(commandBarsObj != null) Marshal.ReleaseComObject(commandBarsObj);
+                if(commandBarsObj != null) Globals.ReleaseComObject(commandBarsObj);
             }
             int index = module.GetInspectorList().IndexOf(this);
             if(index >= 0){
@@ -1815,8 +1814,8 @@ namespace ObroVik.VSTO{
             if(!disposed){
                 disposed = true;
 
-                if(_namespace != null) Marshal.ReleaseComObject(_namespace);
-                if(m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+                if(_namespace != null) Globals.ReleaseComObject(_namespace);
+                if(m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
             }
             GC.SuppressFinalize(this);
         }
@@ -1828,7 +1827,7 @@ namespace ObroVik.VSTO{
             try{
                 // The sink owns the namespace reference from here on; Dispose releases it.
                 _namespace = app.GetType().InvokeMember("GetNamespace",
-                                                        BindingFlags.Public | BindingFlags.InvokeMethod,
+                                                        BindingFlags.Public | BindingFlags.Instance | BindingFlags.InvokeMethod,
                                                         null,
                                                         app,
                                                         new object[] { "MAPI" });
@@ -1852,8 +1851,8 @@ namespace ObroVik.VSTO{
             try{
                 if (m_Cookie != 0 && m_oConnectionPoint != null){
                     m_oConnectionPoint.Unadvise(m_Cookie);	
-                    Marshal.ReleaseComObject(m_oConnectionPoint);
-                    Marshal.ReleaseComObject(_namespace);
+                    Globals.ReleaseComObject(m_oConnectionPoint);
+                    Globals.ReleaseComObject(_namespace);
                 }
             }
             catch{
@@ -1870,7 +1869,7 @@ namespace ObroVik.VSTO{
         #region INameSpaceEvents Members
 
         /// <summary>
-        /// Adds at most one folder page: the first FolderPages entry. Then it raises
+        /// Adds the FolderPages entries that match the folder. Then it raises
         /// NamespaceOptionPagesAdd and releases the folder and pages.
         /// </summary>
         void INameSpaceEvents.OptionsPagesAdd(object pages, object folder){
@@ -1890,8 +1889,8 @@ namespace ObroVik.VSTO{
                 if(fullName != string.Empty){
                     int pgCount = 1;
                     string pgTitle ="";
-                    if(this.module.FolderPages.Count > 0){
-                        ADXOlFolderPage folderPage = this.module.FolderPages[0];
+                    for(int k = 0; k < this.module.FolderPages.Count; k++){
+                        ADXOlFolderPage folderPage = this.module.FolderPages[k];
                         // The page matches the folder when its FolderName is equal to it, is "*",
                         // or is empty, or when the folder is in FolderNames. The item type must
                         // match as well.
@@ -2937,7 +2936,7 @@ namespace ObroVik.VSTO{
                     catch{
                     }
                     finally{
-                        if(explorers != null) Marshal.ReleaseComObject(explorers);
+                        if(explorers != null) Globals.ReleaseComObject(explorers);
                     }
 
                     // If the explorer count could not be read, explsCount stays 0. That case is
@@ -3815,7 +3814,7 @@ namespace ObroVik.VSTO{
                 ICOMAddIns comAddInsObj = null;
                 try{
                     comAddInsObj = this.applicationObject.GetType().InvokeMember("COMAddIns",
-                                                                                BindingFlags.Public | BindingFlags.InvokeMethod | BindingFlags.GetProperty,
+                                                                                BindingFlags.Public | BindingFlags.Instance | BindingFlags.InvokeMethod | BindingFlags.GetProperty,
                                                                                 null,
                                                                                 this.applicationObject,
                                                                                 new object[] { }) as ICOMAddIns;
@@ -3836,14 +3835,14 @@ namespace ObroVik.VSTO{
                         finally{
                             // Each entry is released in the finally block, including the matching
                             // one after Object is set.
-                            if (comAddInObj != null) Marshal.ReleaseComObject(comAddInObj);
+                            if (comAddInObj != null) Globals.ReleaseComObject(comAddInObj);
                         }
                     }
                 }
                 catch{
                 }
                 finally{
-                    if (comAddInsObj != null) Marshal.ReleaseComObject(comAddInsObj);
+                    if (comAddInsObj != null) Globals.ReleaseComObject(comAddInsObj);
                 }
             }
         }

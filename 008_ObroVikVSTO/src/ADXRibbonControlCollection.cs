@@ -37,11 +37,6 @@ namespace ObroVik.VSTO
 			return List.Add(control);
 		}
 
-		public void Remove(ADXRibbonCustomControl control)
-		{
-			List.Remove(control);
-		}
-
 		/// <summary>
 		/// A control of a type the owner does not allow, or one more than the owner takes, is refused.
 		/// </summary>

@@ -363,8 +363,8 @@ namespace ObroVik.VSTO {
                         }
                         catch { }
                         finally {
-                            if (amdoc != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(amdoc);
-                            if (docs != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(docs);
+                            if (amdoc != null) Globals.ReleaseComObject(amdoc);
+                            if (docs != null) Globals.ReleaseComObject(docs);
                         }
                     }
 
@@ -412,7 +412,7 @@ namespace ObroVik.VSTO {
             IDocumentProperty result = null;
             for (int i = 1; i <= collection.Count; i++) {
                 if (result != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(result);
+                    Globals.ReleaseComObject(result);
                 result = collection[i];
                 if (Globals.CompareADXStrings(result.Name, "_AssemblyLocation"))
                     return result;
@@ -480,9 +480,9 @@ namespace ObroVik.VSTO {
                 }
                 catch {}
                 finally {
-                    if (dp != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(dp);
-                    if (dps != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(dps);
-                    if (doc != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(doc);
+                    if (dp != null) Globals.ReleaseComObject(dp);
+                    if (dps != null) Globals.ReleaseComObject(dps);
+                    if (doc != null) Globals.ReleaseComObject(doc);
                 }
             }
             return result;
@@ -909,8 +909,8 @@ namespace ObroVik.VSTO {
             finally {
                 // Only an ActiveDocument fetched here is released; a document passed in by the
                 // caller is still owned by that caller.
-                if (amdoc != null && _object == null) System.Runtime.InteropServices.Marshal.ReleaseComObject(amdoc);
-                if (docs != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(docs);
+                if (amdoc != null && _object == null) Globals.ReleaseComObject(amdoc);
+                if (docs != null) Globals.ReleaseComObject(docs);
             }
             return false;
         }
@@ -979,14 +979,14 @@ namespace ObroVik.VSTO {
                     }
                     catch { }
                     finally {
-                        if (dp != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(dp);
-                        if (dps != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(dps);
+                        if (dp != null) Globals.ReleaseComObject(dp);
+                        if (dps != null) Globals.ReleaseComObject(dps);
                     }
                 }
             }
             finally {
-                if (amdoc != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(amdoc);
-                if (docs != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(docs);
+                if (amdoc != null) Globals.ReleaseComObject(amdoc);
+                if (docs != null) Globals.ReleaseComObject(docs);
             }
         }
 
@@ -1066,12 +1066,14 @@ namespace ObroVik.VSTO {
                                 null,
                                 this.HostApplication,
                                 null);
+                            // The replay above released amdoc, so the active document is read again.
+                            amdoc = this.HostApplication.GetType().InvokeMember("ActiveDocument", System.Reflection.BindingFlags.GetProperty, null, this.HostApplication, null);
                             this.wordEvents.DoWindowActivate(amdoc, win);
                         }
 
                     }
                     finally {
-                        if (words != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(words);
+                        if (words != null) Globals.ReleaseComObject(words);
                     }
                 }
 
@@ -1142,7 +1144,7 @@ namespace ObroVik.VSTO {
                 }                                 
             }
             finally {
-                if (docs != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(docs);
+                if (docs != null) Globals.ReleaseComObject(docs);
             }
         }
         
@@ -1189,7 +1191,7 @@ namespace ObroVik.VSTO {
             public void Dispose() {
                 if(!this.disposed) {
                     this.disposed = true;
-                    if (m_oConnectionPoint != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+                    if (m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
                 }
                 System.GC.SuppressFinalize(this);
             }
@@ -1229,7 +1231,7 @@ namespace ObroVik.VSTO {
                 try {
                     if (m_Cookie != 0 && m_oConnectionPoint != null) {
                         m_oConnectionPoint.Unadvise(m_Cookie);
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
+                        Globals.ReleaseComObject(m_oConnectionPoint);
                     }
                 }
                 catch {}
@@ -1371,8 +1373,8 @@ namespace ObroVik.VSTO {
                             }
                             catch {}
                             finally {
-                                if (dp != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(dp);
-                                if (dps != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(dps);
+                                if (dp != null) Globals.ReleaseComObject(dp);
+                                if (dps != null) Globals.ReleaseComObject(dps);
                             }
 
                             // Another open document carrying the same _AssemblyLocation value as
@@ -1408,10 +1410,8 @@ namespace ObroVik.VSTO {
                             }
                         }
 
-                        // Only the first built-in control entry is passed;
-                        // InternalAddBuiltInControl is expected to handle the rest.
-                        if (this.module.GetBuiltInControlTagList().GetValueList().Count > 0) {
-                            this.module.InternalAddBuiltInControl(this.module.GetBuiltInControlTagList().GetValueList()[0] as ADXBuiltInControl);
+                        for (int i = 0; i < this.module.GetBuiltInControlTagList().GetValueList().Count; i++) {
+                            this.module.InternalAddBuiltInControl(this.module.GetBuiltInControlTagList().GetValueList()[i] as ADXBuiltInControl);
                         }
                     }
                 }

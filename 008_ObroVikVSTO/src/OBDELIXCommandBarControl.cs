@@ -105,7 +105,7 @@ namespace ObroVik.VSTO {
                 if (collection != null)
                     collection.Remove(this);
                 if (control != null)
-                    Marshal.ReleaseComObject(control);
+                    Globals.ReleaseComObject(control);
             }
 
             base.Dispose(disposing);
@@ -1392,7 +1392,7 @@ namespace ObroVik.VSTO {
             if (this.control != null)
             {
                 Disconnect();
-                Marshal.ReleaseComObject(this.control);
+                Globals.ReleaseComObject(this.control);
             }
 
             this.control = control as ICommandBarControl;

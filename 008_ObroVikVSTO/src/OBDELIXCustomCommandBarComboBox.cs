@@ -394,7 +394,7 @@ namespace ObroVik.VSTO {
                     }
                 }
             }
-            Marshal.ReleaseComObject(combo);
+            Globals.ReleaseComObject(combo);
         }
         #endregion
 

@@ -301,14 +301,14 @@ namespace ObroVik.VSTO {
 						}
 						finally {
 							if (comAddIn != null)
-								Marshal.ReleaseComObject(comAddIn);
+								Globals.ReleaseComObject(comAddIn);
 						}
 					}
 				}
 				catch {}
 				finally {
 					if (comAddins != null)
-						Marshal.ReleaseComObject(comAddins);
+						Globals.ReleaseComObject(comAddins);
 				}
 			}
 		}
@@ -1101,7 +1101,7 @@ namespace ObroVik.VSTO {
 			// new one is stored. Passing null therefore works as a full release.
 			if (this.commandBar != null) {
 				Disconnect();
-				Marshal.ReleaseComObject(this.commandBar);
+				Globals.ReleaseComObject(this.commandBar);
 			}
 			this.commandBar = commandBar as ICommandBar;
 			if (this.commandBar != null) {
@@ -1285,10 +1285,10 @@ namespace ObroVik.VSTO {
 				// it.
 				if (!_IsConnected)
 					CommandBarObj = addinModule.FindCommandBarObj(CommandBarName);
-				// Only the first control is reconnected here.
-				if (Controls.Count > 0) 
+				for (int i = 0; i < Controls.Count; i++) 
 				{
-					ADXCommandBarControl control = Controls[0];
+					ADXCommandBarControl control = Controls[i];
+					newControlCreated = false;
 					if ((control is ADXCommandBarPopup) && (control._Id != 1)) {
 						controlObj = addinModule.FindControlObj(CommandBarObj, MsoControlType.msoControlPopup, control._Id);
 						if (controlObj == null)

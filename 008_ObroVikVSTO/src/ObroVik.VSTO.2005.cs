@@ -103,7 +103,7 @@ namespace ObroVik.VSTO {
 						// otherwise only the active window's copy can be shown.
 						if (this.AddinModule.ShowWindowsInTaskbar) {
 							foreach (object instance in this.instances.GetKeyList()) {
-								int wnd = (int) instance;
+								long wnd = (long) instance;
 								ADXCustomTaskPaneInstance existing = this.instances[wnd] as ADXCustomTaskPaneInstance;
 								try {
 									if (existing._Visible != value) existing._Visible = value;
@@ -118,9 +118,9 @@ namespace ObroVik.VSTO {
 						    // GetIUnknownForObject adds a reference that is never released in this
 						    // setter, while the window object itself is released in the finally
 						    // block.
-						    int wnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(windowObj).ToInt32();
+						    long wnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(windowObj).ToInt64();
 							foreach (object instance in this.instances.GetKeyList()) {
-                                int w = (int) instance;
+                                long w = (long) instance;
 							    try {
 								    if (wnd != w) (this.instances[w] as ADXCustomTaskPaneInstance)._Visible = false;
 							    }
@@ -135,7 +135,7 @@ namespace ObroVik.VSTO {
 				}
 				finally {
 					this.lockUpdates = false;
-					if (windowObj != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(windowObj);
+					if (windowObj != null) Globals.ReleaseComObject(windowObj);
 				}
 			}
 		}
@@ -166,7 +166,7 @@ namespace ObroVik.VSTO {
 				if (value > 0) {
 					this.height = value;
 					if (this.IsConnected) {
-						foreach (int window in this.instances.GetKeyList()) {
+						foreach (long window in this.instances.GetKeyList()) {
 							ADXCustomTaskPaneInstance existing = this.instances[window] as ADXCustomTaskPaneInstance;
 							try {
 								if (existing.Height != value) existing.Height = value;
@@ -181,9 +181,9 @@ namespace ObroVik.VSTO {
 		[System.ComponentModel.Description("")]
 		public ADXCustomTaskPaneInstance this[object window] {
 			get {
-				int hWnd = 0;
+				long hWnd = 0;
 				try {
-					hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt32();
+					hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt64();
 					if (this.instances.ContainsKey(hWnd)) 	
 						return this.instances[hWnd] as ADXCustomTaskPaneInstance;
 				}
@@ -207,7 +207,7 @@ namespace ObroVik.VSTO {
 				if (value > 0) {
 					this.width = value;
 					if (this.IsConnected) {
-						foreach (int window in this.instances.GetKeyList()) {
+						foreach (long window in this.instances.GetKeyList()) {
 							ADXCustomTaskPaneInstance existing = this.instances[window] as ADXCustomTaskPaneInstance;	
 							try {							
 								if (existing.Width != value) existing.Width = value;
@@ -235,7 +235,7 @@ namespace ObroVik.VSTO {
 						// Locks updates so the instance setter is skipped; the pane writes below
 						// go through CustomTaskPane only when not locked.
 						this.lockUpdates = true;
-						foreach (int window in this.instances.GetKeyList()) {
+						foreach (long window in this.instances.GetKeyList()) {
 							ADXCustomTaskPaneInstance existing = this.instances[window] as ADXCustomTaskPaneInstance;	
 							try {							
 								// ADXCustomTaskPaneInstance.DockPosition does nothing while
@@ -263,7 +263,7 @@ namespace ObroVik.VSTO {
 			set {
 				this.dockPositionRestrict = value;
 				if (this.IsConnected) {
-					foreach (int window in this.instances.GetKeyList()) {
+					foreach (long window in this.instances.GetKeyList()) {
 						ADXCustomTaskPaneInstance existing = this.instances[window] as ADXCustomTaskPaneInstance;	
 						try {							
 							if (existing.DockPositionRestrict != value) existing.DockPositionRestrict = value;
@@ -305,7 +305,7 @@ namespace ObroVik.VSTO {
 		internal void Delete() {
 			try {
 				if (this.IsConnected) {
-					foreach (int window in this.instances.GetKeyList()) {
+					foreach (long window in this.instances.GetKeyList()) {
 						try {
 							(this.instances[window] as ADXCustomTaskPaneInstance).AsDisposable.Dispose();
 						}
@@ -321,7 +321,7 @@ namespace ObroVik.VSTO {
 			}
 		}
 	
-		internal void DeleteByKey(int hwnd) {
+		internal void DeleteByKey(long hwnd) {
 			try {
 				if (this.instances.Contains(hwnd)) {
 					try {
@@ -342,8 +342,8 @@ namespace ObroVik.VSTO {
 			CustomTaskPane task = new CustomTaskPane(paneObj, this.AddinModule.CTPFactory);
 			if (task != null)	{
 				try {
-					int winHandle = 0;
-					if (task.Window != null) winHandle = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(task.Window).ToInt32();
+					long winHandle = 0;
+					if (task.Window != null) winHandle = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(task.Window).ToInt64();
 					try {
 						rTask = new ADXCustomTaskPaneInstance(this, task, this.visible);
 					}
@@ -382,9 +382,9 @@ namespace ObroVik.VSTO {
 		internal bool IsTaskPaneAdded(object parent)
 		{
 			if (parent != null)	{
-				int hWnd = 0;
+				long hWnd = 0;
 				try {
-					hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(parent).ToInt32();
+					hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(parent).ToInt64();
 					if (this.instances.ContainsKey(hWnd)) {
 						bool invalidated = false;
 						bool started = true;
@@ -394,7 +394,7 @@ namespace ObroVik.VSTO {
 								// The pane still belongs to this key only when its current window
 								// gives the same IUnknown; a different value or a failing call
 								// marks the entry stale.
-								if (System.Runtime.InteropServices.Marshal.GetIUnknownForObject(existing.Window).ToInt32() != hWnd) {
+								if (System.Runtime.InteropServices.Marshal.GetIUnknownForObject(existing.Window).ToInt64() != hWnd) {
 									invalidated = true;
 								}
 								else {
@@ -431,24 +431,24 @@ namespace ObroVik.VSTO {
 		}
 
 		internal void Update(object window) {
-			int hWnd = 0;
+			long hWnd = 0;
 			try {
 				if (window == null) {
 					//activate all
 					this.lockUpdates = true;
 					foreach (object instance in this.instances.GetKeyList()) {
-						int wnd = (int) instance;
+						long wnd = (long) instance;
 						(this.instances[wnd] as ADXCustomTaskPaneInstance).ApplyVisibility();
 					}
 				}
 				else if (this.AddinModule.ShowWindowsInTaskbar) {
 					//mutilwindow
 					this.lockUpdates = true;
-					hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt32();					
+					hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt64();					
 					// Instances gives a copy of the keys, so removing broken entries inside the
 					// loop does not disturb the enumeration.
-					foreach (int instance in this.Instances) {
-						int wnd = instance;						
+					foreach (long instance in this.Instances) {
+						long wnd = instance;						
 						ADXCustomTaskPaneInstance existing = this.instances[wnd] as ADXCustomTaskPaneInstance;
 						try	{
 							bool shown = existing._Visible;
@@ -466,9 +466,9 @@ namespace ObroVik.VSTO {
 				else {
 					//single window
 					this.lockUpdates = true;
-					hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt32();
-					foreach (int instance in this.Instances) {
-						int wnd = instance;
+					hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt64();
+					foreach (long instance in this.Instances) {
+						long wnd = instance;
 						// In single-window mode only the pane of the given window may be shown;
 						// all others are hidden first.
 						if (hWnd != wnd) {
@@ -505,18 +505,18 @@ namespace ObroVik.VSTO {
 		}
 		#endregion
 
-		internal int[] Instances {
+		internal long[] Instances {
 			get {
-				int[] winHandles = new int[this.instances.GetKeyList().Count];
+				long[] winHandles = new long[this.instances.GetKeyList().Count];
 				this.instances.GetKeyList().CopyTo(winHandles,0);
 				return winHandles;
 			}
 		}
 
 		internal void ChangeVisibilityFlag(object window, bool state) {
-			int hWnd = 0;
+			long hWnd = 0;
 			try {
-				hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt32();
+				hWnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window).ToInt64();
 				if (this.instances.ContainsKey(hWnd)) (this.instances[hWnd] as ADXCustomTaskPaneInstance).Visibility = state;
 			}
 			catch {}
@@ -557,9 +557,9 @@ namespace ObroVik.VSTO {
 		#region waiting for the site for a new window
 		internal void RemovePaneRegistration(object pane) {
 			// -1 marks "not found"; 0 is a valid key, used for panes created without a window.
-			int winHandle = -1;
+			long winHandle = -1;
 			try {
-				foreach (int window in this.Instances) {
+				foreach (long window in this.Instances) {
 					if ((this.instances[window] as ADXCustomTaskPaneInstance).CTP.Equals(pane)) {
 						winHandle = window;
 						break;
@@ -576,9 +576,9 @@ namespace ObroVik.VSTO {
 		}
 
 		internal void ChangePaneVisibility(object pane) {
-			int winHandle = -1;
+			long winHandle = -1;
 			try {
-				foreach (int window in this.Instances) {
+				foreach (long window in this.Instances) {
 					if ((this.instances[window] as ADXCustomTaskPaneInstance).CTP.Equals(pane)) {
 						winHandle = window;
 						break;
@@ -603,7 +603,7 @@ namespace ObroVik.VSTO {
 				}
 				else {				
 					// Keeps the registration while a windowless entry is waiting for its window.
-					if (this.instances.ContainsKey(0) == false) this.RemovePaneRegistration(sender);
+					if (this.instances.ContainsKey(0L) == false) this.RemovePaneRegistration(sender);
 				}
 			}									
 

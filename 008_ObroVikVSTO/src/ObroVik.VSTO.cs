@@ -297,7 +297,7 @@ namespace ObroVik.VSTO
 					ADXAddinModule.ADXModule  = Activator.CreateInstance(moduleType, new object[] {vstoApp});
 
 					if( ADXAddinModule.ADXModule == null )
-						throw new System.ApplicationException("Can't create an instance of the "+ADXAddinModule.ADXModule.GetType().FullName+" class.");
+						throw new System.ApplicationException("Can't create an instance of the "+moduleType.FullName+" class.");
 					
 					ADXAddinModule.CurrentInstance = (ADXAddinModule.ADXModule as ADXAddinModule);
 				}
@@ -462,7 +462,7 @@ namespace ObroVik.VSTO
 					finally
 					{
 						if (o != null)
-							Marshal.ReleaseComObject(o);
+							Globals.ReleaseComObject(o);
 					}
 				}
 				// Each subtree is deleted only if it exists. The key is first opened read-only to
@@ -560,7 +560,7 @@ namespace ObroVik.VSTO
 			
 			#region 25. Call Marshal.ReleaseComObject
 			if (icmdBars != null)
-				Marshal.ReleaseComObject(icmdBars);
+				Globals.ReleaseComObject(icmdBars);
 			#endregion
 			#region 30. Clear commandBars
 			cmdByIndex.Clear();
@@ -651,20 +651,19 @@ namespace ObroVik.VSTO
 		}
 
 		/// <summary>
-		/// This fills rgelt one element ahead of the count written to pceltFetched, and it always
-		/// returns S_OK. The enumeration cursor is shared with the container, because Clone returns
-		/// this same object.
+		/// Returns S_FALSE when fewer than celt connection points were left. The enumeration cursor
+		/// is shared with the container, because Clone returns this same object.
 		/// </summary>
 		int System.Runtime.InteropServices.ComTypes.IEnumConnectionPoints.Next(int celt, System.Runtime.InteropServices.ComTypes.IConnectionPoint[] rgelt, System.IntPtr pceltFetched)
 		{
 			Marshal.WriteInt32(pceltFetched, 0);
-			for(int i = 0; i < celt; i++)
+			for(int i = 0; i < celt && this.currentConnection + 1 < this.connPoints.Count; i++)
 			{
-				Marshal.WriteInt32(pceltFetched, Marshal.ReadInt32(pceltFetched) + 1);
 				this.currentConnection++;
 				rgelt.SetValue(this.connPoints[this.currentConnection], Marshal.ReadInt32(pceltFetched));
+				Marshal.WriteInt32(pceltFetched, Marshal.ReadInt32(pceltFetched) + 1);
 			}
-			return 0; // S_OK
+			return Marshal.ReadInt32(pceltFetched) == celt ? 0 : 1; // S_OK : S_FALSE
 		}
 
 		void System.Runtime.InteropServices.ComTypes.IEnumConnectionPoints.Reset()
@@ -673,12 +672,12 @@ namespace ObroVik.VSTO
 		}
 
 		/// <summary>
-		/// Skip succeeds while the cursor stays at or below Count, and returns 1 (S_FALSE)
+		/// Skip succeeds while the cursor stays on a connection point, and returns 1 (S_FALSE)
 		/// otherwise.
 		/// </summary>
 		int System.Runtime.InteropServices.ComTypes.IEnumConnectionPoints.Skip(int i)
 		{
-			if(this.currentConnection + i <= this.connPoints.Count)
+			if(this.currentConnection + i < this.connPoints.Count)
 			{
 				this.currentConnection += i;
 				return 0; //S_OK
@@ -1059,10 +1058,9 @@ namespace ObroVik.VSTO
 			
 			#endregion
 			
-			// Only the first pane in the collection is handled.
-			if(this.taskPanesCollection.Count > 0)
+			for(int i = 0; i < this.taskPanesCollection.Count; i++)
 			{
-				ADXTaskPane pane = this.taskPanesCollection[0];
+				ADXTaskPane pane = this.taskPanesCollection[i];
 				
 				UserControlName = pane.Title;
 				// A pane with an empty title is given a default caption.
@@ -1087,7 +1085,7 @@ namespace ObroVik.VSTO
 								else if(HostType == ADXOfficeHostApp.ohaInfoPath)
 									FixUnusedPaneInfoPath(pane);
 								else if(HostType == ADXOfficeHostApp.ohaOutlook)
-									if(!IsTaskPaneAllowed(pane, clsid00063003, clsid00063005)) return;
+									if(!IsTaskPaneAllowed(pane, clsid00063003, clsid00063005)) continue;
 
 								if(!pane.IsTaskPaneAdded(parent))
 								{
@@ -1201,7 +1199,7 @@ namespace ObroVik.VSTO
 					windowCount = Convert.ToInt32(docs.GetType().InvokeMember("Count", 
 						BindingFlags.GetProperty, null, docs, null));
 
-					foreach(int h in pane.Instances)
+					foreach(long h in pane.Instances)
 					{
 						exist = false;
 						ptr = IntPtr.Zero;
@@ -1214,10 +1212,10 @@ namespace ObroVik.VSTO
 								args[0] = index;
 								wnd = docs.GetType().InvokeMember("Item", BindingFlags.InvokeMethod, null, docs, args);
 								ptr = Marshal.GetIUnknownForObject(wnd);
-								// Instance keys are IUnknown pointers truncated to Int32. The
+								// Instance keys are IUnknown pointers as Int64. The
 								// temporary reference from GetIUnknownForObject is released in
 								// finally.
-								if(ptr.ToInt32() == h)
+								if(ptr.ToInt64() == h)
 								{		
 									exist = true;
 									break;
@@ -1228,7 +1226,7 @@ namespace ObroVik.VSTO
 								if(ptr != IntPtr.Zero) 
 									Marshal.Release(ptr);
 								if(wnd != null) 
-									Marshal.ReleaseComObject(wnd);
+									Globals.ReleaseComObject(wnd);
 							}
 						}
 						if(!exist)
@@ -1244,7 +1242,7 @@ namespace ObroVik.VSTO
 			finally
 			{
 				if(docs != null) 
-					Marshal.ReleaseComObject(docs);
+					Globals.ReleaseComObject(docs);
 			}
 		}
 
@@ -1267,7 +1265,7 @@ namespace ObroVik.VSTO
 					windowCount = Convert.ToInt32(docs.GetType().InvokeMember("Count", 
 						BindingFlags.GetProperty, null, docs, null));
 
-					foreach(int h in pane.Instances)
+					foreach(long h in pane.Instances)
 					{
 						exist = false;
 						ptr = IntPtr.Zero;
@@ -1282,7 +1280,7 @@ namespace ObroVik.VSTO
 								args[0] = index;
 								wnd = docs.GetType().InvokeMember("Item", BindingFlags.InvokeMethod, null, docs, args);
 								ptr = Marshal.GetIUnknownForObject(wnd);
-								if(ptr.ToInt32() == h)
+								if(ptr.ToInt64() == h)
 								{		
 									exist = true;
 									break;
@@ -1293,7 +1291,7 @@ namespace ObroVik.VSTO
 								if(ptr != IntPtr.Zero) 
 									Marshal.Release(ptr);
 								if(wnd != null) 
-									Marshal.ReleaseComObject(wnd);
+									Globals.ReleaseComObject(wnd);
 							}
 						}
 						if(!exist)
@@ -1309,21 +1307,21 @@ namespace ObroVik.VSTO
 			finally
 			{
 				if(docs != null) 
-					Marshal.ReleaseComObject(docs);
+					Globals.ReleaseComObject(docs);
 			}
 		}
 
 		internal void SynchronizePanes(object outlookWindow)
 		{
-			int key = 0;
+			long key = 0;
 			if(HostType == ADXOfficeHostApp.ohaOutlook)
 			{
 				try
 				{
-					// The key is the window's IUnknown pointer as Int32. The same conversion
+					// The key is the window's IUnknown pointer as Int64. The same conversion
 					// creates the pane instance keys, so DeleteByKey can find the instance for the
 					// window being closed.
-					key	= Marshal.GetIUnknownForObject(outlookWindow).ToInt32();
+					key	= Marshal.GetIUnknownForObject(outlookWindow).ToInt64();
 				}
 				finally
 				{
@@ -1332,9 +1330,9 @@ namespace ObroVik.VSTO
 				}
 			}
 
-			if(this.taskPanesCollection.Count > 0)
+			for(int i = 0; i < this.taskPanesCollection.Count; i++)
 			{
-				ADXTaskPane pane = this.taskPanesCollection[0];
+				ADXTaskPane pane = this.taskPanesCollection[i];
 				switch(HostType)
 				{
 					case ADXOfficeHostApp.ohaWord:
@@ -2592,7 +2590,7 @@ namespace ObroVik.VSTO
 					|| (this is ADXWordAddin) )
 				{
 					string path = this.GetType().Assembly.CodeBase;
-					path = path.Replace("file:///", string.Empty);
+					path = new Uri(path).LocalPath;
 					path = Path.GetDirectoryName(path);
 					
 					int index = Globals.IndexOfApp(this.HostType);
@@ -2663,7 +2661,7 @@ namespace ObroVik.VSTO
 				// The wrapper already held is released before it is replaced, so each set drops
 				// one reference.
 				if(icmdBars != null)
-					Marshal.ReleaseComObject(icmdBars);
+					Globals.ReleaseComObject(icmdBars);
 				icmdBars = value as ObroVik.VSTO._ICommandBars;
 			}
 		}
@@ -2788,8 +2786,7 @@ namespace ObroVik.VSTO
 			{
 				if(this.CommandBarByName(cmdBar.CommandBarName) == null)
 				{
-					// The next index is the current count, so indexes run 0..n-1 as long as bars
-					// are removed only from the end.
+					// The next index is the current count, so indexes run 0..n-1.
 					cmdByIndex[cmdByIndex.GetKeyList().Count] = cmdBar;
 					this.GetContainer().Add(cmdBar);
 					return cmdBar;
@@ -2821,10 +2818,14 @@ namespace ObroVik.VSTO
 			if(this.GetContainer() != null)
 			{
 				int pos = cmdByIndex.IndexOfValue(cmdBar);
-				// SortedList.Remove takes a key. The integer position from IndexOfValue is used as
-				// that key, which works only while keys equal positions.
+				// Keys equal positions: the bars after the removed one move down a key, so
+				// AddToContainer's next key (the count) stays free.
 				if(pos >= 0) 
-					cmdByIndex.Remove(pos);
+				{
+					for(int i = pos; i < cmdByIndex.Count - 1; i++)
+						cmdByIndex[i] = cmdByIndex[i + 1];
+					cmdByIndex.RemoveAt(cmdByIndex.Count - 1);
+				}
 				this.GetContainer().Remove(cmdBar);
 			}
 		}
@@ -3091,8 +3092,8 @@ namespace ObroVik.VSTO
 									}catch{}
 									finally
 									{
-										if(Namespace != null) Marshal.ReleaseComObject(Namespace);
-										if(olFolder != null) Marshal.ReleaseComObject(olFolder);
+										if(Namespace != null) Globals.ReleaseComObject(Namespace);
+										if(olFolder != null) Globals.ReleaseComObject(olFolder);
 									}
 
 									if(explorer != null)
@@ -3117,7 +3118,7 @@ namespace ObroVik.VSTO
 									{
 										explorer.GetType().InvokeMember("Close",
 											BindingFlags.InvokeMethod, null, explorer, null);
-										Marshal.ReleaseComObject(explorer);
+										Globals.ReleaseComObject(explorer);
 									}
 								}
 							}
@@ -3202,7 +3203,7 @@ namespace ObroVik.VSTO
 								hostApp.GetType().InvokeMember("Quit", BindingFlags.InvokeMethod, 
 									null, hostApp, null);
 
-							Marshal.ReleaseComObject(hostApp);
+							Globals.ReleaseComObject(hostApp);
 							
 							applicationObject = null;
 							hostApp = null;
@@ -3325,11 +3326,11 @@ namespace ObroVik.VSTO
 			ADXOlExplorerCommandBar comEx;
 			ADXKeyboardShortcut accelerator;
 
-			if(shortcutByIndex.Count > 0)
+			for(int i = 0; i < shortcutByIndex.Count; i++)
 			{
-				// Only the first keyboard shortcut component is entered, and its key is then
-				// overwritten by any control with the same text.
-				accelerator = shortcutByIndex[0] as ADXKeyboardShortcut;
+				// A keyboard shortcut component's key is overwritten by any control with the
+				// same text.
+				accelerator = shortcutByIndex[i] as ADXKeyboardShortcut;
 				if(accelerator.ShortcutText != string.Empty)
 					crlByShortcut[Globals.ToUpperADXString(accelerator.ShortcutText)] = accelerator;
 			}
@@ -3386,7 +3387,7 @@ namespace ObroVik.VSTO
 										}catch{}
 										finally
 										{
-											if(s != null) Marshal.ReleaseComObject(s);
+											if(s != null) Globals.ReleaseComObject(s);
 										}
 										if(com.Enabled && com._IsConnected &&
 											this.CheckOlExplorerItemTypes((com as ADXOlExplorerCommandBar).ItemTypes, itemType))
@@ -3436,7 +3437,7 @@ namespace ObroVik.VSTO
 											}catch{}
 											finally
 											{
-												if(insObj != null) Marshal.ReleaseComObject(insObj);
+												if(insObj != null) Globals.ReleaseComObject(insObj);
 											}
 											if(com.Enabled && com._IsConnected &&
 												this.CheckOlInspectorItemTypes(((ADXOlInspectorCommandBar)com).ItemTypes, itemClass))
@@ -3462,7 +3463,7 @@ namespace ObroVik.VSTO
 					if(ptr != IntPtr.Zero)
 						Marshal.Release(ptr);
 					if(obj != null)
-						Marshal.ReleaseComObject(obj);
+						Globals.ReleaseComObject(obj);
 				}
 	
 
@@ -3792,9 +3793,9 @@ namespace ObroVik.VSTO
 						}
 						finally
 						{
-							if(Window != null) Marshal.ReleaseComObject(Window);
-							if(Inspactors != null) Marshal.ReleaseComObject(Inspactors);
-							if(Explorers != null) Marshal.ReleaseComObject(Explorers);
+							if(Window != null) Globals.ReleaseComObject(Window);
+							if(Inspactors != null) Globals.ReleaseComObject(Inspactors);
+							if(Explorers != null) Globals.ReleaseComObject(Explorers);
 						}
 					}
 					else if(applicationType == ADXOfficeHostApp.ohaInfoPath)
@@ -3819,8 +3820,8 @@ namespace ObroVik.VSTO
 						}
 						finally
 						{
-							if(cmb != null) Marshal.ReleaseComObject(cmb);
-							if(wnd != null) Marshal.ReleaseComObject(wnd);
+							if(cmb != null) Globals.ReleaseComObject(cmb);
+							if(wnd != null) Globals.ReleaseComObject(wnd);
 						}
 					}
 					else
@@ -4453,17 +4454,16 @@ namespace ObroVik.VSTO
 					}
 					if(HostType != ADXOfficeHostApp.ohaInfoPath)
 					{
-						if(this.builtInByTag.GetValueList().Count > 0)
+						for(int i = 0; i < this.builtInByTag.GetValueList().Count; i++)
 						{
-							// Only the first built-in control hook is installed here.
-							InternalAddBuiltInControl(this.builtInByTag.GetValueList()[0] as ADXBuiltInControl);
+							InternalAddBuiltInControl(this.builtInByTag.GetValueList()[i] as ADXBuiltInControl);
 						}
 					}
 				}
 				finally
 				{
-					if(folder != null) Marshal.ReleaseComObject(folder);
-					if(obj != null) Marshal.ReleaseComObject(obj);
+					if(folder != null) Globals.ReleaseComObject(folder);
+					if(obj != null) Globals.ReleaseComObject(obj);
 				}
 			}
 		}
@@ -4512,16 +4512,16 @@ namespace ObroVik.VSTO
 						result = template;
 						break;
 					}
-					Marshal.ReleaseComObject(template);
+					Globals.ReleaseComObject(template);
 				}
-				Marshal.ReleaseComObject(templates);
+				Globals.ReleaseComObject(templates);
 			}
 			catch
 			{
 				if(template != null)
-					Marshal.ReleaseComObject(template);
+					Globals.ReleaseComObject(template);
 				if(templates != null)
-					Marshal.ReleaseComObject(templates);
+					Globals.ReleaseComObject(templates);
 			}
 			return result;
 		}
@@ -4631,7 +4631,7 @@ namespace ObroVik.VSTO
 										{
 											t.GetType().InvokeMember("Saved", 
 												BindingFlags.SetProperty	, null, t, new object[]{true});
-											Marshal.ReleaseComObject(t);
+											Globals.ReleaseComObject(t);
 										}
 									}
 									catch{}
@@ -4733,16 +4733,15 @@ namespace ObroVik.VSTO
 				DoError(this, e);
 			}
 			if(commandBar.CommandBarObj != null)
-				if(commandBar.Controls.Count > 0)
+				for(int i = 0; i < commandBar.Controls.Count; i++)
 				{
-					InternalAddControl(commandBar.Controls[0], commandBar, null, checkRegistry, temp);
+					InternalAddControl(commandBar.Controls[i], commandBar, null, checkRegistry, temp);
 				}
 		}
 		/// <summary>
 		/// A control with no type is a built-in control given by Id. Id 1 means a custom control of
 		/// the given type. Each kind is found by tag, rebuilt if its Id changed, and added only
-		/// when the registry does not show it was created before (Publisher excepted). Bars are
-		/// filled starting from the first control of each bar or popup.
+		/// when the registry does not show it was created before (Publisher excepted).
 		/// </summary>
 		internal void InternalAddControl(ADXCommandBarControl control, ADXCommandBar commandBar,
 			ADXCommandBarPopup commandBarPopup, bool checkRegistry, bool forceUpdate)
@@ -5610,11 +5609,11 @@ namespace ObroVik.VSTO
 									}
 									catch{}
 									// The popup's children are added recursively with this popup
-									// as their parent, starting from its first child.
+									// as their parent.
 									Popup.SetProperties(this.GetRegKey(this.applicationType, this.addinProgID), forceUpdate);
-									if(Popup.Controls.Count > 0)
+									for(int i = 0; i < Popup.Controls.Count; i++)
 									{
-										InternalAddControl(Popup.Controls[0], commandBar, Popup, checkRegistry, forceUpdate);
+										InternalAddControl(Popup.Controls[i], commandBar, Popup, checkRegistry, forceUpdate);
 									}
 								}
 							}
@@ -5890,7 +5889,7 @@ namespace ObroVik.VSTO
 						}
 					}finally
 					{
-						Marshal.ReleaseComObject(comObj);
+						Globals.ReleaseComObject(comObj);
 						comObj = null;
 					}
 					if(obj2 != null)
@@ -5907,7 +5906,7 @@ namespace ObroVik.VSTO
 			finally
 			{
 				if(comObj != null)
-					Marshal.ReleaseComObject(comObj);
+					Globals.ReleaseComObject(comObj);
 			}
 
 			return result;
@@ -5988,7 +5987,7 @@ namespace ObroVik.VSTO
 						}
 						finally
 						{
-							if(cmb != null) Marshal.ReleaseComObject(cmb);
+							if(cmb != null) Globals.ReleaseComObject(cmb);
 						}
 					}
 				}

@@ -82,7 +82,9 @@ namespace OfficeHostExample
 			notesPane.Title = "Notes";
 			taskPanesCollection.Add(notesPane);
 			extension = new Extension(this);
+			OutlookForms.Add(this, components);
 			OnInitialize += delegate { Log.Write("Outlook: OnInitialize"); };
+			OnError += delegate(ADXErrorEventArgs e) { Log.Write("Outlook: error " + e.ADXError.ToString()); };
 			OnStartupComplete += delegate { Log.Write("Outlook: OnStartupComplete"); };
 			OnBeginShutdown += delegate { Log.Write("Outlook: OnBeginShutdown"); };
 			Startup += delegate { Log.Write("Outlook: Startup"); };
@@ -122,6 +124,8 @@ namespace OfficeHostExample
 		internal ADXRibbonTab contextTab;
 		internal ADXRibbonGroup contextGroup;
 		internal ADXRibbonButton contextButton;
+		internal ADXRibbonOfficeMenu officeMenu;
+		internal ADXRibbonButton menuButton;
 		internal ADXCommandBar toolbar;
 		internal ADXCommandBarButton toolbarButton;
 		internal ADXCommandBarPopup toolbarPopup;
@@ -152,6 +156,8 @@ namespace OfficeHostExample
 			contextTab = new ADXRibbonTab(components);
 			contextGroup = new ADXRibbonGroup(components);
 			contextButton = new ADXRibbonButton(components);
+			officeMenu = new ADXRibbonOfficeMenu(components);
+			menuButton = new ADXRibbonButton(components);
 			toolbar = new ADXCommandBar(components);
 			toolbarButton = new ADXCommandBarButton(components);
 			toolbarPopup = new ADXCommandBarPopup(components);
@@ -176,7 +182,7 @@ namespace OfficeHostExample
 			checkBox.Id = "exampleCheck";
 			checkBox.Caption = "Show Marks";
 			checkBox.Ribbons = ADXRibbons.msrWordDocument;
-			checkBox.OnClick += delegate(object sender, IRibbonControl control, bool pressed) { Log.Write("Word: ribbon " + control.Id + " pressed " + pressed); };
+			checkBox.OnClick += delegate(object sender, IRibbonControl control, bool pressed) { checkBox.Pressed = pressed; Log.Write("Word: ribbon " + control.Id + " pressed " + pressed); };
 			dropDown.Id = "exampleDropDown";
 			dropDown.Caption = "Font Size";
 			dropDown.Ribbons = ADXRibbons.msrWordDocument;
@@ -204,6 +210,11 @@ namespace OfficeHostExample
 			contextButton.Id = "exampleTableButton";
 			contextButton.Caption = "Sum";
 			contextButton.Ribbons = ADXRibbons.msrWordDocument;
+			officeMenu.Ribbons = ADXRibbons.msrWordDocument;
+			officeMenu.Controls.Add(menuButton);
+			menuButton.Id = "exampleExport";
+			menuButton.Caption = "Export Example";
+			menuButton.Ribbons = ADXRibbons.msrWordDocument;
 			toolbar.CommandBarName = "Example Toolbar";
 			toolbar.CommandBarTag = "ExampleToolbar";
 			toolbar.Controls.Add(toolbarButton);
@@ -220,6 +231,7 @@ namespace OfficeHostExample
 			outlinePane.Title = "Outline";
 			TaskPanes.Add(outlinePane);
 			OnInitialize += delegate { Log.Write("Word: OnInitialize"); };
+			OnError += delegate(ADXErrorEventArgs e) { Log.Write("Word: error " + e.ADXError.ToString()); };
 			OnStartupComplete += delegate { Log.Write("Word: OnStartupComplete"); };
 			OnBeginShutdown += delegate { Log.Write("Word: OnBeginShutdown"); };
 			NewDocument += delegate(object sender, object doc) { Log.Write("Word: NewDocument"); };
@@ -229,7 +241,7 @@ namespace OfficeHostExample
 			Quit += delegate { Log.Write("Word: Quit"); };
 			OnTaskPaneBeforeCreate += delegate(object sender, ADXTaskPaneCreateEventArgs e) { Log.Write("Word: TaskPaneBeforeCreate"); };
 			OnTaskPaneAfterCreate += delegate(object sender, ADXTaskPane.ADXCustomTaskPaneInstance instance, object control) { Log.Write("Word: TaskPaneAfterCreate"); };
-			OnTaskPaneBeforeShow += delegate(object sender, ADXTaskPane.ADXCustomTaskPaneInstance instance) { Log.Write("Word: TaskPaneBeforeShow"); };
+			OnTaskPaneBeforeShow += delegate(object sender, ADXTaskPaneShowEventArgs e) { Log.Write("Word: TaskPaneBeforeShow"); };
 			OnTaskPaneAfterShow += delegate(object sender, ADXTaskPane.ADXCustomTaskPaneInstance instance) { Log.Write("Word: TaskPaneAfterShow"); };
 			OnRibbonLoaded += delegate(object sender, IRibbonUI ribbon) { Log.Write("Word: RibbonLoaded"); };
 			((ISupportInitialize)this).EndInit();
@@ -262,6 +274,7 @@ namespace OfficeHostExample
 			actionPane.TypeName = "OfficeHostExample.NotesPane";
 			ActionPanes.Add(actionPane);
 			OnInitialize += delegate { Log.Write("WordDocument: OnInitialize"); };
+			OnError += delegate(ADXErrorEventArgs e) { Log.Write("WordDocument: error " + e.ADXError.ToString()); };
 			DocumentBeforeSave += delegate(object sender, ADXHostBeforeSaveEventArgs e) { Log.Write("WordDocument: DocumentBeforeSave"); };
 			((ISupportInitialize)this).EndInit();
 		}
@@ -304,6 +317,7 @@ namespace OfficeHostExample
 			dataPane.Title = "Data";
 			TaskPanes.Add(dataPane);
 			OnInitialize += delegate { Log.Write("Excel: OnInitialize"); };
+			OnError += delegate(ADXErrorEventArgs e) { Log.Write("Excel: error " + e.ADXError.ToString()); };
 			WorkbookRowsetComplete += delegate(object sender, object workbook, string description, string sheet, bool success) { Log.Write("Excel: WorkbookRowsetComplete " + sheet + " " + success); };
 			AfterCalculate += delegate { Log.Write("Excel: AfterCalculate"); };
 			OnTaskPaneAfterCreate += delegate(object sender, ADXTaskPane.ADXCustomTaskPaneInstance instance, object control) { Log.Write("Excel: TaskPaneAfterCreate"); };
@@ -348,11 +362,15 @@ namespace OfficeHostExample
 			helpPane.Title = "Help";
 			taskPanesCollection.Add(helpPane);
 			OnInitialize += delegate { Log.Write("InfoPath: OnInitialize"); };
+			OnError += delegate(ADXErrorEventArgs e) { Log.Write("InfoPath: error " + e.ADXError.ToString()); };
 			NewXDocument += delegate(object sender, object document) { Log.Write("InfoPath: NewXDocument"); };
 			XDocumentOpen += delegate(object sender, object document) { Log.Write("InfoPath: XDocumentOpen"); };
 			WindowActivate += delegate(object sender, object document, object window) { Log.Write("InfoPath: WindowActivate"); };
 			WindowDeactivate += delegate(object sender, object document, object window) { Log.Write("InfoPath: WindowDeactivate"); };
-			XDocumentBeforeClose += delegate(object sender, ADXInfoPathXDocumentBeforeActionEventArgs e) { Log.Write("InfoPath: XDocumentBeforeClose"); };
+			XDocumentBeforeClose += delegate(object sender, ADXInfoPathXDocumentEventArgs e) { Log.Write("InfoPath: XDocumentBeforeClose"); };
+			WindowSize += delegate(object sender, object document, object window) { Log.Write("InfoPath: WindowSize"); };
+			XDocumentBeforePrint += delegate(object sender, ADXInfoPathXDocumentEventArgs e) { Log.Write("InfoPath: XDocumentBeforePrint"); };
+			XDocumentBeforeSave += delegate(object sender, ADXInfoPathXDocumentEventArgs e) { Log.Write("InfoPath: XDocumentBeforeSave"); };
 			XDocumentChange += delegate { Log.Write("InfoPath: XDocumentChange"); };
 			Quit += delegate { Log.Write("InfoPath: Quit"); };
 			((ISupportInitialize)this).EndInit();
@@ -378,7 +396,7 @@ namespace OfficeHostExample
 		private void AddinStartupComplete(object sender, EventArgs e) { Log.Write("Extension: AddinStartupComplete"); }
 		private void AddinBeginShutdown(object sender, EventArgs e) { Log.Write("Extension: AddinBeginShutdown"); }
 		private void AddinFinalize(object sender, EventArgs e) { Log.Write("Extension: AddinFinalize"); }
-		private void Synchronize(string what) { Log.Write("Extension: Synchronize " + what); }
+		private void FolderChanged(string folder) { Log.Write("Extension: FolderChanged " + folder); }
 	}
 
 	public class NotesPane : UserControl

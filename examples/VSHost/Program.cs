@@ -40,10 +40,11 @@ namespace VSHost
 			foreach (bool vb in new bool[] {false, true})
 			{
 				string projectFile = OutlookAddInProject.Create(folder, vb ? "OutlookAddIn4" : "OutlookAddIn3", vb);
+				OutlookAddInProject.AddItem(projectFile, "<Reference Include=\"ObroVik.VSTO\"><HintPath>" + typeof(ObroVik.VSTO.ADXAddinModule).Assembly.Location + "</HintPath></Reference>");
 				OutlookAddInProject.AddFile(projectFile, vb ? "AddinModule1.vb" : "AddinModule1.cs", vb
 					? "Public Class AddinModule1\r\n\tInherits ObroVik.VSTO.ADXAddinModule\r\nEnd Class\r\n"
 					: "namespace OutlookAddIn3\r\n{\r\n\tpublic class AddinModule1 : ObroVik.VSTO.ADXAddinModule\r\n\t{\r\n\t}\r\n}\r\n");
-				Console.WriteLine("(the next project already has a module)");
+				Console.WriteLine("(the next project already references ObroVik.VSTO and has a module)");
 				RunVSTOWizard(vs.DTE, vs.OpenProject(projectFile), AddItemWizard, "ADXMODULEWIZ", "Item2");
 			}
 
@@ -63,6 +64,7 @@ namespace VSHost
 			}
 			RunFolderFormWizard(vs.DTE, first, AddItemWizard, "NOSUCHWIZ", "FolderForm2");
 			RunFolderFormWizard(vs.DTE, first, NewProjectWizard, "ADXOLFOLDERFORM", "FolderForm2");
+			closer.Dispose();
 			return 0;
 		}
 
@@ -73,9 +75,11 @@ namespace VSHost
 		{
 			string ext = project.FullName.EndsWith(".vbproj") ? ".vb" : ".cs";
 			object[] customParams = new object[] {"WIZARD_NAME = " + wizardName, "PROJECT_TYPE = " + (ext == ".vb" ? "VBPROJ" : "CSPROJ")};
+			VisualStudio.References references = ((VisualStudio.VSProject)project.Object).References;
+			bool referenced = references.Find("ObroVik.VSTO") != null;
 			wizardResult retval = Run(new ADXVSTOWizard(), dte, project, wizardType, customParams, itemName + ext);
-			VisualStudio.Reference reference = ((VisualStudio.VSProject)project.Object).References.Find("ObroVik.VSTO");
-			Console.WriteLine("    ObroVik.VSTO reference: " + (reference == null ? "none" : reference.Path));
+			VisualStudio.Reference reference = references.Find("ObroVik.VSTO");
+			Console.WriteLine("    ObroVik.VSTO reference: " + (reference == null ? "none" : reference.Path + (referenced ? "" : " (added)")));
 			return retval;
 		}
 

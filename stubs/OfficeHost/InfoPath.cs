@@ -13,6 +13,7 @@ namespace OfficeHost
 		private InfoPathWindows windows = new InfoPathWindows();
 		private COMAddIns comAddIns = new COMAddIns();
 		internal InfoPathWindow activeWindow;
+		internal CommandBars commandBars = new CommandBars();
 
 		public InfoPathApplication(string version)
 		{
@@ -40,12 +41,15 @@ namespace OfficeHost
 			XDocument doc = new XDocument(uri);
 			InfoPathWindow window = new InfoPathWindow(this, doc);
 			windows.Append(window);
+			InfoPathWindow old = activeWindow;
+			if (old != null)
+				Raise(delegate(IInfoPathApplicationEvents sink) { sink.WindowDeactivate(old.XDocument, old); });
 			activeWindow = window;
 			if (isNew)
 				Raise(delegate(IInfoPathApplicationEvents sink) { sink.NewXDocument(doc); });
 			else
 				Raise(delegate(IInfoPathApplicationEvents sink) { sink.XDocumentOpen(doc); });
-			window.Activate();
+			Raise(delegate(IInfoPathApplicationEvents sink) { sink.WindowActivate(doc, window); });
 			return doc;
 		}
 
@@ -103,7 +107,6 @@ namespace OfficeHost
 	{
 		private InfoPathApplication application;
 		private XDocument document;
-		private CommandBars commandBars = new CommandBars();
 
 		public InfoPathWindow(InfoPathApplication application, XDocument document)
 		{
@@ -112,7 +115,10 @@ namespace OfficeHost
 		}
 
 		public XDocument XDocument { get { return document; } }
-		public CommandBars CommandBars { get { return commandBars; } }
+		/// <summary>
+		/// The user's toolbars are the same in every form window.
+		/// </summary>
+		public CommandBars CommandBars { get { return application.commandBars; } }
 
 		/// <summary>
 		/// WindowDeactivate for the window left, WindowActivate for this one.
@@ -124,6 +130,25 @@ namespace OfficeHost
 				application.Raise(delegate(IInfoPathApplicationEvents sink) { sink.WindowDeactivate(old.XDocument, old); });
 			application.activeWindow = this;
 			application.Raise(delegate(IInfoPathApplicationEvents sink) { sink.WindowActivate(document, this); });
+		}
+
+		public void Resize()
+		{
+			application.Raise(delegate(IInfoPathApplicationEvents sink) { sink.WindowSize(document, this); });
+		}
+
+		public bool Print()
+		{
+			bool cancel = false;
+			application.Raise(delegate(IInfoPathApplicationEvents sink) { sink.XDocumentBeforePrint(document, ref cancel); });
+			return !cancel;
+		}
+
+		public bool Save()
+		{
+			bool cancel = false;
+			application.Raise(delegate(IInfoPathApplicationEvents sink) { sink.XDocumentBeforeSave(document, ref cancel); });
+			return !cancel;
 		}
 
 		/// <summary>

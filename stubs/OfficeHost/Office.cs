@@ -42,7 +42,7 @@ namespace OfficeHost
 		}
 	}
 
-	public class COMAddIn : ICOMAddIn
+	public partial class COMAddIn : ICOMAddIn
 	{
 		private string progId;
 		private object obj;

@@ -38,6 +38,8 @@ namespace OfficeHost
 		private COMAddIns comAddIns = new COMAddIns();
 		private string version;
 		internal object activeWindow;
+		internal Explorer activeExplorer;
+		internal Inspector activeInspector;
 
 		public OutlookApplication(string version) : base(typeof(IOutlookApplicationEvents_11))
 		{
@@ -60,14 +62,30 @@ namespace OfficeHost
 			return session;
 		}
 
+		/// <summary>
+		/// The topmost explorer, whether or not an inspector is in front of it.
+		/// </summary>
 		public object ActiveExplorer()
 		{
-			return activeWindow as Explorer;
+			return activeExplorer;
 		}
 
 		public object ActiveInspector()
 		{
-			return activeWindow as Inspector;
+			return activeInspector;
+		}
+
+		/// <summary>
+		/// A window closed: the topmost of the others comes to the front.
+		/// </summary>
+		internal void WindowClosed(object window)
+		{
+			if (activeExplorer == window)
+				activeExplorer = explorers.Count > 0 ? explorers.Item(explorers.Count) : null;
+			if (activeInspector == window)
+				activeInspector = inspectors.Count > 0 ? inspectors.Item(inspectors.Count) : null;
+			if (activeWindow == window)
+				activeWindow = activeInspector != null ? (object)activeInspector : activeExplorer;
 		}
 
 		public object ActiveWindow()
@@ -113,7 +131,7 @@ namespace OfficeHost
 		}
 	}
 
-	public class NameSpace : EventSource
+	public partial class NameSpace : EventSource
 	{
 		private OutlookApplication application;
 		private MAPIFolder root;
@@ -166,7 +184,7 @@ namespace OfficeHost
 		}
 	}
 
-	public class MAPIFolder : _MAPIFolder
+	public partial class MAPIFolder : _MAPIFolder
 	{
 		private OutlookApplication application;
 		private object parent;
@@ -339,6 +357,7 @@ namespace OfficeHost
 		public void Activate()
 		{
 			application.activeWindow = this;
+			application.activeExplorer = this;
 			foreach (IExplorerEvents_10 sink in Sinks(typeof(IExplorerEvents_10)))
 				sink.Activate();
 			foreach (IExplorerEvents sink in Sinks(typeof(IExplorerEvents)))
@@ -372,8 +391,7 @@ namespace OfficeHost
 			foreach (IExplorerEvents sink in Sinks(typeof(IExplorerEvents)))
 				sink.Close();
 			application.Explorers.Remove(this);
-			if (application.activeWindow == this)
-				application.activeWindow = null;
+			application.WindowClosed(this);
 		}
 	}
 
@@ -434,6 +452,7 @@ namespace OfficeHost
 		public void Activate()
 		{
 			application.activeWindow = this;
+			application.activeInspector = this;
 			foreach (IInspectorEvents_10 sink in Sinks(typeof(IInspectorEvents_10)))
 				sink.Activate();
 			foreach (IInspectorEvents sink in Sinks(typeof(IInspectorEvents)))
@@ -447,8 +466,7 @@ namespace OfficeHost
 			foreach (IInspectorEvents sink in Sinks(typeof(IInspectorEvents)))
 				sink.Close();
 			application.Inspectors.Remove(this);
-			if (application.activeWindow == this)
-				application.activeWindow = null;
+			application.WindowClosed(this);
 		}
 	}
 

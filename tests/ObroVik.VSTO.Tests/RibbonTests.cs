@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Xml;
 using ObroVik.VSTO;
-using Office;
+using OfficeHost;
 using Xunit;
 
 namespace ObroVik.VSTO.Tests
@@ -46,24 +46,21 @@ namespace ObroVik.VSTO.Tests
 
 	public class RibbonTests
 	{
-		private class Control : IRibbonControl
+		// Office's part: start the add-in the way the VSTO template does, ask for the markup (and
+		// call back into it while the add-in runs), stop.
+		private static string CustomUI(Action<RibbonAddin> change, string ribbonID, out RibbonAddin module, out List<string> boxes, Action<RibbonAddin, string> callBack = null)
 		{
-			private string id;
-			public Control(string id) { this.id = id; }
-			public string Id { get { return id; } }
-		}
-
-		// Office's part: start the add-in the way the VSTO template does, ask for the markup, stop.
-		private static string CustomUI(Action<RibbonAddin> change, string ribbonID, out RibbonAddin module, out List<string> boxes)
-		{
-			VstoAddIn vsto = new VstoAddIn(new ExcelApplication("12.0"));
+			VstoAddIn vsto = new VstoAddIn(new ExcelApplication("12.0"), delegate { return null; });
 			boxes = UserBoxes.CloseWhile(delegate { ADXAddinModule.Initialize(vsto, typeof(RibbonAddin)); });
 			module = (RibbonAddin)ADXAddinModule.CurrentInstance;
 			try
 			{
 				if (change != null)
 					change(module);
-				return ((IRibbonExtensibility)module).GetCustomUI(ribbonID);
+				string customUI = ((IRibbonExtensibility)module).GetCustomUI(ribbonID);
+				if (callBack != null)
+					callBack(module, customUI);
+				return customUI;
 			}
 			finally
 			{
@@ -90,7 +87,14 @@ namespace ObroVik.VSTO.Tests
 		{
 			RibbonAddin module;
 			List<string> boxes;
-			XmlDocument doc = Xml(CustomUI(null, "Microsoft.Excel.Workbook", out module, out boxes));
+			string label = null;
+			XmlDocument doc = Xml(CustomUI(null, "Microsoft.Excel.Workbook", out module, out boxes, delegate(RibbonAddin m, string customUI)
+			{
+				// Office calls the named callbacks with the control's id.
+				string onAction = Xml(customUI).SelectSingleNode("//c:button[@id='button1']/@onAction", Ns(Xml(customUI))).Value;
+				typeof(RibbonAddin).GetMethod(onAction).Invoke(m, new object[] { new RibbonControl("button1") });
+				label = m.getLabel_Callback(new RibbonControl("button1"));
+			}));
 
 			Assert.Equal(new[] { "ObroVik for VSTO" }, boxes.ToArray());
 			XmlNode button = doc.SelectSingleNode("/c:customUI/c:ribbon/c:tabs/c:tab[@id='tab1']/c:group[@id='group1']/c:button[@id='button1']", Ns(doc));
@@ -100,12 +104,8 @@ namespace ObroVik.VSTO.Tests
 				if (attribute.Value.EndsWith("_Callback"))
 					Assert.NotNull(typeof(RibbonAddin).GetMethod(attribute.Value, BindingFlags.Public | BindingFlags.Instance));
 			}
-
-			// Office calls the named callbacks with the control's id.
-			string onAction = button.Attributes["onAction"].Value;
-			typeof(RibbonAddin).GetMethod(onAction).Invoke(module, new object[] { new Control("button1") });
 			Assert.Equal(1, module.Clicks);
-			Assert.Equal("Press", module.getLabel_Callback(new Control("button1")));
+			Assert.Equal("Press", label);
 		}
 
 		[Fact]

@@ -48,6 +48,32 @@ public class WizardTests : IDisposable
 		Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(project.FullName), "Item1" + (vb ? ".vb" : ".cs"))));
 	}
 
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ModuleAddsReferenceThenStopsAtLicenceGate(bool vb)
+	{
+		Project project = Open("Module", vb);
+		Assert.Equal(wizardResult.wizardResultFailure, Program.RunVSTOWizard(vs.DTE, project, Program.AddItemWizard, "ADXMODULEWIZ", "Module1"));
+		Assert.NotNull(((VisualStudio.VSProject)project.Object).References.Find("ObroVik.VSTO"));
+		Assert.True(Saw("ObroVik library is not activated!"));
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void SecondModuleIsRefused(bool vb)
+	{
+		string projectFile = OutlookAddInProject.Create(folder, "Refused" + vb, vb);
+		OutlookAddInProject.AddItem(projectFile, "<Reference Include=\"ObroVik.VSTO\"><HintPath>" + typeof(ObroVik.VSTO.ADXAddinModule).Assembly.Location + "</HintPath></Reference>");
+		OutlookAddInProject.AddFile(projectFile, "AddinModule1" + (vb ? ".vb" : ".cs"), vb
+			? "Public Class AddinModule1\r\n\tInherits ObroVik.VSTO.ADXAddinModule\r\nEnd Class\r\n"
+			: "namespace N\r\n{\r\n\tclass AddinModule1 : ADXAddinModule\r\n\t{\r\n\t}\r\n}\r\n");
+		Assert.Equal(wizardResult.wizardResultFailure, Program.RunVSTOWizard(vs.DTE, vs.OpenProject(projectFile), Program.AddItemWizard, "ADXMODULEWIZ", "Module2"));
+		Assert.True(Saw("ObroVik .NET for VSTO"));
+		Assert.False(Saw("not activated"));
+	}
+
 	[Fact]
 	public void WrongWizardNameFails()
 	{
