@@ -1377,7 +1377,7 @@ namespace ObroVik.OL
 							{
 								if(Explorer != null)
 								{
-									Marshal.ReleaseComObject(Explorer);
+									Globals.ReleaseComObject(Explorer);
 									Explorer = null;
 								}
 							}
@@ -1388,7 +1388,7 @@ namespace ObroVik.OL
 				{
 					if(Explorers != null)
 					{
-						Marshal.ReleaseComObject(Explorers);
+						Globals.ReleaseComObject(Explorers);
 					}
 				}
 			}

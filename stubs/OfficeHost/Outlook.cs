@@ -81,7 +81,7 @@ namespace OfficeHost
 		internal void WindowClosed(object window)
 		{
 			if (activeExplorer == window)
-				activeExplorer = explorers.Count > 0 ? explorers.Item(explorers.Count) : null;
+				activeExplorer = explorers.Count > 0 ? explorers[explorers.Count] : null;
 			if (activeInspector == window)
 				activeInspector = inspectors.Count > 0 ? inspectors.Item(inspectors.Count) : null;
 			if (activeWindow == window)
@@ -314,9 +314,10 @@ namespace OfficeHost
 
 		public int Count { get { return list.Count; } }
 
-		public Explorer Item(object index)
+		// Outlook's Explorers.Item, which the forms manager reads as a property.
+		public Explorer this[object index]
 		{
-			return (Explorer)list[Convert.ToInt32(index) - 1];
+			get { return (Explorer)list[Convert.ToInt32(index) - 1]; }
 		}
 
 		/// <summary>
