@@ -29,7 +29,24 @@ namespace OfficeHost
 	{
 	}
 
-	public class OutlookApplication : EventSource
+	/// <summary>
+	/// Outlook answers GetNamespace both as a method and, through IDispatch, as a property taking the
+	/// namespace type, which the forms manager asks for.
+	/// </summary>
+	public abstract class OutlookDispatch : EventSource
+	{
+		protected OutlookDispatch(Type eventsInterface) : base(eventsInterface)
+		{
+		}
+
+		[System.Runtime.CompilerServices.IndexerName("GetNamespace")]
+		public NameSpace this[string type]
+		{
+			get { return ((OutlookApplication)this).GetNamespace(type); }
+		}
+	}
+
+	public class OutlookApplication : OutlookDispatch
 	{
 		private Explorers explorers;
 		private Inspectors inspectors;
