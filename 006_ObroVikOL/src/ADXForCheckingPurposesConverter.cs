@@ -5,7 +5,7 @@ namespace ObroVik.OL
 	/// <summary>
 	/// The type converter of FormClassName: the class name is plain text.
 	/// </summary>
-	internal class ADXForCheckingPurposesConverter : StringConverter
+	public class ADXForCheckingPurposesConverter : StringConverter
 	{
 	}
 }

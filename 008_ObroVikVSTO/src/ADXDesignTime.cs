@@ -218,13 +218,6 @@ namespace ObroVik.VSTO
 		}
 	}
 
-	/// <summary>
-	/// A name the code checks against the host (a command bar name, a page ProgID), edited as text.
-	/// </summary>
-	public class ADXForCheckingPurposesConverter : StringConverter
-	{
-	}
-
 	public class ADXRibbonItemCollectionConverter : CollectionConverter
 	{
 	}
