@@ -384,15 +384,13 @@ namespace ObroVik.OL
 		#endregion
 
 		/// <summary>
-		/// Returns failure when rendering gave no file, or the file cannot be added or opened; DoError
-		/// may rethrow if the user chooses Cancel.
+		/// Returns failure when the file cannot be added or opened; DoError may rethrow if the user
+		/// chooses Cancel.
 		/// </summary>
 		private wizardResult AddProjectItem(string fileName, ProjectItems projectItems)
 		{
 			try
 			{
-				if (fileName == string.Empty)
-					return wizardResult.wizardResultFailure;
 				ProjectItem newItem = projectItems.AddFromFile (fileName);
                 
 				// If you want to show the code module when it's created...

@@ -36,6 +36,29 @@ namespace ObroVik.OL
         
 		protected override CollectionForm CreateCollectionForm()
 		{
+            // The control-name map is built once and shared through Helper; the names must match
+            // the control names inside the base collection form, or those controls are left
+            // untouched.
+            if (Helper.ADXOlFormsCollectionEditorMap == null)
+            {
+                // Thirteen entries in a table sized 26 with load factor 0.5.
+                Helper.ADXOlFormsCollectionEditorMap = new Hashtable(26, 0.5f);
+
+                Helper.ADXOlFormsCollectionEditorMap.Add("helpButton", 0);
+                Helper.ADXOlFormsCollectionEditorMap.Add("cancelButton", 1);
+                Helper.ADXOlFormsCollectionEditorMap.Add("okButton", 2);
+                Helper.ADXOlFormsCollectionEditorMap.Add("groupBox1", 3);
+                Helper.ADXOlFormsCollectionEditorMap.Add("addDownButton", 4);
+                Helper.ADXOlFormsCollectionEditorMap.Add("removeButton", 5);
+                Helper.ADXOlFormsCollectionEditorMap.Add("addButton", 6);
+                Helper.ADXOlFormsCollectionEditorMap.Add("propertyBrowser", 7);
+                Helper.ADXOlFormsCollectionEditorMap.Add("propertiesLabel", 8);
+                Helper.ADXOlFormsCollectionEditorMap.Add("downButton", 9);
+                Helper.ADXOlFormsCollectionEditorMap.Add("upButton", 10);
+                Helper.ADXOlFormsCollectionEditorMap.Add("listbox", 11);
+                Helper.ADXOlFormsCollectionEditorMap.Add("membersLabel", 12);
+            }
+
 			CollectionForm form = base.CreateCollectionForm();
 			Form frmCollectionForm = form as Form;
 			// The title is always taken from ADXOlFormsCollection, whatever collection type
@@ -44,40 +67,44 @@ namespace ObroVik.OL
 		
 			foreach (Control ctrl in frmCollectionForm.Controls)
 			{
-				// Controls whose name is not listed are left untouched.
-				switch (ctrl.Name)
+				// Controls without a name, or whose name is not in the map, are skipped.
+				object index = (ctrl.Name != null) ? Helper.ADXOlFormsCollectionEditorMap[ctrl.Name] : null;
+				if (index == null)
+					continue;
+
+				switch ((int)index)
 				{
-					case "helpButton":
+					case 0:	// helpButton
 						ctrl.Visible = false;
 						break;
 					// With Cancel hidden there is no way to back out from the form, so OK is
 					// relabelled Close and shifted 130 pixels right into the freed space.
-					case "cancelButton":
+					case 1:	// cancelButton
 						ctrl.Visible = false;
 						break;
-					case "okButton":
+					case 2:	// okButton
 						ctrl.Text = "Close";
 						ctrl.Left = ctrl.Left + 130;
 						break;
-					case "groupBox1":
+					case 3:	// groupBox1
 						break;
-					case "addDownButton":
+					case 4:	// addDownButton
 						break;
-					case "removeButton":
+					case 5:	// removeButton
 						break;
-					case "addButton":
+					case 6:	// addButton
 						break;
-					case "propertyBrowser":
+					case 7:	// propertyBrowser
 						break;
-					case "propertiesLabel":
+					case 8:	// propertiesLabel
 						break;
-					case "downButton":
+					case 9:	// downButton
 						break;
-					case "upButton":
+					case 10:	// upButton
 						break;
-					case "listbox":
+					case 11:	// listbox
 						break;
-					case "membersLabel":
+					case 12:	// membersLabel
 						ctrl.Text = "Pages";
 						break;					
 					default:

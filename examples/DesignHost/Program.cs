@@ -1,9 +1,13 @@
 using System;
+using System.CodeDom;
+using System.CodeDom.Compiler;
 using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Drawing.Design;
+using Microsoft.CSharp;
+using ObroVik.OL;
 using ObroVik.VSTO;
 
 namespace DesignHost
@@ -86,6 +90,54 @@ namespace DesignHost
 				foreach (IComponent associated in designer.AssociatedComponents)
 					Console.Write(" " + associated.Site.Name);
 				Console.WriteLine();
+			}
+
+			// An Outlook add-in module with a forms manager and one item, and the statements the
+			// designer's CodeDOM serialization writes for the manager. Visual Studio designs a class
+			// on an instance of its base class.
+			host = Load(typeof(ADXOutlookModule));
+			ADXOlFormsManager manager = DropFormsManager(host);
+			Console.WriteLine("root: " + host.RootComponent.Site.Name + " (" + host.RootComponent.GetType().Name + "), " + manager.Site.Name + " items: " + manager.Items.Count);
+			foreach (CodeStatement statement in Serialize(host, manager))
+				new CSharpCodeProvider().GenerateCodeFromStatement(statement, Console.Out, new CodeGeneratorOptions());
+		}
+
+		/// <summary>
+		/// Drops a forms manager and a forms item as the toolbox does and adds the item to the
+		/// manager's Items.
+		/// </summary>
+		public static ADXOlFormsManager DropFormsManager(IDesignerHost host)
+		{
+			try
+			{
+				Drop(host, typeof(ADXOlFormsManager));
+			}
+			catch (DllNotFoundException e)
+			{
+				// The manager's designer checks the root, then looks for Visual Studio in the running
+				// object table (ole32), which only Windows has; the designer host keeps the component.
+				Console.WriteLine("forms manager designer: " + e.Message);
+			}
+			ADXOlFormsManager manager = (ADXOlFormsManager)host.Container.Components["adxOlFormsManager1"];
+			manager.Items.Add((ADXOlFormsCollectionItem)Drop(host, typeof(ADXOlFormsCollectionItem)));
+			return manager;
+		}
+
+		/// <summary>
+		/// What the designer loader does on save: the component's CodeDOM serializer, with the root
+		/// as 'this'.
+		/// </summary>
+		public static CodeStatementCollection Serialize(IDesignerHost host, IComponent component)
+		{
+			DesignerSerializationManager serialization = new DesignerSerializationManager(host);
+			IDesignerSerializationManager session = serialization;
+			session.AddSerializationProvider((IDesignerSerializationProvider)Activator.CreateInstance(
+				typeof(CodeDomSerializer).Assembly.GetType("System.ComponentModel.Design.Serialization.CodeDomSerializationProvider"), true));
+			using (serialization.CreateSession())
+			{
+				session.Context.Push(new RootContext(new CodeThisReferenceExpression(), host.RootComponent));
+				CodeDomSerializer serializer = (CodeDomSerializer)session.GetSerializer(component.GetType(), typeof(CodeDomSerializer));
+				return (CodeStatementCollection)serializer.Serialize(session, component);
 			}
 		}
 	}

@@ -49,6 +49,8 @@ namespace OfficeHostExample
 			(Hosts.FindControl(explorer.CommandBars, "ExampleSendReport") as CommandBarButton).UserClick();
 			explorer.SelectFolder(calendar);
 			Hosts.PrintBars("Calendar explorer", explorer.CommandBars);
+			explorer.SelectFolder(app.Session.GetDefaultFolder(5));
+			Hosts.PrintBars("Sent Items explorer", explorer.CommandBars);
 			explorer.SelectFolder(inbox);
 
 			OutlookItem mail = new OutlookItem(inbox, 43, "Hello");

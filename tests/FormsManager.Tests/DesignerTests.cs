@@ -1,11 +1,12 @@
 using System;
 using System.CodeDom;
 using System.ComponentModel;
-using System.ComponentModel.Design.Serialization;
+using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using ObroVik.OL;
+using ObroVik.VSTO;
 using Xunit;
 
 namespace FormsManager.Tests
@@ -30,28 +31,13 @@ namespace FormsManager.Tests
 		[Fact]
 		public void SerializerWritesSetOwnerAfterTheManager()
 		{
-			Container module = new Container();
-			ADXOlFormsManager manager = new ADXOlFormsManager();
-			ADXOlFormsCollectionItem item = new ADXOlFormsCollectionItem();
-			module.Add(manager, "adxOlFormsManager1");
-			module.Add(item, "adxOlFormsCollectionItem1");
-			manager.Items.Add(item);
-			DesignerSerializationManager serialization = new DesignerSerializationManager();
-			IDesignerSerializationManager session = serialization;
-			// What the designer loader gives the serializers: CodeDOM serializers and the module as 'this'.
-			session.AddSerializationProvider((IDesignerSerializationProvider)Activator.CreateInstance(
-				typeof(CodeDomSerializer).Assembly.GetType("System.ComponentModel.Design.Serialization.CodeDomSerializationProvider"), true));
-			using (serialization.CreateSession())
-			{
-				session.Context.Push(new RootContext(new CodeThisReferenceExpression(), module));
-				CodeDomSerializer serializer = (CodeDomSerializer)session.GetSerializer(typeof(ADXOlFormsManager), typeof(CodeDomSerializer));
-				CodeStatementCollection statements = (CodeStatementCollection)serializer.Serialize(session, manager);
+			IDesignerHost host = DesignHost.Program.Load(typeof(ADXOutlookModule));
+			CodeStatementCollection statements = DesignHost.Program.Serialize(host, DesignHost.Program.DropFormsManager(host));
 
-				CodeMethodInvokeExpression last = (CodeMethodInvokeExpression)((CodeExpressionStatement)statements[statements.Count - 1]).Expression;
-				Assert.Equal("SetOwner", last.Method.MethodName);
-				Assert.Equal("adxOlFormsManager1", ((CodeFieldReferenceExpression)last.Method.TargetObject).FieldName);
-				Assert.IsType<CodeThisReferenceExpression>(Assert.Single(last.Parameters));
-			}
+			CodeMethodInvokeExpression last = (CodeMethodInvokeExpression)((CodeExpressionStatement)statements[statements.Count - 1]).Expression;
+			Assert.Equal("SetOwner", last.Method.MethodName);
+			Assert.Equal("adxOlFormsManager1", ((CodeFieldReferenceExpression)last.Method.TargetObject).FieldName);
+			Assert.IsType<CodeThisReferenceExpression>(Assert.Single(last.Parameters));
 		}
 
 		[Fact]

@@ -133,6 +133,9 @@ namespace FormsManager.Tests
 			OutlookApplication app = new OutlookApplication("11.0.8206");
 			VstoAddIn vsto;
 			List<string> boxes;
+			// The flags are static: this run must set them whatever an earlier run left.
+			ADXOlFormsManager.State.WasAddinInitialize = false;
+			ADXOlFormsManager.State.isAddinInitialize = true;
 			FormsAddin module = Start(app, out vsto, out boxes);
 			Trace.Listeners.Remove(reports);
 			try

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Reflection;
 using System.Xml;
 using ObroVik.VSTO;
 using OfficeHost;
@@ -18,7 +17,6 @@ namespace ObroVik.VSTO.Tests
 		public ADXRibbonTab Tab;
 		public ADXRibbonGroup Group;
 		public ADXRibbonButton Button;
-		public int Clicks;
 
 		public RibbonAddin(object vstoApp) : base(vstoApp)
 		{
@@ -32,7 +30,6 @@ namespace ObroVik.VSTO.Tests
 			Button = new ADXRibbonButton(Parts);
 			Button.Id = "button1";
 			Button.Caption = "Press";
-			Button.OnClick += delegate { Clicks++; };
 			Tab.Controls.Add(Group);
 			Group.Controls.Add(Button);
 			EndInit();
@@ -46,9 +43,8 @@ namespace ObroVik.VSTO.Tests
 
 	public class RibbonTests
 	{
-		// Office's part: start the add-in the way the VSTO template does, ask for the markup (and
-		// call back into it while the add-in runs), stop.
-		private static string CustomUI(Action<RibbonAddin> change, string ribbonID, out RibbonAddin module, out List<string> boxes, Action<RibbonAddin, string> callBack = null)
+		// Office's part: start the add-in the way the VSTO template does, ask for the markup, stop.
+		private static string CustomUI(Action<RibbonAddin> change, string ribbonID, out RibbonAddin module, out List<string> boxes)
 		{
 			VstoAddIn vsto = new VstoAddIn(new ExcelApplication("12.0"), delegate { return null; });
 			boxes = UserBoxes.CloseWhile(delegate { ADXAddinModule.Initialize(vsto, typeof(RibbonAddin)); });
@@ -57,10 +53,7 @@ namespace ObroVik.VSTO.Tests
 			{
 				if (change != null)
 					change(module);
-				string customUI = ((IRibbonExtensibility)module).GetCustomUI(ribbonID);
-				if (callBack != null)
-					callBack(module, customUI);
-				return customUI;
+				return ((IRibbonExtensibility)module).GetCustomUI(ribbonID);
 			}
 			finally
 			{
@@ -80,32 +73,6 @@ namespace ObroVik.VSTO.Tests
 			XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
 			ns.AddNamespace("c", "http://schemas.microsoft.com/office/2006/01/customui");
 			return ns;
-		}
-
-		[Fact]
-		public void TabGroupButtonBuildCustomUIWhoseCallbacksTheModuleHas()
-		{
-			RibbonAddin module;
-			List<string> boxes;
-			string label = null;
-			XmlDocument doc = Xml(CustomUI(null, "Microsoft.Excel.Workbook", out module, out boxes, delegate(RibbonAddin m, string customUI)
-			{
-				// Office calls the named callbacks with the control's id.
-				string onAction = Xml(customUI).SelectSingleNode("//c:button[@id='button1']/@onAction", Ns(Xml(customUI))).Value;
-				typeof(RibbonAddin).GetMethod(onAction).Invoke(m, new object[] { new RibbonControl("button1") });
-				label = m.getLabel_Callback(new RibbonControl("button1"));
-			}));
-
-			Assert.Equal(new[] { "ObroVik for VSTO" }, boxes.ToArray());
-			XmlNode button = doc.SelectSingleNode("/c:customUI/c:ribbon/c:tabs/c:tab[@id='tab1']/c:group[@id='group1']/c:button[@id='button1']", Ns(doc));
-			Assert.NotNull(button);
-			foreach (XmlNode attribute in doc.SelectNodes("//@*"))
-			{
-				if (attribute.Value.EndsWith("_Callback"))
-					Assert.NotNull(typeof(RibbonAddin).GetMethod(attribute.Value, BindingFlags.Public | BindingFlags.Instance));
-			}
-			Assert.Equal(1, module.Clicks);
-			Assert.Equal("Press", label);
 		}
 
 		[Fact]

@@ -63,7 +63,13 @@ public class HostJobTests
 	[Fact]
 	public void Job3_CallbacksReachTheirControls()
 	{
-		Assert.Contains("sizeString=\"12\"", word.Value.Find(delegate(string l) { return l.StartsWith("customUI: "); }));
+		string customUI = word.Value.Find(delegate(string l) { return l.StartsWith("customUI: "); }).Substring(10);
+		Assert.Contains("sizeString=\"12\"", customUI);
+		XmlDocument xml = new XmlDocument();
+		xml.LoadXml(customUI);
+		foreach (XmlNode attribute in xml.SelectNodes("//@*"))
+			if (attribute.Value.EndsWith("_Callback"))
+				Assert.NotNull(typeof(WordAddin).GetMethod(attribute.Value, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance));
 		InOrder(word.Value, "Word: RibbonLoaded", "label of exampleButton: Count Words", "Word: ribbon exampleButton clicked",
 			"Word: ribbon exampleCheck pressed True", "exampleCheck pressed: True", "exampleDropDown items: 2",
 			"Word: ribbon exampleDropDown selected largeItem #1", "Word: ribbon exampleEdit text invoice", "exampleEdit text: invoice");
@@ -83,6 +89,7 @@ public class HostJobTests
 	{
 		InOrder(outlook.Value, "Outlook: Startup", "Outlook: NewExplorer", "Outlook: ExplorerActivate", "Outlook: Send Report clicked",
 			"Outlook: ExplorerFolderSwitch", "Calendar explorer: bar 'Example Explorer Bar' hidden, controls: Send Report, Tools [Archive, Clean Up]",
+			"Sent Items explorer: bar 'Example Explorer Bar' hidden, controls: Send Report, Tools [Archive, Clean Up]",
 			"Outlook: NewInspector in Personal Folders\\Inbox", "mail inspector: bar 'Example Inspector Bar' visible, controls: Quick Reply",
 			"Outlook: ItemSend", "Outlook: InspectorClose", "Outlook: NewMailEx 00000001", "Outlook: ReminderFire",
 			"Options pages: 1 'Example'", "Outlook: NamespaceOptionPagesAdd", "Inbox pages: 1 'Inbox Rules'");

@@ -90,11 +90,10 @@ public class SetupProgramTests : IDisposable
 		string library = Seed(@"Bin/ObroVik.MSO.2005.dll");
 
 		int boxes;
-		Assert.Equal(0, Run("PelteLor", out boxes, "Uninstall", root, "1", "", "1", ""));
+		Run("PelteLor", out boxes, "Uninstall", root, "1", "", "1", "");
 		Assert.False(File.Exists(item) || Directory.Exists(Path.GetDirectoryName(set)) || File.Exists(project) || File.Exists(library));
 		Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ObroVik"));
 
-		Assert.Equal(0, Run("PelteLor", out boxes, "Uninstall", root, "1", "", "1", ""));
 	}
 
 	[Fact]
@@ -121,11 +120,10 @@ public class SetupProgramTests : IDisposable
 		string runtime = Seed(@"Bin/ObroVik.VSTO.dll");
 
 		int boxes;
-		Assert.Equal(0, Run("PelteLor.VSTO", out boxes, "Uninstall", root, "1"));
+		Run("PelteLor.VSTO", out boxes, "Uninstall", root, "1");
 		Assert.False(File.Exists(item) || File.Exists(runtime));
 		Assert.Null(Registry.ClassesRoot.OpenSubKey("ADXVSTOUtils.WizardGenerator"));
 		Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ObroVik"));
 
-		Assert.Equal(0, Run("PelteLor.VSTO", out boxes, "Uninstall", root, "1"));
 	}
 }

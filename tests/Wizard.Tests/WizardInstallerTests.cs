@@ -1,20 +1,16 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Configuration.Install;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
 using Microsoft.Win32;
+using InstallHost;
 using ObroVik.Wizard;
 using Xunit;
 
 /// <summary>
-/// ADXWizardInstaller driven as installutil drives an installer: Mono's installutil.exe raises
-/// OnBefore…, calls Install/Uninstall and raises OnAfter…, and on a failed install raises
-/// OnBeforeRollback, calls Rollback and raises OnAfterRollback. Mono's installutil leaves Context
-/// unset, so the context is built here from the command line Microsoft's installutil would take.
-/// The registry is Mono's file store (MONO_REGISTRY_PATH).
+/// ADXWizardInstaller driven by the example's installutil part (examples/InstallHost). The registry
+/// is Mono's file store (MONO_REGISTRY_PATH).
 /// </summary>
 public class WizardInstallerTests : IDisposable
 {
@@ -37,52 +33,10 @@ public class WizardInstallerTests : IDisposable
 	}
 
 	// Returns the captions of the boxes the user closed; error is what ended the job, if anything.
-	private static List<string> Run(out Exception error, bool install, params string[] args)
+	private static List<string> Run(out Exception error, bool install, params string[] switches)
 	{
-		Installer installer = new ADXWizardInstaller();
-		// Microsoft's InstallContext drops the switch's '/'; Mono's keeps it in the key (and lowers
-		// the value's case), so the switches are handed over without it.
-		for (int i = 0; i < args.Length; i++)
-			args[i] = args[i].TrimStart('/');
-		installer.Context = new InstallContext(null, args);
-		Hashtable state = new Hashtable();
-		Exception failure = null;
-		List<string> boxes = UserBoxes.CloseWhile(delegate
-		{
-			try
-			{
-				Call(installer, install ? "OnBeforeInstall" : "OnBeforeUninstall", state);
-				if (install)
-					installer.Install(state);
-				else
-					installer.Uninstall(state);
-				Call(installer, install ? "OnAfterInstall" : "OnAfterUninstall", state);
-			}
-			catch (Exception e)
-			{
-				failure = e;
-				if (install)
-				{
-					Call(installer, "OnBeforeRollback", state);
-					installer.Rollback(state);
-					Call(installer, "OnAfterRollback", state);
-				}
-			}
-		});
-		error = failure;
-		return boxes;
-	}
-
-	private static void Call(Installer installer, string handler, IDictionary state)
-	{
-		try
-		{
-			typeof(Installer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(installer, new object[] { state });
-		}
-		catch (TargetInvocationException e)
-		{
-			throw e.InnerException;
-		}
+		Exception rollbackError;
+		return Program.Run(new ADXWizardInstaller(), install, switches, out error, out rollbackError);
 	}
 
 	private string Seed(string relativePath)
@@ -136,7 +90,9 @@ public class WizardInstallerTests : IDisposable
 	[Fact]
 	public void InstallWithoutInstallationFailsAtItsPathAndSoDoesItsRollback()
 	{
-		Exception error = null;
-		Assert.Throws<ArgumentNullException>(delegate { Run(out error, true); });
+		Exception error, rollbackError;
+		Program.Run(new ADXWizardInstaller(), true, new string[0], out error, out rollbackError);
+		Assert.IsType<ArgumentNullException>(error);
+		Assert.IsType<ArgumentNullException>(rollbackError);
 	}
 }

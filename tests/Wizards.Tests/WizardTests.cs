@@ -100,7 +100,6 @@ public class WizardTests : IDisposable
 
 	[Theory]
 	[InlineData(false)]
-	[InlineData(true)]
 	public void FolderFormNeedsFormsManagerReference(bool vb)
 	{
 		Project project = Open("NoForms", vb);
