@@ -93,7 +93,6 @@ public class SetupProgramTests : IDisposable
 		Run("PelteLor", out boxes, "Uninstall", root, "1", "", "1", "");
 		Assert.False(File.Exists(item) || Directory.Exists(Path.GetDirectoryName(set)) || File.Exists(project) || File.Exists(library));
 		Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ObroVik"));
-
 	}
 
 	[Fact]
@@ -124,6 +123,5 @@ public class SetupProgramTests : IDisposable
 		Assert.False(File.Exists(item) || File.Exists(runtime));
 		Assert.Null(Registry.ClassesRoot.OpenSubKey("ADXVSTOUtils.WizardGenerator"));
 		Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ObroVik"));
-
 	}
 }
