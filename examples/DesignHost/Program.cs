@@ -98,8 +98,9 @@ namespace DesignHost
 			host = Load(typeof(ADXOutlookModule));
 			ADXOlFormsManager manager = DropFormsManager(host);
 			Console.WriteLine("root: " + host.RootComponent.Site.Name + " (" + host.RootComponent.GetType().Name + "), " + manager.Site.Name + " items: " + manager.Items.Count);
+			CSharpCodeProvider csharp = new CSharpCodeProvider();
 			foreach (CodeStatement statement in Serialize(host, manager))
-				new CSharpCodeProvider().GenerateCodeFromStatement(statement, Console.Out, new CodeGeneratorOptions());
+				csharp.GenerateCodeFromStatement(statement, Console.Out, new CodeGeneratorOptions());
 		}
 
 		/// <summary>

@@ -55,7 +55,7 @@ namespace InstallHost
 				else if (error != null && install)
 					Console.WriteLine("Rolled back.");
 			}
-			Console.WriteLine(result == 0 ? "The " + (install ? "install" : "uninstall") + " completed." : "The " + (install ? "install" : "uninstall") + " failed.");
+			Console.WriteLine("The " + (install ? "install" : "uninstall") + (result == 0 ? " completed." : " failed."));
 			return result;
 		}
 

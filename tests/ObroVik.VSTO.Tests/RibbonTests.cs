@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
 using ObroVik.VSTO;
@@ -44,11 +43,11 @@ namespace ObroVik.VSTO.Tests
 	public class RibbonTests
 	{
 		// Office's part: start the add-in the way the VSTO template does, ask for the markup, stop.
-		private static string CustomUI(Action<RibbonAddin> change, string ribbonID, out RibbonAddin module, out List<string> boxes)
+		private static string CustomUI(Action<RibbonAddin> change, string ribbonID)
 		{
 			VstoAddIn vsto = new VstoAddIn(new ExcelApplication("12.0"), delegate { return null; });
-			boxes = UserBoxes.CloseWhile(delegate { ADXAddinModule.Initialize(vsto, typeof(RibbonAddin)); });
-			module = (RibbonAddin)ADXAddinModule.CurrentInstance;
+			UserBoxes.CloseWhile(delegate { ADXAddinModule.Initialize(vsto, typeof(RibbonAddin)); });
+			RibbonAddin module = (RibbonAddin)ADXAddinModule.CurrentInstance;
 			try
 			{
 				if (change != null)
@@ -78,8 +77,6 @@ namespace ObroVik.VSTO.Tests
 		[Fact]
 		public void EveryChildIsWrittenButOneDialogBoxLauncher()
 		{
-			RibbonAddin module;
-			List<string> boxes;
 			XmlDocument doc = Xml(CustomUI(delegate(RibbonAddin m)
 			{
 				ADXRibbonButton second = new ADXRibbonButton(m.Parts);
@@ -91,7 +88,7 @@ namespace ObroVik.VSTO.Tests
 					launcher.Id = "launcher" + i;
 					m.Group.Controls.Add(launcher);
 				}
-			}, "Microsoft.Excel.Workbook", out module, out boxes));
+			}, "Microsoft.Excel.Workbook"));
 
 			XmlNodeList children = doc.SelectNodes("//c:group[@id='group1']/*", Ns(doc));
 			Assert.Equal(3, children.Count);
@@ -102,9 +99,7 @@ namespace ObroVik.VSTO.Tests
 		[Fact]
 		public void ContextualTabGoesIntoTheTabSetOfItsContext()
 		{
-			RibbonAddin module;
-			List<string> boxes;
-			XmlDocument doc = Xml(CustomUI(delegate(RibbonAddin m) { m.Tab.Context = "Excel.TabSetChartTools"; }, "Microsoft.Excel.Workbook", out module, out boxes));
+			XmlDocument doc = Xml(CustomUI(delegate(RibbonAddin m) { m.Tab.Context = "Excel.TabSetChartTools"; }, "Microsoft.Excel.Workbook"));
 
 			Assert.Null(doc.SelectSingleNode("//c:tabs", Ns(doc)));
 			Assert.NotNull(doc.SelectSingleNode("/c:customUI/c:ribbon/c:contextualTabs/c:tabSet[@idMso='TabSetChartTools']/c:tab[@id='tab1']/c:group/c:button", Ns(doc)));
@@ -113,15 +108,13 @@ namespace ObroVik.VSTO.Tests
 		[Fact]
 		public void ComponentsOfOtherRibbonsAreLeftOut()
 		{
-			RibbonAddin module;
-			List<string> boxes;
 			Action<RibbonAddin> wordOnlyButton = delegate(RibbonAddin m) { m.Button.Ribbons = ADXRibbons.msrWordDocument; };
 
-			XmlDocument excel = Xml(CustomUI(wordOnlyButton, "Microsoft.Excel.Workbook", out module, out boxes));
+			XmlDocument excel = Xml(CustomUI(wordOnlyButton, "Microsoft.Excel.Workbook"));
 			Assert.NotNull(excel.SelectSingleNode("//c:group[@id='group1']", Ns(excel)));
 			Assert.Null(excel.SelectSingleNode("//c:button", Ns(excel)));
 
-			XmlDocument contact = Xml(CustomUI(null, "Microsoft.Outlook.Contact", out module, out boxes));
+			XmlDocument contact = Xml(CustomUI(null, "Microsoft.Outlook.Contact"));
 			Assert.Null(contact.SelectSingleNode("//c:tab", Ns(contact)));
 		}
 	}
