@@ -73,15 +73,14 @@ namespace ObroVik.OL
 
 			EnvDTE.Project subProject  = null;
 
-			// Only the first item that is itself a project is searched; a return follows whether
-			// or not that branch finds the name, so later sibling sub-projects are never visited.
+			// Each item that is itself a project is searched in turn until one yields the name.
 			for (int i=1; i <= project.ProjectItems.Count; i++)
 			{
 				subProject = project.ProjectItems.Item(i).Object
 					as EnvDTE.Project;
 
-				if(subProject != null)
-					return GetProject(subProject ,projectName);
+				if(subProject != null && (subProject = GetProject(subProject ,projectName)) != null)
+					return subProject;
 			}
 			return null;
 		}

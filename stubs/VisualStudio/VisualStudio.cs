@@ -55,5 +55,28 @@ namespace VisualStudio
 			projects.Add(project);
 			return project;
 		}
+
+		/// <summary>
+		/// Opens project files inside a solution folder: a project of the solution whose items hold
+		/// the sub-projects as their Object.
+		/// </summary>
+		public Project OpenSolutionFolder(string name, params string[] fileNames)
+		{
+			List<ProjectItem> list = new List<ProjectItem>();
+			foreach (string fileName in fileNames)
+			{
+				Mock<ProjectItem> item = new Mock<ProjectItem>(MockBehavior.Strict);
+				item.Setup(i => i.Object).Returns(new ProjectFile(fileName, assemblyFolders).Project);
+				list.Add(item.Object);
+			}
+			Mock<ProjectItems> items = new Mock<ProjectItems>(MockBehavior.Strict);
+			items.Setup(i => i.Count).Returns(list.Count);
+			items.Setup(i => i.Item(It.IsAny<object>())).Returns((object index) => list[Convert.ToInt32(index) - 1]);
+			Mock<Project> folder = new Mock<Project>(MockBehavior.Strict);
+			folder.Setup(p => p.Name).Returns(name);
+			folder.Setup(p => p.ProjectItems).Returns(items.Object);
+			projects.Add(folder.Object);
+			return folder.Object;
+		}
 	}
 }

@@ -121,4 +121,14 @@ public class WizardTests : IDisposable
 		Assert.Equal(wizardResult.wizardResultFailure, Program.RunFolderFormWizard(vs.DTE, project, Program.AddItemWizard, "ADXOLFOLDERFORM", "FolderForm1"));
 		Assert.True(Saw("ADX Extensions for Microsoft Outlook is not activated!"));
 	}
+
+	[Fact]
+	public void FolderFormFindsItsProjectInASolutionFolder()
+	{
+		string target = OutlookAddInProject.Create(folder, "Nested", false);
+		OutlookAddInProject.AddItem(target, "<Reference Include=\"ObroVik.OL.VSTO.2005\" />");
+		Project folderProject = vs.OpenSolutionFolder("Folder", OutlookAddInProject.Create(folder, "Sibling", false), target);
+		Assert.Equal(wizardResult.wizardResultFailure, Program.RunFolderFormWizard(vs.DTE, (Project)folderProject.ProjectItems.Item(2).Object, Program.AddItemWizard, "ADXOLFOLDERFORM", "FolderForm1"));
+		Assert.True(Saw("ADX Extensions for Microsoft Outlook is not activated!"));
+	}
 }
