@@ -292,7 +292,7 @@ namespace PelteLor
 				DeleteFile(Path.Combine(itemTemplatesDir, "XLLAdditionalModuleWiz.vsz"));
 				DeleteFile(Path.Combine(itemTemplatesDir, "RTDServerModuleWiz.vsz"));
 				DeleteFile(Path.Combine(itemTemplatesDir, "SmartTagModuleWiz.vsz"));
-				DeleteFile(Path.Combine(itemTemplatesDir, "CSharpItems.vsdir"));
+				DeleteFile(Path.Combine(itemTemplatesDir, "VBItems.vsdir"));
 				DeleteDirectory(Path.Combine(itemTemplatesDir, "ObroVikItems"), true);
 			}
 

@@ -26,6 +26,7 @@ public class SetupProgramTests : IDisposable
 		Directory.Delete(root, true);
 		Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\ObroVik", false);
 		Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\VCSExpress", false);
+		Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\VBExpress", false);
 		Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\VisualStudio\8.0", false);
 	}
 
@@ -83,15 +84,18 @@ public class SetupProgramTests : IDisposable
 	{
 		using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\VCSExpress\8.0\Setup\VC#"))
 			key.SetValue("ProductDir", Path.Combine(root, "vcs"));
+		using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\VBExpress\8.0\Setup\VB"))
+			key.SetValue("ProductDir", Path.Combine(root, "vb"));
 		Registry.LocalMachine.CreateSubKey(Express).SetValue("VS2005", 1);
 		string item = Seed(@"vcs/CSharpProjectItems/AddinModuleWiz.vsz");
 		string set = Seed(@"vcs/CSharpProjectItems/ObroVikItems/ObroVikItems.vsdir");
 		string project = Seed(@"vcs/CSharpProjects/ADXCOMAdd-in.vsz");
 		string library = Seed(@"Bin/ObroVik.MSO.2005.dll");
+		string vbItems = Seed(@"vb/VBProjectItems/VBItems.vsdir");
 
 		int boxes;
-		Run("PelteLor", out boxes, "Uninstall", root, "1", "", "1", "");
-		Assert.False(File.Exists(item) || Directory.Exists(Path.GetDirectoryName(set)) || File.Exists(project) || File.Exists(library));
+		Run("PelteLor", out boxes, "Uninstall", root, "1", "1", "1", "");
+		Assert.False(File.Exists(item) || Directory.Exists(Path.GetDirectoryName(set)) || File.Exists(project) || File.Exists(library) || File.Exists(vbItems));
 		Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ObroVik"));
 	}
 
