@@ -388,7 +388,12 @@ namespace PelteLor
 								try
 								{
 									if (regKey.CurrentKey != null)
-									{}
+									{
+										// The product's own marker keys go with it; plugins left by other products keep it.
+										using (RegistryKey plugins = regKey.CurrentKey.OpenSubKey("Plugins"))
+											if (plugins != null)
+												flag = false;
+									}
 								}
 								finally
 								{

@@ -87,6 +87,7 @@ public class SetupProgramTests : IDisposable
 		using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\VBExpress\8.0\Setup\VB"))
 			key.SetValue("ProductDir", Path.Combine(root, "vb"));
 		Registry.LocalMachine.CreateSubKey(Express).SetValue("VS2005", 1);
+		Registry.LocalMachine.CreateSubKey(Express + @"\ObroVik.MSO.2005, Version=4.0.0.0");
 		string item = Seed(@"vcs/CSharpProjectItems/AddinModuleWiz.vsz");
 		string set = Seed(@"vcs/CSharpProjectItems/ObroVikItems/ObroVikItems.vsdir");
 		string project = Seed(@"vcs/CSharpProjects/ADXCOMAdd-in.vsz");
@@ -97,6 +98,16 @@ public class SetupProgramTests : IDisposable
 		Run("PelteLor", out boxes, "Uninstall", root, "1", "1", "1", "");
 		Assert.False(File.Exists(item) || Directory.Exists(Path.GetDirectoryName(set)) || File.Exists(project) || File.Exists(library) || File.Exists(vbItems));
 		Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ObroVik"));
+	}
+
+	[Fact]
+	public void ExpressUninstallKeepsThePluginsOfOtherProducts()
+	{
+		Registry.LocalMachine.CreateSubKey(Express + @"\Plugins\Other");
+
+		int boxes;
+		Run("PelteLor", out boxes, "Uninstall", root, "", "", "", "");
+		Assert.NotNull(Registry.LocalMachine.OpenSubKey(Express + @"\Plugins\Other"));
 	}
 
 	[Fact]
