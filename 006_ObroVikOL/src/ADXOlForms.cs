@@ -346,6 +346,8 @@ namespace ObroVik.OL
                 for (i = 1; i <= itemsCount; i++)
                 {
                     prItem = null;
+                    codeModel = null;
+                    codeElements = null;
                     try
                     {
                         prItem = projectItems.GetType().InvokeMember("Item", BindingFlags.InvokeMethod, null, projectItems, new object[] { i });
@@ -387,8 +389,8 @@ namespace ObroVik.OL
                     }
                     finally
                     {
-                        // codeElements and codeModel are not reset per item. After a skipped item,
-                        // the finally may release wrappers left from an earlier item again.
+                        // codeElements and codeModel are reset per item, so only this item's
+                        // wrappers are released here.
                         if (codeElements != null)
                             Marshal.ReleaseComObject(codeElements);
                         if (codeModel != null)
@@ -780,13 +782,13 @@ namespace ObroVik.OL
         }
 
         /// <summary>
-        /// Bumps UpdateCounter on every change to this manager except changes to Items. e.Member is
-        /// dereferenced, so it must not be null for this component.
+        /// Bumps UpdateCounter on every change to this manager except changes to Items. A change
+        /// with no member is counted as well.
         /// </summary>
         public void ComponentPropertyChanged(object sender, ComponentChangedEventArgs e)
         {
             if (olFolderPages == e.Component)
-                if (!Globals.CompareADXStrings(e.Member.Name, "Items"))
+                if (e.Member == null || !Globals.CompareADXStrings(e.Member.Name, "Items"))
                     olFolderPages.UpdateCounter++;
         }
         protected override void Dispose(bool disposing)
