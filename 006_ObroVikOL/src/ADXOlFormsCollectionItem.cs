@@ -240,6 +240,10 @@ namespace ObroVik.OL
 						i++;
 					}
 				}
+				else
+				{
+					i++;
+				}
 			}
 		}
 
