@@ -162,10 +162,10 @@ namespace ObroVik.OL {
           WindowsAPI.ClientToScreen(this.fAdxControl.fAppWindow.Parent, ref cp);
           ClipRect.Left = cp.X;
           ClipRect.Top = cp.Y;
-          // The right and bottom edges add the origin offset a second time: x=10 with cx=800 gives
-          // Right = Left+810.
-          ClipRect.Right = ClipRect.Left + appPos.cx + appPos.x;
-          ClipRect.Bottom = ClipRect.Top + appPos.cy + appPos.y;
+          // The right and bottom edges are the screen origin plus the client size: x=10 with cx=800
+          // gives Right = Left+800.
+          ClipRect.Right = ClipRect.Left + appPos.cx;
+          ClipRect.Bottom = ClipRect.Top + appPos.cy;
         }
       }
       finally {
