@@ -218,7 +218,7 @@ namespace ObroVik.OL
 				default:
 					if (uMsg == Globals.msgUpdateFormParam)
 					{
-						if (owner.Container != null)
+						if (owner.ContainerForm != null)
 							owner.ContainerForm.UpdateParam(lParam);
 						break;
 					}
