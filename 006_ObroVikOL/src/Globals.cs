@@ -316,46 +316,45 @@ namespace ObroVik.OL
             return res;
         }
         /// <summary>
-        /// Each test is a mask match, not an equality test, so one value can set several flags:
-        /// 0x3F passes the masks 0x35, 0x36, 0x37, 0x39, 0x28, 0x2A, 0x2B, 0x2D, 0x30 through 0x34
-        /// and 0x4, not only one.
+        /// Each test is an equality test, not a mask match, so one value sets at most one flag:
+        /// 0x2B gives olMail only.
         /// </summary>
         internal static OBDELIXOlInspectorItemTypes ConvertItemClassToOlInspectorItemTypes(int ItemClass)
         {
             OBDELIXOlInspectorItemTypes res = OBDELIXOlInspectorItemTypes.olUnknown;
-            if ((ItemClass & 0x4) == 0x4)
+            if (ItemClass == 0x4)
                 res = res | OBDELIXOlInspectorItemTypes.olRecipient;
-            if ((ItemClass & 0x1A) == 0x1A)
+            if (ItemClass == 0x1A)
                 res = res | OBDELIXOlInspectorItemTypes.olAppointment;
-            if ((ItemClass & 0x35) == 0x35)
+            if (ItemClass == 0x35)
                 res = res | OBDELIXOlInspectorItemTypes.olMeetingRequest;
-            if ((ItemClass & 0x36) == 0x36)
+            if (ItemClass == 0x36)
                 res = res | OBDELIXOlInspectorItemTypes.olMeetingCancellation;
-            if ((ItemClass & 0x37) == 0x37)
+            if (ItemClass == 0x37)
                 res = res | OBDELIXOlInspectorItemTypes.olMeetingResponseNegative;
-            if ((ItemClass & 0x38) == 0x38)
+            if (ItemClass == 0x38)
                 res = res | OBDELIXOlInspectorItemTypes.olMeetingResponsePositive;
-            if ((ItemClass & 0x39) == 0x39)
+            if (ItemClass == 0x39)
                 res = res | OBDELIXOlInspectorItemTypes.olMeetingResponseTentative;
-            if ((ItemClass & 0x28) == 0x28)
+            if (ItemClass == 0x28)
                 res = res | OBDELIXOlInspectorItemTypes.olContact;
-            if ((ItemClass & 0x2A) == 0x2A)
+            if (ItemClass == 0x2A)
                 res = res | OBDELIXOlInspectorItemTypes.olJournal;
-            if ((ItemClass & 0x2B) == 0x2B)
+            if (ItemClass == 0x2B)
                 res = res | OBDELIXOlInspectorItemTypes.olMail;
-            if ((ItemClass & 0x2D) == 0x2D)
+            if (ItemClass == 0x2D)
                 res = res | OBDELIXOlInspectorItemTypes.olPost;
-            if ((ItemClass & 0x30) == 0x30)
+            if (ItemClass == 0x30)
                 res = res | OBDELIXOlInspectorItemTypes.olTask;
-            if ((ItemClass & 0x31) == 0x31)
+            if (ItemClass == 0x31)
                 res = res | OBDELIXOlInspectorItemTypes.olTaskRequest;
-            if ((ItemClass & 0x32) == 0x32)
+            if (ItemClass == 0x32)
                 res = res | OBDELIXOlInspectorItemTypes.olTaskRequestUpdate;
-            if ((ItemClass & 0x33) == 0x33)
+            if (ItemClass == 0x33)
                 res = res | OBDELIXOlInspectorItemTypes.olTaskRequestAccept;
-            if ((ItemClass & 0x34) == 0x34)
+            if (ItemClass == 0x34)
                 res = res | OBDELIXOlInspectorItemTypes.olTaskRequestDecline;
-            if ((ItemClass & 0x45) == 0x45)
+            if (ItemClass == 0x45)
                 res = res | OBDELIXOlInspectorItemTypes.olDistributionList;
             return res;
         }
