@@ -80,6 +80,7 @@ namespace ObroVik.OL {
             this.OnDeleteEmulateWindow -= OnDeleteEmulateWindow;
 			this.OnHideWindow -= OnHideWindow;
 			this.OnAsyncWordEditorHide -= OnAsyncWordEditorHide;
+			DestroyHandle();
 			
 			// Every queued message object is disposed before the list is dropped; the list is
 			// unusable after Dispose.
