@@ -128,6 +128,7 @@ namespace ObroVik.OL
 				{
 					list[(i)].ItemType = Tmpparam.ItemType;
 					list[(i)].Layout = Tmpparam.Layout;
+					AdxMarshal.SaveToExistsPtr(list, Tmpparam.List);
 					break;
 				}
 			}
