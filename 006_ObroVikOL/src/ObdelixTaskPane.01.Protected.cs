@@ -295,7 +295,7 @@ namespace ObroVik.OL {
 					}
 				}
 				else fNextButton.SetPos(0, 0, 0, 0);
-				fRect_Text.X = fNextButton.BoundsRect.Right + 3;
+				fRect_Text.X = Math.Max(fRect_Text.X, fNextButton.BoundsRect.Right + 3);
 				// Right-hand buttons are placed from the right edge inward, one pixel further in
 				// when a border is drawn.
 				i = GetRectWidth(Rect) - 7;
