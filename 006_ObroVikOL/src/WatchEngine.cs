@@ -99,10 +99,13 @@ namespace ObroVik.OL
 		public void Dispose()
 		{
 			Stop();
-			windowForVisibilityControlList = null;
-			windowForResizeControlList = null;
-			windowForHideControlList = null;
-			watchObjects = null;
+			lock (LockObject)
+			{
+				windowForVisibilityControlList = null;
+				windowForResizeControlList = null;
+				windowForHideControlList = null;
+				watchObjects = null;
+			}
 			GC.SuppressFinalize(this);
 		}
 
@@ -116,11 +119,11 @@ namespace ObroVik.OL
 			{
 				if (stop)
 					return;
-				for (int i = 0; (0 <= i) && (i < watchObjects.Count); i++)
-					((WatchObject) watchObjects[i]).Execute();
-				
 				lock (watchObjects)
 				{
+					for (int i = 0; (0 <= i) && (i < watchObjects.Count); i++)
+						((WatchObject) watchObjects[i]).Execute();
+				
 					// i advances only when nothing was removed, so the element shifted into slot i
 					// is checked next.
 					for (int i = 0; (0 <= i) && (i < watchObjects.Count); )
@@ -179,6 +182,7 @@ namespace ObroVik.OL
 			try
 			{
 				if (windowForHideControlList != null)
+					lock (windowForHideControlList)
 				{
 					int i = 0;
 					WindowControl window = new WindowControl();
