@@ -108,6 +108,7 @@ namespace ObroVik.OL{
 		private ADXOLHook _outlookHook = null;
 		private ADXOlReceiverWindow _receiverWindow = null;
 		private WatchEngine _watchEngine = null;
+		private System.Collections.Hashtable moveReadingPaneWatchObjects = new System.Collections.Hashtable();
 		private object addinModuleName = string.Empty;
 		private int m_Cookie = 0;
 		internal string InboxFullFolderName = string.Empty;
@@ -328,6 +329,7 @@ namespace ObroVik.OL{
 		}
 		internal void DeleteExplorerWindowsForSearching(ADXOlExplorerArguments ExplorerArgs)
 		{
+			moveReadingPaneWatchObjects.Remove(ExplorerArgs.ExplorerWindowHandle);
 			if (_watchEngine != null)
 				_watchEngine.DeleteByHostHandle(ExplorerArgs.ExplorerWindowHandle);
 		}
@@ -901,8 +903,14 @@ namespace ObroVik.OL{
 					ReceiverCustomMessageBase appMsg = new MoveReadingPaneWindowMessage(ReceiverWindowHandle, d);
 					_receiverWindow.AddReceiverCustomMessage(appMsg);
 				}
-				WatchObject wObj = new MoveReadingPaneWindowWatchObject(ReceiverWindowHandle, ExplorerArgs.ExplorerWindowHandle, ReadingPaneHandle);
-				_watchEngine.Add(wObj);
+				// A watch object that stopped itself when the pane was hidden is replaced; a live one is kept.
+				WatchObject watching = (WatchObject) moveReadingPaneWatchObjects[ExplorerArgs.ExplorerWindowHandle];
+				if (watching == null || watching.StopWatch)
+				{
+					WatchObject wObj = new MoveReadingPaneWindowWatchObject(ReceiverWindowHandle, ExplorerArgs.ExplorerWindowHandle, ReadingPaneHandle);
+					_watchEngine.Add(wObj);
+					moveReadingPaneWatchObjects[ExplorerArgs.ExplorerWindowHandle] = wObj;
+				}
 			}
 		}
 
@@ -1414,6 +1422,7 @@ namespace ObroVik.OL{
 					_watchEngine.Stop();
 					_watchEngine.Dispose();
 					_watchEngine = null;
+					moveReadingPaneWatchObjects.Clear();
 				}
 			}
 		}

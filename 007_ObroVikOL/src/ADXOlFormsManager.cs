@@ -119,6 +119,7 @@ namespace ObroVik.OL
 		
 		private ADXOlReceiverWindow _receiverWindow = null;
 		private WatchEngine _watchEngine = null;
+		private System.Collections.Hashtable moveReadingPaneWatchObjects = new System.Collections.Hashtable();
 		
 		private object addinModuleName = string.Empty;
 
@@ -375,6 +376,7 @@ namespace ObroVik.OL
 
 		internal void DeleteExplorerWindowsForSearching(ADXOlExplorerArguments ExplorerArgs)
 		{
+			moveReadingPaneWatchObjects.Remove(ExplorerArgs.ExplorerWindowHandle);
 			if(_watchEngine != null)
 			{
 				_watchEngine.DeleteByHostHandle(ExplorerArgs.ExplorerWindowHandle);
@@ -1044,11 +1046,17 @@ namespace ObroVik.OL
 						new MoveReadingPaneWindowMessage(this.ReceiverWindowHandle, moveReadingPaneWindowHandler));
 				}
 
-				MoveReadingPaneWindowWatchObject moveReadingPaneWindowWatchObject 
-					= new  MoveReadingPaneWindowWatchObject(this.ReceiverWindowHandle, 
-					ExplorerArgs.ExplorerWindowHandle, AppWindowHandle);
+				// A watch object that stopped itself when the pane was hidden is replaced; a live one is kept.
+				WatchObject watching = (WatchObject)moveReadingPaneWatchObjects[ExplorerArgs.ExplorerWindowHandle];
+				if(_watchEngine != null && (watching == null || watching.StopWatch))
+				{
+					MoveReadingPaneWindowWatchObject moveReadingPaneWindowWatchObject 
+						= new  MoveReadingPaneWindowWatchObject(this.ReceiverWindowHandle, 
+						ExplorerArgs.ExplorerWindowHandle, AppWindowHandle);
 					
-				_watchEngine.Add(moveReadingPaneWindowWatchObject);
+					_watchEngine.Add(moveReadingPaneWindowWatchObject);
+					moveReadingPaneWatchObjects[ExplorerArgs.ExplorerWindowHandle] = moveReadingPaneWindowWatchObject;
+				}
 			}
 		}
 
@@ -1648,6 +1656,7 @@ namespace ObroVik.OL
 					_watchEngine.Stop();
 					_watchEngine.Dispose();
 					_watchEngine = null;
+					moveReadingPaneWatchObjects.Clear();
 				}
 			}
 		}
