@@ -270,6 +270,10 @@ namespace ObroVik.OL
 						i++;
 					}
 				}
+				else
+				{
+					i++;
+				}
 			}
 		}
 
