@@ -1551,11 +1551,12 @@ namespace ObroVik.VSTO {
         {
             try
             {
-                // Any failure is swallowed and the control stays as it was.
+                // Any failure is swallowed and the control is marked as disconnected.
                 ControlObj = addinModule.FindControlObj(GetSupportedTypeControl(), officeTag);
             }
             catch
             {
+                Disconnect();
             }
         }
 

@@ -1358,10 +1358,12 @@ namespace ObroVik.VSTO {
 		internal void TryReconnect() {
 			try {
 				// The stored name field is used rather than CommandBarName, which would read from
-				// the stale bar. Lookup failures are swallowed and leave the state as it was.
+				// the stale bar. A failed lookup is swallowed and marks the bar disconnected.
 				CommandBarObj = addinModule.FindCommandBarObj(commandBarName);
 			}
-			catch {}
+			catch {
+				Disconnect();
+			}
 		}
 		#endregion
 	}
