@@ -540,11 +540,11 @@ namespace ObroVik.VSTO
       if (r.InsertAfterIdMso != string.Empty)
         list["insertAfterMso"] = r.InsertAfterIdMso;
       else if (r.InsertAfterId != string.Empty)
-        list["insertAfterQ"] = r.InsertAfterId;
+        list["insertAfterQ"] = (r.ADXModule.Namespace != string.Empty ? r.ADXModule.Namespace + ":" : "") + r.InsertAfterId;
       else if (r.InsertBeforeIdMso != string.Empty)
         list["insertBeforeMso"] = r.InsertBeforeIdMso;
       else if (r.InsertBeforeId != string.Empty)
-        list["insertBeforeQ"] = r.InsertBeforeId;
+        list["insertBeforeQ"] = (r.ADXModule.Namespace != string.Empty ? r.ADXModule.Namespace + ":" : "") + r.InsertBeforeId;
        // The title is requested through the label callback and only when Caption is non-empty.
        if (r.Caption != string.Empty)
           list["getTitle"] = "getLabel_Callback";

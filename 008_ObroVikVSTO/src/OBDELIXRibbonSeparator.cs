@@ -157,11 +157,11 @@ namespace ObroVik.VSTO
 			if(o.InsertAfterIdMso != String.Empty) 
 				list["insertAfterMso"] = o.InsertAfterIdMso;
 			else if(o.InsertAfterId != String.Empty) 
-				list["insertAfterQ"] = o.InsertAfterId;
+				list["insertAfterQ"] = (o.ADXModule.Namespace != String.Empty ? o.ADXModule.Namespace + ":" : "") + o.InsertAfterId;
 			else if(o.InsertBeforeIdMso != String.Empty) 
 				list["insertBeforeMso"] = o.InsertBeforeIdMso;
 			else if(o.InsertBeforeId != String.Empty) 
-				list["insertBeforeQ"] = o.InsertBeforeId;
+				list["insertBeforeQ"] = (o.ADXModule.Namespace != String.Empty ? o.ADXModule.Namespace + ":" : "") + o.InsertBeforeId;
 			return list;
 		}
 

@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Xml;
+using Microsoft.Win32;
 using ObroVik.VSTO;
 using OfficeHost;
 using Xunit;
@@ -45,6 +47,9 @@ namespace ObroVik.VSTO.Tests
 		// Office's part: start the add-in the way the VSTO template does, ask for the markup, stop.
 		private static string CustomUI(Action<RibbonAddin> change, string ribbonID)
 		{
+			// The add-in's entry under Excel's AddIns key, with its manifest beside the module's assembly.
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Office\Excel\AddIns\RibbonTests.Addin"))
+				key.SetValue("Manifest", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RibbonTests.Addin.dll.manifest"));
 			VstoAddIn vsto = new VstoAddIn(new ExcelApplication("12.0"), delegate { return null; });
 			UserBoxes.CloseWhile(delegate { ADXAddinModule.Initialize(vsto, typeof(RibbonAddin)); });
 			RibbonAddin module = (RibbonAddin)ADXAddinModule.CurrentInstance;
@@ -103,6 +108,29 @@ namespace ObroVik.VSTO.Tests
 
 			Assert.Null(doc.SelectSingleNode("//c:tabs", Ns(doc)));
 			Assert.NotNull(doc.SelectSingleNode("/c:customUI/c:ribbon/c:contextualTabs/c:tabSet[@idMso='TabSetChartTools']/c:tab[@id='tab1']/c:group/c:button", Ns(doc)));
+		}
+
+		[Fact]
+		public void SeparatorsPlacedByIdGetTheModuleNamespace()
+		{
+			XmlDocument doc = Xml(CustomUI(delegate(RibbonAddin m)
+			{
+				m.Namespace = "ns";
+				ADXRibbonSeparator separator = new ADXRibbonSeparator(m.Parts);
+				separator.Id = "separator1";
+				separator.InsertAfterId = "button1";
+				m.Group.Controls.Add(separator);
+				ADXRibbonMenu menu = new ADXRibbonMenu(m.Parts);
+				menu.Id = "menu1";
+				ADXRibbonMenuSeparator menuSeparator = new ADXRibbonMenuSeparator(m.Parts);
+				menuSeparator.Id = "menuSeparator1";
+				menuSeparator.InsertBeforeId = "button1";
+				menu.Controls.Add(menuSeparator);
+				m.Group.Controls.Add(menu);
+			}, "Microsoft.Excel.Workbook"));
+
+			Assert.Equal("ns:button1", doc.SelectSingleNode("//c:separator/@insertAfterQ", Ns(doc)).Value);
+			Assert.Equal("ns:button1", doc.SelectSingleNode("//c:menuSeparator/@insertBeforeQ", Ns(doc)).Value);
 		}
 
 		[Fact]
