@@ -580,22 +580,21 @@ namespace ObroVik.OL
 		{
 			switch (ItemType)
 			{
-				// These item-type codes are the AdxItemType values the watch objects send back: 1
-				// folder list, 2 outlook bar, 3 navigation pane, 10 reading pane, 11 to-do bar.
-				// Codes 12 to 17 are inspector types. Any other code is ignored.
-				case 1:
-				case 2:
-				case 3:
-				case 10:
-				case 11:
+				// The watch objects send back AdxItemType values: explorer panes, then inspector
+				// types. Any other code is ignored.
+				case (int)AdxItemType.OlFolderList:
+				case (int)AdxItemType.OlOutlookBar:
+				case (int)AdxItemType.OlNavigationPane:
+				case (int)AdxItemType.OlReadingPane:
+				case (int)AdxItemType.OlTodoBar:
 					OnCommonExplorerWindowShow(HostHandle, ItemType);
 					break;
-				case 12:
-				case 13:
-				case 14:
-				case 15:
-				case 16:
-				case 17:
+				case (int)AdxItemType.OlMailInspector:
+				case (int)AdxItemType.OlWordMailInspector:
+				case (int)AdxItemType.OlAppointmentInspector:
+				case (int)AdxItemType.OlTaskInspector:
+				case (int)AdxItemType.OlContactInspector:
+				case (int)AdxItemType.OlJournalInspector:
 					OnCommonInspectorWindowShow(HostHandle, ItemType);
 					break;
 				default:
@@ -607,12 +606,12 @@ namespace ObroVik.OL
 		{
 			switch (ItemType)
 			{				
-				case 12:
-				case 13:
-				case 14:
-				case 15:
-				case 16:
-				case 17:
+				case (int)AdxItemType.OlMailInspector:
+				case (int)AdxItemType.OlWordMailInspector:
+				case (int)AdxItemType.OlAppointmentInspector:
+				case (int)AdxItemType.OlTaskInspector:
+				case (int)AdxItemType.OlContactInspector:
+				case (int)AdxItemType.OlJournalInspector:
 					OnCommonInspectorWindowHide(HostHandle, ItemType );
 					break;
 				default:
@@ -708,19 +707,19 @@ namespace ObroVik.OL
 		{
 			switch (ItemType)
 			{
-				case 1:
-				case 2:
-				case 3:
-				case 10:
-				case 11:
+				case (int)AdxItemType.OlFolderList:
+				case (int)AdxItemType.OlOutlookBar:
+				case (int)AdxItemType.OlNavigationPane:
+				case (int)AdxItemType.OlReadingPane:
+				case (int)AdxItemType.OlTodoBar:
 					OnCommonExplorerWindowHide(HostHandle, ItemType );
 					break;
-				case 12:
-				case 13:
-				case 14:
-				case 15:
-				case 16:
-				case 17:
+				case (int)AdxItemType.OlMailInspector:
+				case (int)AdxItemType.OlWordMailInspector:
+				case (int)AdxItemType.OlAppointmentInspector:
+				case (int)AdxItemType.OlTaskInspector:
+				case (int)AdxItemType.OlContactInspector:
+				case (int)AdxItemType.OlJournalInspector:
 					OnCommonInspectorWindowHide(HostHandle, ItemType );
 					break;
 				default:
@@ -730,7 +729,6 @@ namespace ObroVik.OL
 
 		private void OnCommonExplorerWindowShow(IntPtr HostHandle, int ItemType)
 		{
-			AdxItemType ItemTypeValue = (AdxItemType)ItemType;
 			object ExplorerObj = null;
 			GetRegisterExplorer(HostHandle, ref ExplorerObj);
 			
@@ -739,19 +737,19 @@ namespace ObroVik.OL
 			{
 				switch (ItemType)
 				{
-					case 2:
+					case (int)AdxItemType.OlOutlookBar:
 						DoOutlookBarShow(ExplorerArgs);
 						break;
-					case 1:
+					case (int)AdxItemType.OlFolderList:
 						DoFolderListShow(ExplorerArgs);
 						break;
-					case 3:
+					case (int)AdxItemType.OlNavigationPane:
 						DoNavigationPaneShow(ExplorerArgs);
 						break;
-					case 11:
+					case (int)AdxItemType.OlTodoBar:
 						DoTodoBarShow(ExplorerArgs);
 						break;
-					case 10:
+					case (int)AdxItemType.OlReadingPane:
 						DoReadingPaneShow(ExplorerArgs);
 						break;
 				}
@@ -778,19 +776,19 @@ namespace ObroVik.OL
 				{
 					switch (ItemType)
 					{
-						case 2:
+						case (int)AdxItemType.OlOutlookBar:
 							DoOutlookBarHide(ExplorerArgs);
 							break;
-						case 1:
+						case (int)AdxItemType.OlFolderList:
 							DoFolderListHide(ExplorerArgs);
 							break;
-						case 3:
+						case (int)AdxItemType.OlNavigationPane:
 							DoNavigationPaneHide(ExplorerArgs);
 							break;
-						case 11:
+						case (int)AdxItemType.OlTodoBar:
 							DoTodoBarHide(ExplorerArgs);
 							break;
-						case 10:
+						case (int)AdxItemType.OlReadingPane:
 							DoReadingPaneHide(ExplorerArgs);
 							break;
 					}
@@ -1031,9 +1029,8 @@ namespace ObroVik.OL
 			{
 				return;
 			}
-			// 10 is the reading pane item code. Reading pane move tracking is used only on v2003
-			// and later.
-			IntPtr AppWindowHandle = outlookHandleFinder.GetAppWindowHandle((int)OutlookVersion, 10, ExplorerArgs.ExplorerWindowHandle);
+			// Reading pane move tracking is used only on v2003 and later.
+			IntPtr AppWindowHandle = outlookHandleFinder.GetAppWindowHandle((int)OutlookVersion, (int)AdxItemType.OlReadingPane, ExplorerArgs.ExplorerWindowHandle);
 			if(AppWindowHandle != IntPtr.Zero)
 			{
 				// Only one receiver message per message type is added, no matter how many
@@ -1069,7 +1066,7 @@ namespace ObroVik.OL
 			if (this.ADXReadingPaneShow != null)
 			{
 				IntPtr currentReadingPaneWindowHandle = 
-					outlookHandleFinder.GetAppWindowHandle((int)OutlookVersion, 10, ExplorerArgs.ExplorerWindowHandle);
+					outlookHandleFinder.GetAppWindowHandle((int)OutlookVersion, (int)AdxItemType.OlReadingPane, ExplorerArgs.ExplorerWindowHandle);
 
 				ADXOlReadingPaneLayout   CurrentLayout = MoveReadingPaneWindowWatchObject.CurrentLayout(
 					currentReadingPaneWindowHandle );
