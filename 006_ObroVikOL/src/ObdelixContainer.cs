@@ -110,18 +110,15 @@ namespace ObroVik.OL
 		internal void MoveList(IntPtr arrayPtr, int count)
 		{
 			this.ListForm.Clear();		
-			AdxFormParam[] list = new AdxFormParam[count];
-			list = AdxMarshal.PtrToAdxFormParamArray(arrayPtr, count);
+			AdxFormParam[] list = AdxMarshal.PtrToAdxFormParamArray(arrayPtr, count);
 			for (int i = 1; i <= list.Length; i++) this.ListForm.Add(list[i-1]);
 			this.Pane.SetItemsList();
 		}
 
 		internal void UpdateParam(IntPtr ptr)
 		{
-			AdxFormParam Tmpparam;
-			Tmpparam = AdxMarshal.PtrToAdxFormParam(ptr);
-			AdxFormParam[] list = new AdxFormParam[Tmpparam.Count];
-			list = AdxMarshal.PtrToAdxFormParamArray(Tmpparam.List, Tmpparam.Count); 
+			AdxFormParam Tmpparam = AdxMarshal.PtrToAdxFormParam(ptr);
+			AdxFormParam[] list = AdxMarshal.PtrToAdxFormParamArray(Tmpparam.List, Tmpparam.Count);
 			for (int i = 0; i < list.Length; i++)
 			{
 				if (list[(i)].FormHandle == Tmpparam.FormHandle)

@@ -13,9 +13,7 @@ namespace ObroVik.OL
 	{
 		public static AdxFormParam PtrToAdxFormParam(IntPtr ptr)
 		{
-			AdxFormParam param = new AdxFormParam();
-			param = (AdxFormParam)Marshal.PtrToStructure(ptr,typeof(AdxFormParam));
-			return param;
+			return (AdxFormParam)Marshal.PtrToStructure(ptr,typeof(AdxFormParam));
 		}
         /// <summary>
         /// Reads count structures laid out back to back. For a 40-byte struct, element 2 is read at
@@ -33,7 +31,6 @@ namespace ObroVik.OL
                 for (i = 0; i < count; i++)
                 {
                     IntPtr ptr = new IntPtr(ptrArrayValue + i * param_Size);
-                    arrayObdelixFormParam[i] = new AdxFormParam();
                     arrayObdelixFormParam[i] = PtrToAdxFormParam(ptr);
                 }
                 return arrayObdelixFormParam;
@@ -58,9 +55,7 @@ namespace ObroVik.OL
                 for (int i = 0; i < count; i++)
                 {
                     IntPtr ptr = new IntPtr(ptrArrayValue + i * param_Size);
-                    var formParam = new AdxFormParam();
-                    formParam = PtrToAdxFormParam(ptr);
-                    formParams.Add(formParam);
+                    formParams.Add(PtrToAdxFormParam(ptr));
                 }
             }
             catch (Exception ex)
@@ -130,9 +125,7 @@ namespace ObroVik.OL
 		}
 		public static WindowsAPI.WINDOWPOS PtrToWINDOWPOS(IntPtr ptr)
 		{
-			WindowsAPI.WINDOWPOS wp = new WindowsAPI.WINDOWPOS();
-			wp = (WindowsAPI.WINDOWPOS)Marshal.PtrToStructure(ptr,typeof(WindowsAPI.WINDOWPOS));
-			return wp;
+			return (WindowsAPI.WINDOWPOS)Marshal.PtrToStructure(ptr,typeof(WindowsAPI.WINDOWPOS));
 		}
 		public static void SaveToExistsPtr(WindowsAPI.WINDOWPOS theStruct, IntPtr ptr)
 		{

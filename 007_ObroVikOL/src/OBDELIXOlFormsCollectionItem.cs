@@ -259,8 +259,8 @@ namespace ObroVik.OL
 					// A form whose host window is no longer visible is treated as belonging to a
 					// closed item window, so subscribers are told before it is dropped from the
 					// cache.
-					bool isUndetermined = (!WindowsAPI.IsWindowVisible(this.formInstances[i].outlookWindowHandle));
-					if (isUndetermined)
+					bool isAbsent = !WindowsAPI.IsWindowVisible(this.formInstances[i].outlookWindowHandle);
+					if (isAbsent)
 					{
 						this.formInstances[i].RaiseOBDELIXBeforeInspectorSubpaneClose();
 						this.formInstances.RemoveAt(i);
