@@ -39,7 +39,7 @@ public class HostJobTests
 	}
 
 	[Fact]
-	public void Job1_StartFindsTheProgIDAndAUserCloseRemovesTheBars()
+	public void StartFindsTheProgIDAndAUserCloseRemovesTheBars()
 	{
 		string progId = outlook.Value.Find(delegate(string l) { return l.StartsWith("ProgID: "); });
 		Assert.Equal("ProgID: OfficeHostExample.OutlookAddin", progId, StringComparer.OrdinalIgnoreCase);
@@ -48,7 +48,7 @@ public class HostJobTests
 	}
 
 	[Fact]
-	public void Job2_CustomUIHoldsEveryControlOfTheRibbonAsked()
+	public void CustomUIHoldsEveryControlOfTheRibbonAsked()
 	{
 		XmlDocument xml = new XmlDocument();
 		xml.LoadXml(word.Value.Find(delegate(string l) { return l.StartsWith("customUI: "); }).Substring(10));
@@ -61,7 +61,7 @@ public class HostJobTests
 	}
 
 	[Fact]
-	public void Job3_CallbacksReachTheirControls()
+	public void CallbacksReachTheirControls()
 	{
 		string customUI = word.Value.Find(delegate(string l) { return l.StartsWith("customUI: "); }).Substring(10);
 		Assert.Contains("sizeString=\"12\"", customUI);
@@ -76,7 +76,7 @@ public class HostJobTests
 	}
 
 	[Fact]
-	public void Job4_ToolbarsAreBuiltWithAllControlsAndFoundAgainOnTheNextStart()
+	public void ToolbarsAreBuiltWithAllControlsAndFoundAgainOnTheNextStart()
 	{
 		string bar = "Word: bar 'Example Toolbar' visible, controls: Count Words, More [Statistics]";
 		InOrder(word.Value, bar, "Word: Count Words clicked", "Word after quitting: bar 'Example Toolbar' visible, controls: Count Words, More [Statistics]",
@@ -85,7 +85,7 @@ public class HostJobTests
 	}
 
 	[Fact]
-	public void Job5_OutlookEventsReachTheModuleAndBarsFollowFolderAndItemType()
+	public void OutlookEventsReachTheModuleAndBarsFollowFolderAndItemType()
 	{
 		InOrder(outlook.Value, "Outlook: Startup", "Outlook: NewExplorer", "Outlook: ExplorerActivate", "Outlook: Send Report clicked",
 			"Outlook: ExplorerFolderSwitch", "Calendar explorer: bar 'Example Explorer Bar' hidden, controls: Send Report, Tools [Archive, Clean Up]",
@@ -96,7 +96,7 @@ public class HostJobTests
 	}
 
 	[Fact]
-	public void Job6_WordExcelAndInfoPathEventsReachTheirModules()
+	public void WordExcelAndInfoPathEventsReachTheirModules()
 	{
 		List<string> document = Run(delegate { Program.RunWordDocument(); });
 		InOrder(document, "action pane controls: 1", "WordDocument: DocumentBeforeSave");
@@ -109,14 +109,14 @@ public class HostJobTests
 	}
 
 	[Fact]
-	public void Job7_TaskPanesAreMadePerWindowAndPrunedWhenOneCloses()
+	public void TaskPanesAreMadePerWindowAndPrunedWhenOneCloses()
 	{
 		InOrder(word.Value, "Word: TaskPaneBeforeCreate", "Word: TaskPaneAfterCreate", "Word: TaskPaneBeforeShow", "Word: TaskPaneAfterShow",
 			"Word: NewDocument", "Word: TaskPaneAfterCreate", "task panes: 2", "Word: DocumentBeforeClose", "task panes after closing the memo: 1");
 	}
 
 	[Fact]
-	public void Job8_TheExtensionGetsTheModuleEventsAndDoExtensionEvent()
+	public void TheExtensionGetsTheModuleEventsAndDoExtensionEvent()
 	{
 		InOrder(outlook.Value, "Extension: AddinInitialize", "Extension: AddinStartupComplete", "Extension: FolderChanged Inbox",
 			"Extension: AddinBeginShutdown", "Extension: AddinFinalize");
