@@ -1,7 +1,7 @@
 // Stand-in for Visual Studio 2005 (devenv) as its automation model, EnvDTE, shows it to an Add New
 // Item wizard: the DTE with its registry root and SuppressUI switch, and the solution's projects,
-// each opened from its project file on disk (ProjectFile). It carries only what the item wizards
-// reach; any other member throws (strict mocks).
+// each opened from its project file on disk (ProjectFile), some inside a solution folder. It carries
+// only what the item wizards reach; any other member throws (strict mocks).
 using System;
 using System.Collections.Generic;
 using EnvDTE;
