@@ -1441,8 +1441,8 @@ namespace ObroVik.VSTO {
             }
 
             internal void DoWindowDeactivate(object doc,object wn) {
-                // Unlike the other handlers this one does not release doc or wn; the module call
-                // is made directly without the ownership check.
+                // As for WindowActivate, subscribers see only the owning document's windows, and
+                // doc and wn are released afterwards.
                 if (this.module.IsActionAllowed(doc)) this.module.DoWindowDeactivate(doc, wn);
                 Globals.ReleaseComObject(doc);
                 Globals.ReleaseComObject(wn);
@@ -1503,7 +1503,7 @@ namespace ObroVik.VSTO {
                 Globals.ReleaseComObject(sel);
             }
             void IWordApplicationEvents4.WindowDeactivate(object doc,object wn) {
-                this.module.DoWindowDeactivate(doc, wn);
+                this.DoWindowDeactivate(doc, wn);
             }
             void IWordApplicationEvents4.WindowSelectionChange(object sel) {
                 this.module.DoWindowSelectionChange(sel);

@@ -106,6 +106,7 @@ namespace ObroVik.VSTO {
 								long wnd = (long) instance;
 								ADXCustomTaskPaneInstance existing = this.instances[wnd] as ADXCustomTaskPaneInstance;
 								try {
+									existing.Visibility = value;
 									if (existing._Visible != value) existing._Visible = value;
 								}
 								catch {}
@@ -114,14 +115,14 @@ namespace ObroVik.VSTO {
 						else {
 						    windowObj = this.AddinModule.HostApplication.GetType().InvokeMember("ActiveWindow",
 							System.Reflection.BindingFlags.GetProperty,null, this.AddinModule.HostApplication,null);
-						    // The IUnknown pointer of the window object is the dictionary key;
-						    // GetIUnknownForObject adds a reference that is never released in this
-						    // setter, while the window object itself is released in the finally
-						    // block.
+						    // The IUnknown pointer of the window object is the dictionary key; the
+						    // reference GetIUnknownForObject adds is released once the key is used,
+						    // and the window object itself in the finally block.
 						    long wnd = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(windowObj).ToInt64();
 							foreach (object instance in this.instances.GetKeyList()) {
                                 long w = (long) instance;
 							    try {
+								    (this.instances[w] as ADXCustomTaskPaneInstance).Visibility = value;
 								    if (wnd != w) (this.instances[w] as ADXCustomTaskPaneInstance)._Visible = false;
 							    }
 							    catch {}
@@ -130,6 +131,7 @@ namespace ObroVik.VSTO {
 								if (this.instances.ContainsKey(wnd)) (this.instances[wnd] as ADXCustomTaskPaneInstance)._Visible = value;																				
 							}
 							catch {}
+							System.Runtime.InteropServices.Marshal.Release((System.IntPtr) wnd);
 						}
 					}
 				}
@@ -232,15 +234,10 @@ namespace ObroVik.VSTO {
 				try {
 					this.dockPosition = value;
 					if (this.IsConnected) {
-						// Locks updates so the instance setter is skipped; the pane writes below
-						// go through CustomTaskPane only when not locked.
-						this.lockUpdates = true;
+						// Each instance setter locks updates itself while it moves its pane.
 						foreach (long window in this.instances.GetKeyList()) {
 							ADXCustomTaskPaneInstance existing = this.instances[window] as ADXCustomTaskPaneInstance;	
 							try {							
-								// ADXCustomTaskPaneInstance.DockPosition does nothing while
-								// LockUpdates is true, so with the lock set here the panes keep
-								// their old position.
 								if (existing.DockPosition != value) existing.DockPosition = value;
 							}
 							catch {}
@@ -394,7 +391,9 @@ namespace ObroVik.VSTO {
 								// The pane still belongs to this key only when its current window
 								// gives the same IUnknown; a different value or a failing call
 								// marks the entry stale.
-								if (System.Runtime.InteropServices.Marshal.GetIUnknownForObject(existing.Window).ToInt64() != hWnd) {
+								long current = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(existing.Window).ToInt64();
+								System.Runtime.InteropServices.Marshal.Release((System.IntPtr) current);
+								if (current != hWnd) {
 									invalidated = true;
 								}
 								else {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using ObroVik.VSTO;
+using OfficeHost;
 using OfficeHostExample;
 using Xunit;
 
@@ -120,5 +122,58 @@ public class HostJobTests
 	{
 		InOrder(outlook.Value, "Extension: AddinInitialize", "Extension: AddinStartupComplete", "Extension: FolderChanged Inbox",
 			"Extension: AddinBeginShutdown", "Extension: AddinFinalize");
+	}
+
+	[Fact]
+	public void TaskPaneSettingsReachThePanesOfEveryWindowAndStayWhenAnotherIsActivated()
+	{
+		foreach (bool windowsInTaskbar in new bool[] { true, false })
+		{
+			WordApplication app = new WordApplication("12.0.6425");
+			app.ShowWindowsInTaskbar = windowsInTaskbar;
+			Document letter = app.Documents.Open("/tmp/Letter.docx", "Dear Sir");
+			VstoAddIn vsto = new VstoAddIn(app, delegate { return app.ActiveWindow; });
+			Run(delegate { Hosts.Register("Word", "OfficeHostExample.WordAddin"); Hosts.Start(vsto, typeof(WordAddin)); });
+			ADXTaskPane pane = ((WordAddin)ADXAddinModule.CurrentInstance).TaskPanes[0];
+			try
+			{
+				app.Documents.Add();
+				pane.DockPosition = ADXCTPDockPosition.ctpDockPositionLeft;
+				pane.Visible = false;
+				letter.ActiveWindow.Activate();
+				Assert.Equal(2, vsto.TaskPanes.Count);
+				for (int i = 0; i < vsto.TaskPanes.Count; i++)
+				{
+					Assert.Equal((int)ADXCTPDockPosition.ctpDockPositionLeft, vsto.TaskPanes[i].DockPosition);
+					Assert.False(vsto.TaskPanes[i].Visible, "pane shown again, taskbar mode " + windowsInTaskbar);
+				}
+			}
+			finally
+			{
+				Hosts.Stop(vsto);
+			}
+		}
+	}
+
+	[Fact]
+	public void ADocumentModuleSeesWindowDeactivateOnlyForItsOwnDocument()
+	{
+		WordApplication app = new WordApplication("11.0.8307");
+		Document report = app.Documents.Open("/tmp/Report.doc", "Quarterly report");
+		report.CustomDocumentProperties.Add("_AssemblyLocation", "{5B8F1C7E-2F4A-4C55-9E2B-0D6E1A3F7C11}");
+		VstoDocument vsto = new VstoDocument(app);
+		Run(delegate { Hosts.Start(vsto, typeof(WordDocument)); });
+		List<string> deactivated = new List<string>();
+		((WordDocument)ADXAddinModule.CurrentInstance).WindowDeactivate += delegate(object sender, object document, object window) { deactivated.Add(((Document)document).FullName); };
+		try
+		{
+			app.Documents.Open("/tmp/Other.doc", "Another text");
+			report.ActiveWindow.Activate();
+			Assert.Equal(new string[] { "/tmp/Report.doc" }, deactivated.ToArray());
+		}
+		finally
+		{
+			Hosts.Stop(vsto);
+		}
 	}
 }
