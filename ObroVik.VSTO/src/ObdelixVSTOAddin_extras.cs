@@ -279,8 +279,8 @@ namespace ObroVik.VSTO {
 			object _id;
 			ICOMAddIn comAddIn = null;
 			ICOMAddIns comAddins = null;
-			// This registration runs only when HostVersion starts with "12." (Word 2007); for
-			// every other version the method does nothing.
+			// As in the other add-in modules, this registration is skipped when HostVersion starts
+			// with "12." (Word 2007) and runs for every other version.
 			if (Globals.IndexOfADXString(HostVersion, "12.") != 0) {
 				try {
 					_id = null;

@@ -238,9 +238,8 @@ namespace ObroVik.VSTO
 
 		~ADXAddinModule()
 		{
-			// The finalizer calls the parameterless Dispose, so FinalizeComponent runs with
-			// disposing true even from the finalizer thread.
-			base.Dispose();
+			// From the finalizer thread no teardown runs: FinalizeComponent needs disposing true.
+			Dispose(false);
 		}
 		
 		protected override void Dispose(bool disposing)
