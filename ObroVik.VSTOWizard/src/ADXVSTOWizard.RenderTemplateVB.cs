@@ -60,6 +60,9 @@ namespace ObroVik.VSTO.Wizard
 				temp += "End Class\r\n";
 
 				string[] templateStrings = Convert.ToString(activator.GetType().InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, activator, new object[]{template})).Split( new char[]{';'} );
+				// The ThisAddIn override goes once, into the last line that holds an End Class.
+				int lastEndClassLine = templateStrings.Length - 1;
+				while (lastEndClassLine > 0 && NativeMethods.IndexOfADXString(templateStrings[lastEndClassLine], "End Class") == -1) lastEndClassLine--;
 
 				if (templateStrings.Length > 0)
 				{
@@ -153,7 +156,7 @@ namespace ObroVik.VSTO.Wizard
 									// VB has no namespace block to close: the override follows the
 									// last class.
 									searchIndex = NativeMethods.LastIndexOfADXString(templateStrings[i], "End Class");
-									if (searchIndex > 0)
+									if (i == lastEndClassLine && searchIndex != -1)
 										templateStrings[i] = templateStrings[i].Insert(
 										searchIndex + "End Class".Length,
 										temp);

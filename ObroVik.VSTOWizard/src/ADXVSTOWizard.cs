@@ -957,6 +957,9 @@ namespace ObroVik.VSTO.Wizard
 				// Each apostrophe-separated piece is written as its own line below, so template
 				// text cannot contain a literal apostrophe.
 				string[] templateStrings = Convert.ToString(activator.GetType().InvokeMember("GetTemplate", BindingFlags.InvokeMethod, null, activator,	new object[]{template})).Split( new char[]{'\''} );
+				// The ThisAddIn override goes once, into the last line that holds a brace.
+				int lastBraceLine = templateStrings.Length - 1;
+				while (lastBraceLine > 0 && templateStrings[lastBraceLine].IndexOf('}') == -1) lastBraceLine--;
 
 				if(templateStrings.Length > 0)
 				{
@@ -1000,7 +1003,7 @@ namespace ObroVik.VSTO.Wizard
                                             // The override goes before the last brace, which the
                                             // template is expected to use to close its namespace.
                                             searchIndex = NativeMethods.LastIndexOfADXString(templateStrings[i], "}");
-                                            if (searchIndex > 0)
+                                            if (i == lastBraceLine && searchIndex != -1)
                                                 templateStrings[i] = templateStrings[i].Insert(
                                                 searchIndex,
                                                 temp);
@@ -1027,7 +1030,7 @@ namespace ObroVik.VSTO.Wizard
                                             "[ComVisible(true)]\r\n\t");
 
                                         searchIndex = NativeMethods.LastIndexOfADXString(templateStrings[i], "}");
-                                        if (searchIndex > 0)
+                                        if (i == lastBraceLine && searchIndex != -1)
                                             templateStrings[i] = templateStrings[i].Insert(
                                             searchIndex,
                                             temp);
@@ -1055,7 +1058,7 @@ namespace ObroVik.VSTO.Wizard
                                             "[ComVisible(true)]\r\n\t");
 
                                         searchIndex = NativeMethods.LastIndexOfADXString(templateStrings[i], "}");
-                                        if (searchIndex > 0)
+                                        if (i == lastBraceLine && searchIndex != -1)
                                             templateStrings[i] = templateStrings[i].Insert(
                                             searchIndex,
                                             temp);
@@ -1107,7 +1110,7 @@ namespace ObroVik.VSTO.Wizard
                                             "[ComVisible(true)]\r\n\t");
 
                                         searchIndex = NativeMethods.LastIndexOfADXString(templateStrings[i], "}");
-                                        if (searchIndex > 0)
+                                        if (i == lastBraceLine && searchIndex != -1)
                                             templateStrings[i] = templateStrings[i].Insert(
                                             searchIndex,
                                             temp);
