@@ -2300,9 +2300,9 @@ namespace ObroVik.OL
 			get
 			{
 				// The host counts explorers differently by version. On v2000 the closing explorer
-				// is still counted, so at most 1 means the last one. On v2002 and v2003 it is
-				// already gone, so 0 means the last one. On other versions every close is treated
-				// as closing the host.
+				// is still counted, so at most 1 means the last one. On v2002, v2003 and v2007 it
+				// is already gone, so 0 means the last one. On an unknown version every close is
+				// treated as closing the host.
 				switch(OutlookVersion)
 				{
 					case ADXOutlookVersion.v2000:
@@ -2314,6 +2314,7 @@ namespace ObroVik.OL
 						return OutlookUtils.ExplorersCount(OutlookApplication) == 0;                        
 					}
 					case ADXOutlookVersion.v2003:
+					case ADXOutlookVersion.v2007:
 					{
 						return OutlookUtils.ExplorersCount(OutlookApplication) == 0;                        
 					}

@@ -1925,6 +1925,7 @@ namespace ObroVik.OL{
                     case ADXOutlookVersion.v2002:
                         return OutlookUtils.ExplorersCount(OutlookApplication) == 0;
                     case ADXOutlookVersion.v2003:
+                    case ADXOutlookVersion.v2007:
                         return OutlookUtils.ExplorersCount(OutlookApplication) == 0;
                     default:
                         return true;

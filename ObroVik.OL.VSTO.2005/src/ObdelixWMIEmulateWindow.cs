@@ -53,15 +53,15 @@ namespace ObroVik.OL
 
 		public void Dispose()
 		{
-			DestroyHandle ();
-
-			// The control is put back under its parent only if both windows still exist.
+			// The control is put back under its parent only if both windows still exist. This
+			// comes before the wrapper is destroyed, which would destroy its child windows too.
 			if (WindowsAPI.IsWindow(fParentControlHandle) && WindowsAPI.IsWindow(fControlHandle))
 				WindowsAPI.SetParent(fControlHandle, fParentControlHandle);
 
 			fParentControlHandle = IntPtr.Zero;
 			WindowsAPI.ShowWindow (this.Handle, WindowsAPI.SHOWWINDOW.SW_HIDE);
 			WindowsAPI.SetParent(this.Handle, WindowsAPI.GetDesktopWindow());
+			DestroyHandle ();
 		}
 
 		protected override void WndProc(ref Message m)
